@@ -1,0 +1,74 @@
+using UnityEngine;
+
+public class PopUpLoginUI : BaseUI {
+
+	public TweenPosition ShowIn;
+	public TweenPosition HideOut;
+	public TweenAlpha MaskTweenAlpha;
+	public UIInput EmailInput;
+	public UIInput PasswordInput;
+    public UIToggle toggle;
+
+	void Start () {
+	    if(PlayerPrefs.GetString("email")!= string.Empty)    
+		{
+            toggle.value = true;
+
+            EmailInput.value = PlayerPrefs.GetString("email");
+            PasswordInput.value = PlayerPrefs.GetString("psw");
+		}
+
+
+	}
+
+	public override void Show ()
+	{
+		ShowIn.PlayForward();
+		MaskTweenAlpha.PlayForward();
+	}
+
+	public override void Hide ()
+	{
+		HideOut.PlayForward ();
+		MaskTweenAlpha.PlayReverse();
+	}
+
+	public void PlayHideOutFinished()
+	{
+		if (goRegister)
+		{
+			UIManager.Instance.CreateUI("PopUpRegisterUI");
+		}
+
+		UIManager.Instance.DestroyUI("PopUpLoginUI");
+		
+	}
+
+	public void OnPressCloseHandler()
+	{
+		goRegister = false;
+	    UIManager.Instance.Hide("PopUpLoginUI");
+
+	}
+	public void OnPressLoginHandler()
+	{
+		AnalyticsManager.Instance.LogScreen("SignInPressLogin");
+
+		((LoginUI)UIManager.Instance.GetUI("LoginUI")).EnterGame(EmailInput.value, PasswordInput.value);
+	}
+
+	private bool goRegister = false;
+
+	public void OnPressGoRegisterHandler()
+	{
+		goRegister = true;
+		AnalyticsManager.Instance.LogScreen("SignInPressRegister");
+		UIManager.Instance.Hide("PopUpLoginUI");
+
+	}
+
+	public void OnPressSavePwd()
+	{
+		((LoginUI)UIManager.Instance.GetUI("LoginUI")).SavePsw = this.toggle.value;
+	}
+}

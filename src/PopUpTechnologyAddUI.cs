@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class PopUpTechnologyAddUI : BaseUI {
+
+
+    public UISprite AttributeSpr;
+    public UILabel NameLabel;
+    public UILabel DescriptionLabel;
+
+    private TechnologyConfigure configure;
+
+    public void init(int index)
+    {
+        configure = JsonManager.Instance.technologyConfigure[index];
+        
+        AttributeSpr.spriteName =  configure.Icon;
+		DescriptionLabel.text = JsonManager.Instance.languageConfigure[configure.Info];
+		NameLabel.text = JsonManager.Instance.languageConfigure[configure.Name];
+		
+		// Drawn 12 above the pop-up menu count, so it sits over open menus.
+		GetComponent<UIPanel>().depth = PopUpMenuBaseUI.Counts + 12;
+    }
+
+
+    public void OnPressCancelButtonHandler()
+    {
+        UIManager.Instance.DestroyUI("PopUpTechnologyAddUI");
+    }
+}

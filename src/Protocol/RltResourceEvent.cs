@@ -1,0 +1,89 @@
+using UnityEngine;
+
+namespace Protocol
+{
+    /// <summary>
+    /// Forwards a resource change to analytics: Consum true reports a spend, false reports a gain,
+    /// with the same asset type, count, channel and item.
+    /// </summary>
+    public class RltResourceEvent : RltProtocolBase
+    {
+        private int assetType;
+        private float count;
+        private string channelType;
+        private string itemID;
+        private bool consum;
+
+        public int AssetType
+        {
+            get
+            {
+                return assetType;
+            }
+            set
+            {
+                assetType = value;
+            }
+        }
+
+        public float Count
+        {
+            get
+            {
+                return count;
+            }
+            set
+            {
+                count = value;
+            }
+        }
+
+        public string ChannelType
+        {
+            get
+            {
+                return channelType;
+            }
+            set
+            {
+                channelType = value;
+            }
+        }
+
+        public string ItemID
+        {
+            get
+            {
+                return itemID;
+            }
+            set
+            {
+                itemID = value;
+            }
+        }
+
+        public bool Consum
+        {
+            get
+            {
+                return consum;
+            }
+            set
+            {
+                consum = value;
+            }
+        }
+
+        public override void handler()
+        {
+            if (consum)
+            {
+                AnalyticsManager.Instance.ResourceConsumeEvent(assetType, count, channelType, itemID);
+            }
+            else
+            {
+                AnalyticsManager.Instance.ResourceGotEvent(assetType, count, channelType, itemID);
+            }
+        }
+    }
+}

@@ -1,0 +1,23 @@
+/*
+ * On Awake, also in the editor, moves to x = manualHeightDiv2 times screen width over height and y
+ * = manualHeightDiv2.
+ */
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class RightTopNode : MonoBehaviour {
+
+	// Use this for initialization
+	void Awake () {
+		transform.localPosition=new Vector3(Screen.width*UIManager.manualHeightDiv2/Screen.height,UIManager.manualHeightDiv2);
+	}
+
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Multiplies the listed objects' current scale, position or panel width by
+/// UIManager.screenRationToNormal once, in Start. A second run would apply the ratio again, e.g.
+/// 0.8 twice gives 0.64.
+/// </summary>
+public class ScreenRationToNormal : MonoBehaviour
+{
+
+
+    public List<GameObject> ListScale;
+
+    public List<GameObject> ListScaleX;
+
+    public List<Transform> ListPositionX;
+
+    public List<Transform> ListPositionY;
+
+    public List<Transform> ListPosition;
+
+    public List<UIScrollView> ListScrollview;
+    void Start()
+    {
+        InitNormalShowPos();
+
+        // The gift list's scroll view is reset after panels are resized so its content lines up
+        // with the new clip area.
+        if (UIManager.Instance.ContainsUI("ActivityGiftUI"))
+        {
+            (UIManager.Instance.GetUI("ActivityGiftUI") as ActivityGiftUI).ScrollView.ResetPosition();
+        }
+    }
+
+    void InitNormalShowPos()
+    {
+
+        if (ListScale.Count > 0)
+        {
+            for (int i = 0; i < ListScale.Count; i++)
+            {
+                // Only x and y are scaled; z is forced to 1, so any other z scale set on the
+                // object is lost.
+                ListScale[i].transform.localScale = new Vector3(ListScale[i].transform.localScale.x * UIManager.screenRationToNormal, ListScale[i].transform.localScale.y * UIManager.screenRationToNormal, 1);
+            }
+
+        }
+
+
+        if (ListScaleX.Count > 0)
+        {
+            for (int i = 0; i < ListScaleX.Count; i++)
+            {
+                ListScaleX[i].transform.localScale = new Vector3(ListScaleX[i].transform.localScale.x * UIManager.screenRationToNormal, ListScaleX[i].transform.localScale.y, ListScaleX[i].transform.localScale.z);
+            }
+
+        }
+
+        if (ListPositionX.Count > 0)
+        {
+            for (int i = 0; i < ListPositionX.Count; i++)
+            {
+                ListPositionX[i].transform.localPosition = new Vector3(ListPositionX[i].transform.localPosition.x * UIManager.screenRationToNormal, ListPositionX[i].transform.localPosition.y, ListPositionX[i].transform.localPosition.z);
+            }
+
+        }
+
+        if (ListPositionY.Count > 0)
+        {
+            for (int i = 0; i < ListPositionY.Count; i++)
+            {
+                ListPositionY[i].transform.localPosition = new Vector3(ListPositionY[i].transform.localPosition.x, ListPositionY[i].transform.localPosition.y * UIManager.screenRationToNormal, ListPositionY[i].transform.localPosition.z);
+            }
+
+        }
+
+        if (ListScrollview.Count > 0)
+        {
+            for (int i = 0; i < ListScrollview.Count; i++)
+            {
+                // Only the clip width is scaled, and the panel rect is re-centred at 0,0 whatever
+                // its offset was before.
+                ListScrollview[i].panel.SetRect(0, 0, ListScrollview[i].panel.GetViewSize().x * UIManager.screenRationToNormal, ListScrollview[i].panel.GetViewSize().y);
+            }
+
+        }
+
+        if (ListPosition.Count > 0)
+        {
+            for (int i = 0; i < ListPosition.Count; i++)
+            {
+                // Unlike the X and Y lists, this scales z as well.
+                ListPosition[i].transform.localPosition = new Vector3(ListPosition[i].transform.localPosition.x * UIManager.screenRationToNormal, ListPosition[i].transform.localPosition.y * UIManager.screenRationToNormal, ListPosition[i].transform.localPosition.z * UIManager.screenRationToNormal);
+            }
+
+        }
+    }
+
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the label and background widgets for one tier row of the VIP table.
+/// </summary>
+public class VIPItemInfo : MonoBehaviour {
+
+
+	public UILabel VipBonus;
+	public UILabel ExpBonus;
+	public UILabel FreeGoldCoins;
+	public UILabel JewelsPurchase;
+	public UILabel GoldCoinsPurchase;
+
+	public UISprite VipBG;
+	public UISprite ExpBG;
+	public UISprite FreeGoldCoinsBG;
+	public UISprite JewelsPurchaseBG;
+	public UISprite GoldCoinsPurchaseBG;
+
+
+}
