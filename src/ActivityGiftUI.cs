@@ -100,7 +100,7 @@ public class ActivityGiftUI : BaseUI
         {
             UIManager.Instance.DestroyComponentUI("ActivityGiftComponentUI", i);
         }
-        UIManager.Instance.DestroyUI("ActivityGift");
+        UIManager.Instance.DestroyUI("ActivityGiftUI");
     }
     /// <summary>
     /// 倒计时

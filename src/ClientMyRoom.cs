@@ -1493,7 +1493,7 @@ public class ClientMyRoom
                 PlayerUserBase.Save();
                 AssetStruct data = new AssetStruct();
 
-                Protocol.RltGetLifeTimeLimitCue msg = new Protocol.RltGetLifeTimeLimitCue();
+                RltGetLifeTimeLimitCue msg = new RltGetLifeTimeLimitCue();
                 switch (mask)
                 {
                     case 0:
@@ -1870,7 +1870,7 @@ public class ClientMyRoom
     {
         this.AddLifeTimeLimitCue(id, minutes);
         // 获取限时球杆
-        Protocol.RltGetLifeTimeLimitCue msg = new Protocol.RltGetLifeTimeLimitCue();
+        RltGetLifeTimeLimitCue msg = new RltGetLifeTimeLimitCue();
         msg.Id = id;
         msg.Minutes = minutes;
         msg.GotTime = TimeManager.Instance.ServerTime.ToString();
@@ -2423,7 +2423,7 @@ public class ClientMyRoom
                 return;
             }
 
-            Protocol.RltGetFreeCoins msg = new Protocol.RltGetFreeCoins();
+            RltGetFreeCoins msg = new RltGetFreeCoins();
 
             if (!PlayerCoinsAssets.Contains("FreeTime"))
             {

@@ -272,7 +272,7 @@ public class ContestButtonComponentUI : BaseUI
 	/// </summary>
 	public void InitRoomInfo(int index)
 	{
-        if(DataManager.Instance.GameType==GameType.SingleOnLine)
+        if(DataManager.Instance.GameType==GameType.SingleOnline8Ball)
     			roomUIInfos = JsonManager.Instance.singleRoomConfigure8Ball;
         else if (DataManager.Instance.GameType == GameType.SingleOnlineSnooker)
             roomUIInfos = JsonManager.Instance.singleRoomConfigureSnooker;

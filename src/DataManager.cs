@@ -38,7 +38,7 @@ public class DataManager
     /// 球杆力度值
     /// </summary>
 	private float cueForceValue;
-	public VersionConf VersionConf;
+	public VersionConf VersionConf = new VersionConf();
     /// <summary>
     /// 球杆旋转角度
     /// </summary>

@@ -17,7 +17,7 @@ public class GameSceneAdsUI : BaseUI
 	#region override
 	public override void Show()
 	{
-		NativeAdsManager.Instance.RecordImpression(NativeAdsManager.AdsType.GameScene);
+		NativeAdsManager.Instance.RecordImpression(NativeAdsManager.InGameFbAd);
 		// The impression is recorded before the content is filled, so it is counted even when no
 		// ad is available and the labels keep their old text.
 		RefreshAds();
@@ -36,16 +36,16 @@ public class GameSceneAdsUI : BaseUI
 
 	public void OnPressOPenAdsUIHandler ()
 	{
-		NativeAdsManager.Instance.ClickCallBack(NativeAdsManager.AdsType.GameScene);
+		NativeAdsManager.Instance.ClickCallBack(NativeAdsManager.InGameFbAd);
 	}
 
 	public void RefreshAds ()
 	{
 		// With no ad loaded this leaves the icon and labels as they were, which are not cleared.
-		if (NativeAdsManager.Instance.GetAds(NativeAdsManager.AdsType.GameScene) == null) return;
-		AdsIcon.mainTexture = NativeAdsManager.Instance.GetAds(NativeAdsManager.AdsType.GameScene).Texture;
-		TitleLabel.text = NativeAdsManager.Instance.GetAds(NativeAdsManager.AdsType.GameScene).Title;
-		DesLabel.text = NativeAdsManager.Instance.GetAds(NativeAdsManager.AdsType.GameScene).Des;
+		if (NativeAdsManager.Instance.GetAds(NativeAdsManager.InGameFbAd) == null) return;
+		AdsIcon.mainTexture = NativeAdsManager.Instance.GetAds(NativeAdsManager.InGameFbAd).Texture;
+		TitleLabel.text = NativeAdsManager.Instance.GetAds(NativeAdsManager.InGameFbAd).Title;
+		DesLabel.text = NativeAdsManager.Instance.GetAds(NativeAdsManager.InGameFbAd).Des;
 	}
 
 	public void OnCloseHandler()

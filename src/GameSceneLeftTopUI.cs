@@ -124,7 +124,7 @@ public class GameSceneLeftTopUI : BaseUI
     /// </summary>
     public void SetShow()
     {
-        if (NativeAdsManager.Instance.IsLoaded(NativeAdsManager.AdsType.GameScene))
+        if (NativeAdsManager.Instance.IsLoaded(NativeAdsManager.InGameFbAd))
         {
             RefreshAds();
             if (DataManager.Instance.IsMyTurn)
@@ -160,7 +160,7 @@ public class GameSceneLeftTopUI : BaseUI
 
     public void RefreshAds ()
     {
-        if (NativeAdsManager.Instance.GetAds(NativeAdsManager.AdsType.GameScene) == null) return;
-        AdsIcon.mainTexture = NativeAdsManager.Instance.GetAds(NativeAdsManager.AdsType.GameScene).Icon;
+        if (NativeAdsManager.Instance.GetAds(NativeAdsManager.InGameFbAd) == null) return;
+        AdsIcon.mainTexture = NativeAdsManager.Instance.GetAds(NativeAdsManager.InGameFbAd).Icon;
     }
 }

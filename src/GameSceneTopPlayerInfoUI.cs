@@ -129,7 +129,7 @@ public class GameSceneTopPlayerInfoUI : BaseUI
 		// Default snooker score position. It is lowered to 22 below only when the round score row
 		// is shown, so both fit.
 		Score_Snooker.transform.localPosition = new Vector3(0f, 40f, 0f);
-		if (DataManager.Instance.GameType == GameType.SingleOnlineBilliard || DataManager.Instance.GameType == GameType.SingleOnlineSnooker || DataManager.Instance.GameType == GameType.SingleOnLineSidePocket)
+		if (DataManager.Instance.GameType == GameType.SingleOnline8Ball || DataManager.Instance.GameType == GameType.SingleOnlineSnooker || DataManager.Instance.GameType == GameType.SingleOnLineSidePocket)
 		{
 			// Reads the stored room type for this server ID and shows the round score only when
 			// its eighth character is '0'. A non-empty string shorter than eight characters throws
@@ -191,7 +191,7 @@ public class GameSceneTopPlayerInfoUI : BaseUI
 	/// </summary>
 	public void SetScoreShow()
 	{
-		if (DataManager.Instance.GameType == GameType.SingleOnlineBilliard || DataManager.Instance.GameType == GameType.SingleOnLineSidePocket)
+		if (DataManager.Instance.GameType == GameType.SingleOnline8Ball || DataManager.Instance.GameType == GameType.SingleOnLineSidePocket)
 		{
 			SetPrizeShow();
 			NGUITools.SetActive(Score_8Ball.gameObject, true);
@@ -271,7 +271,7 @@ public class GameSceneTopPlayerInfoUI : BaseUI
 	{
 		int num = 0;
 		int num2 = 0;
-		if (DataManager.Instance.GameType == GameType.SingleOnlineBilliard || DataManager.Instance.GameType == GameType.Offline8Ball)
+		if (DataManager.Instance.GameType == GameType.SingleOnline8Ball || DataManager.Instance.GameType == GameType.Offline8Ball)
 		{
 			// A TargetBall of 0 means no group is assigned yet, so every slot is cleared. Index 0
 			// of AllBallsList is skipped as the cue ball.

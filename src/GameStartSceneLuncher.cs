@@ -206,7 +206,7 @@ public class GameStartSceneLuncher : MonoBehaviour {
     IEnumerator WaitEnterRoom()
     {
         yield return new WaitForSeconds(2.0f);
-        RltSingleRoomMatchResult msg = new RltSingleRoomMatchResult();
+        Protocol.RltSingleRoomMatchResult msg = new Protocol.RltSingleRoomMatchResult();
         msg.EntryFee = 10;
         msg.Rlt = "Faild";
         msg.handler();

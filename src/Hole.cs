@@ -66,7 +66,7 @@ public class Hole : MonoBehaviour
 			}
 			if(!GameTips2UI.ThisTurnShownCombo)
 			{
-				if(DataManager.Instance.GameType == GameType.OfflineChinese || 
+				if(DataManager.Instance.GameType == GameType.OfflineChinesePool || 
 					DataManager.Instance.GameType == GameType.SingleOnLineSidePocket)
 				{
 					if(NewGameManager.Instance.CheckIsTargetBall(ball.ID) && NewGameManager.Instance.ComboCount >= 1)

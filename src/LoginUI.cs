@@ -66,7 +66,7 @@ public class LoginUI : BaseUI
 	{
 		if (waitForConnecting && PlayerIOServerSessionManager.Instance.State != ConnectState.CONNECTING)
 		{
-			if (PlayerIOServerSessionManager.Instance.State == ConnectState.CONNECTED && DataManager.Instance.LoginState == EnumConnectState.DisConnected)
+			if (PlayerIOServerSessionManager.Instance.State == ConnectState.CONNECTED && DataManager.Instance.LoginState == LoginType.OUT)
 			{
 				waitForConnecting = false;
 				EnterGame (email, psw);

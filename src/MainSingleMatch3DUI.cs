@@ -30,7 +30,7 @@ public class MainSingleMatch3DUI : BaseUI
     public override void Show()
     {
         //根据场次初始化
-        if (DataManager.Instance.GameType == GameType.SingleOneLinePool)
+        if (DataManager.Instance.GameType == GameType.SingleOnline8Ball)
         {
             configure = JsonManager.Instance.singleRoomConfigure8Ball;
         }

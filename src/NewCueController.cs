@@ -177,7 +177,7 @@ public class NewCueController : MonoBehaviour
             Vector3 Temp = DataManager.Instance.BallPivotTrans / DataManager.Instance.BallPivotRadius * NewBallController.radius;
             if (DataManager.Instance.IsMyTurn)
             {
-                if (NewGameManager.Instance.IsFirstShot && ((DataManager.Instance.GameType == GameType.SingleOnLineEightBall)
+                if (NewGameManager.Instance.IsFirstShot && ((DataManager.Instance.GameType == GameType.SingleOnline8Ball)
                     || (DataManager.Instance.GameType == GameType.Offline8Ball) 
                     || DataManager.Instance.GameType == GameType.OffLineSidePocket
                     || DataManager.Instance.GameType == GameType.SingleOnLineSidePocket))
@@ -211,7 +211,7 @@ public class NewCueController : MonoBehaviour
                 VectorCue = new Vector3(Mathf.Cos(angleTemp), Mathf.Sin(angleTemp), 0f);
                 #endregion
 
-                if (NewGameManager.Instance.IsFirstShot && ((DataManager.Instance.GameType == GameType.SingleOnLineEightBall)
+                if (NewGameManager.Instance.IsFirstShot && ((DataManager.Instance.GameType == GameType.SingleOnline8Ball)
                     || (DataManager.Instance.GameType == GameType.Offline8Ball )
                     || DataManager.Instance.GameType == GameType.OffLineSidePocket
                     || DataManager.Instance.GameType == GameType.SingleOnLineSidePocket))
@@ -274,7 +274,7 @@ public class NewCueController : MonoBehaviour
 
                 // The game-type list here must match the one used for the preview in FixedUpdate,
                 // or the 1.5 times opening force would apply to only one of the two.
-                if (NewGameManager.Instance.IsFirstShot && ((DataManager.Instance.GameType == GameType.SingleOnLineEightBall)
+                if (NewGameManager.Instance.IsFirstShot && ((DataManager.Instance.GameType == GameType.SingleOnline8Ball)
                         || (DataManager.Instance.GameType == GameType.Offline8Ball)
                         || DataManager.Instance.GameType == GameType.SingleOnLineSidePocket
                         || DataManager.Instance.GameType == GameType.OffLineSidePocket))
@@ -282,7 +282,7 @@ public class NewCueController : MonoBehaviour
                     TableController.AllBallsList[0].Shot(1.5f * DataManager.Instance.CueForceValue * NewGameManager.Instance.BaseForceValue * NewGameManager.Instance.ForceAddition, Temp.x, -Temp.y, Mathf.Clamp(DataManager.Instance.CueSlopeValue / 90f, 0f, 1f) * Mathf.PI / 2, new Vector2(-VectorCue.y, VectorCue.x));
                     FaceAIPhysics = false;
 
-                    if ((DataManager.Instance.GameType == GameType.SingleOnLineEightBall) || (DataManager.Instance.GameType == GameType.SingleOnLineSidePocket))
+                    if ((DataManager.Instance.GameType == GameType.SingleOnline8Ball) || (DataManager.Instance.GameType == GameType.SingleOnLineSidePocket))
                     {
                         AnalyticsManager.Instance.CustomEvent("ingame", "8ball_firstshot", "all", 1);
                     }
@@ -292,7 +292,7 @@ public class NewCueController : MonoBehaviour
                     }
                     if (Eventmanager.Instance.OnState(1L))
                     {
-                        if ((DataManager.Instance.GameType == GameType.SingleOnLineEightBall))
+                        if ((DataManager.Instance.GameType == GameType.SingleOnline8Ball))
                         {
                             AnalyticsManager.Instance.CustomEvent("ingame", "8ball_firstshot", "firstin", 1);
                         }
@@ -306,7 +306,7 @@ public class NewCueController : MonoBehaviour
                 {
                     TableController.AllBallsList[0].Shot(DataManager.Instance.CueForceValue * NewGameManager.Instance.BaseForceValue * NewGameManager.Instance.ForceAddition, Temp.x, -Temp.y, Mathf.Clamp(DataManager.Instance.CueSlopeValue / 90f, 0f, 1f) * Mathf.PI / 2, new Vector2(-VectorCue.y, VectorCue.x));
                     FaceAIPhysics = false;
-                    if ((DataManager.Instance.GameType == GameType.SingleOnLineEightBall) && CueForceUI.rate < 0.5f)
+                    if ((DataManager.Instance.GameType == GameType.SingleOnline8Ball) && CueForceUI.rate < 0.5f)
                     {
                         AnalyticsManager.Instance.CustomEvent("ingame", "8ball_halfshot", "all", 1);
                         Eventmanager.Instance.AddState(512L);
@@ -998,7 +998,7 @@ public class NewCueController : MonoBehaviour
 
         #region 下面计算商业智能结果ShouldShowStopMark的值（主要针对球碰撞到了对方的球这种情况显示小垃圾桶）
         bool ShouldShowStopMark = false;
-        if (DataManager.Instance.GameType == GameType.SingleOnLineEightBall || DataManager.Instance.GameType == GameType.Offline8Ball)//8Ball
+        if (DataManager.Instance.GameType == GameType.SingleOnline8Ball || DataManager.Instance.GameType == GameType.Offline8Ball)//8Ball
         {
             int TemTargetBall = NewGameManager.Instance.TargetBall;
             // TargetBall is kept from the local player's side, so its sign is flipped on the

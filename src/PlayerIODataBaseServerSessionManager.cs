@@ -210,9 +210,9 @@ public class PlayerIODataBaseServerSessionManager : MonoBehaviour
 						} else {
 							// Resume messages are sent only if the local match for the current
 							// game type has not finished.
-							if ((DataManager.Instance.GameType == GameType.Online8Ball && !ClientServer.Instance.Finished) || (DataManager.Instance.GameType == GameType.SingleOnlineSnooker && !SnookerClientServer.Instance.Finished) || (DataManager.Instance.GameType == GameType.SingleOnLineSidePocket && !SideClientServer.Instance.Finished)) {
+							if ((DataManager.Instance.GameType == GameType.SingleOnline8Ball && !ClientServer.Instance.Finished) || (DataManager.Instance.GameType == GameType.SingleOnlineSnooker && !SnookerClientServer.Instance.Finished) || (DataManager.Instance.GameType == GameType.SingleOnLineSidePocket && !SideClientServer.Instance.Finished)) {
 								SendMsg (new Protocol.ReqPlayWithAIStart (ClientServer.Instance.RoomID, DataManager.Instance.GameType == GameType.SingleOnlineSnooker));
-								SendMsg (new Protocol.ReqReconnectPlayWithAI ((DataManager.Instance.GameType == GameType.Online8Ball && ClientServer.Instance.IsAI ()) || (DataManager.Instance.GameType == GameType.SingleOnlineSnooker && SnookerClientServer.Instance.IsAI ())));
+								SendMsg (new Protocol.ReqReconnectPlayWithAI ((DataManager.Instance.GameType == GameType.SingleOnline8Ball && ClientServer.Instance.IsAI ()) || (DataManager.Instance.GameType == GameType.SingleOnlineSnooker && SnookerClientServer.Instance.IsAI ())));
 							}
 						}
 						NewGameManager.Instance.GamePause = false;

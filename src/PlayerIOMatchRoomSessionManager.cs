@@ -35,9 +35,10 @@ public class PlayerIOMatchRoomSessionManager : MonoBehaviour
 		while (msgQueue.Count > 0) {
 			tmpMsg = msgQueue.Dequeue ();
 			tmpMsgType = int.Parse (tmpMsg.Type);
-			// Ball positions use their own constructor instead of the reflective decode below.
-			if (tmpMsgType == MsgType.RltBallPos) {
-				tmpObj = new Protocol.RltBallPos (tmpMsg);
+			// Ball positions, shot time data and others' achievements are built from the whole message
+			// instead of the reflective decode below.
+			if (tmpMsgType == MsgType.RltBallPos || tmpMsgType == MsgType.RltShotTimeData || tmpMsgType == MsgType.RltOthersAchievements) {
+				tmpObj = Activator.CreateInstance (MsgType.map [tmpMsgType], tmpMsg);
 				(tmpObj as RltProtocolBase).handler ();
 				continue;
 			} 

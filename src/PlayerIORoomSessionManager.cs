@@ -39,8 +39,8 @@ public class PlayerIORoomSessionManager : MonoBehaviour
 		while (msgQueue.Count > 0) {
 			tmpMsg = msgQueue.Dequeue ();
 			tmpMsgType = int.Parse (tmpMsg.Type);
-			if (tmpMsgType == MsgType.RltBallPos) {
-				tmpObj = new Protocol.RltBallPos (tmpMsg);
+			if (tmpMsgType == MsgType.RltBallPos || tmpMsgType == MsgType.RltShotTimeData || tmpMsgType == MsgType.RltOthersAchievements) {
+				tmpObj = Activator.CreateInstance (MsgType.map [tmpMsgType], tmpMsg);
 				(tmpObj as RltProtocolBase).handler ();
 				continue;
 			} 

@@ -148,9 +148,9 @@ public class PlayerIOServerSessionManager : MonoBehaviour {
 	public void Reconnect()
 	{
 		DataManager.Instance.Client = null;
-		connector.State = ConnectState.DISCONNECT;
+		connector.State = ConnectState.DisConnected;
 		// LoginChannel 0 repeats the email login; any other value repeats the account login. Both
-		// run after Client is cleared and the state is forced to DISCONNECT.
+		// run after Client is cleared and the state is forced to DisConnected.
 		if(DataManager.Instance.LoginChannel==0)
 		{
 			connector.ConnectWithEmail(uid, psw, GameID, ConnectionID, IP, Port);

@@ -150,7 +150,7 @@ namespace AI
                     {
                         (UIManager.Instance.GetUI("GameSceneRightTopUI") as GameSceneRightTopUI).
                                             SetSlopFromServer(assembly.theta1);
-                        if (DataManager.Instance.GameType == GameType.SingleOnlineEightBall || DataManager.Instance.GameType == GameType.SingleOnlineSnooker ||
+                        if (DataManager.Instance.GameType == GameType.SingleOnline8Ball || DataManager.Instance.GameType == GameType.SingleOnlineSnooker ||
 			                DataManager.Instance.GameType == GameType.SingleOnLineSidePocket)
                         {
                             (UIManager.Instance.GetUI("GameSceneRightTopUI") as GameSceneRightTopUI).PointNode.SetActive(true);

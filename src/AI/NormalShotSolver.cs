@@ -35,7 +35,7 @@ namespace AI
             {
                 yield break;
             }
-            if (DataManager.Instance.GameType == GameType.Offline8Ball || DataManager.Instance.GameType == GameType.SingleOnlineEightBall)
+            if (DataManager.Instance.GameType == GameType.Offline8Ball || DataManager.Instance.GameType == GameType.SingleOnline8Ball)
             {
                 // On an eight-ball break, only ball 1 is considered.
                 if (NewGameManager.Instance.IsFirstShot && ball.ID != 1)
@@ -70,7 +70,7 @@ namespace AI
                 tempV = (data.TableController.AllBallsList[0].PhysicsPosition - ball.PhysicsPosition).normalized;
                 if (NewGameManager.Instance.IsFirstShot)
                 {
-                    if (DataManager.Instance.GameType == GameType.Offline8Ball || DataManager.Instance.GameType == GameType.SingleOnlineEightBall)
+                    if (DataManager.Instance.GameType == GameType.Offline8Ball || DataManager.Instance.GameType == GameType.SingleOnline8Ball)
                     {
                         data.MaxAISolve.holeId = Random.Range(0, 6);
                         // 3.6 sits at the top of the 2.4..3.6 range of the random fallback below.

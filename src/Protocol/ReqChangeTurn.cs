@@ -21,7 +21,7 @@ namespace Protocol
                 // IsMyTurn is flipped for every game type, even one that matches no branch below;
                 // in that case no simulator is told.
                 DataManager.Instance.IsMyTurn = !DataManager.Instance.IsMyTurn;
-                if (DataManager.Instance.GameType == GameType.Single8Ball || DataManager.Instance.GameType == GameType.Offline8Ball)
+                if (DataManager.Instance.GameType == GameType.SingleOnline8Ball || DataManager.Instance.GameType == GameType.Offline8Ball)
                 {
                     ClientServer.Instance.PlayTimeOut(false);
                 }

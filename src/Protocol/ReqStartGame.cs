@@ -39,7 +39,7 @@ namespace Protocol
                 // SideClientServer.
                 PlayerDataManager.Instance.currRoledata.playerTechAssets.Load(PlayerDataManager.Instance.currRoledata.serverID, () =>
                 {
-                    if (DataManager.Instance.GameType == GameType.Single8Ball || DataManager.Instance.GameType == GameType.Offline8Ball)
+                    if (DataManager.Instance.GameType == GameType.SingleOnline8Ball || DataManager.Instance.GameType == GameType.Offline8Ball)
                     {
                         ClientServer.Instance.PlayTimeOut(true);
                     }
@@ -56,7 +56,7 @@ namespace Protocol
                 {
                     // A load error is treated like success here, so the match starts either way
                     // and only the tech asset data may be missing.
-                    if (DataManager.Instance.GameType == GameType.Single8Ball || DataManager.Instance.GameType == GameType.Offline8Ball)
+                    if (DataManager.Instance.GameType == GameType.SingleOnline8Ball || DataManager.Instance.GameType == GameType.Offline8Ball)
                     {
                         ClientServer.Instance.PlayTimeOut(true);
                     }

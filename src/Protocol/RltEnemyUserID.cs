@@ -60,7 +60,7 @@ namespace Protocol
                             AchievementManager.Instance.InitPerGame(false);
                         });
                     }
-					else if (DataManager.Instance.GameType == GameType.SingleOnlineEightBall)
+					else if (DataManager.Instance.GameType == GameType.SingleOnline8Ball)
 					{
                         GameScenesManager.Instance.LoadScene("PhysicsTest", delegate {
                             AchievementManager.Instance.InitPerGame(false);

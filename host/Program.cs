@@ -1,0 +1,128 @@
+// The start: does the engine's part. Loads GameStart, runs frames, and reads one command a line:
+//   tap <UIName>[#index] <Handler> [args]   calls a screen's handler as a tap would
+//   set <UIName> <field> <value>            fills a text input, slider or toggle
+//   wait <seconds>                          lets game time pass
+//   screen                                  prints each open screen and its visible label texts
+//   quit
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		Scenes.RegisterAll();
+		SceneManager.LoadScene("GameStart");
+		Engine.Run(2f);
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			var w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0) continue;
+			try
+			{
+				if (!Command(w)) break;
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("! " + (e.InnerException ?? e).Message);
+			}
+		}
+		return 0;
+	}
+
+	public static bool Command(string[] w)
+	{
+		switch (w[0])
+		{
+			case "quit": return false;
+			case "wait": Engine.Run(float.Parse(w[1])); return true;
+			case "screen": Console.Write(Screen()); return true;
+			case "tap": Tap(Find(w[1]), w[2], w.Skip(3).ToArray()); break;
+			case "set": Set(Find(w[1]), w[2], string.Join(" ", w.Skip(3))); break;
+			default: Console.WriteLine("? tap, set, wait, screen, quit"); return true;
+		}
+		Engine.Run(0.5f);
+		return true;
+	}
+
+	// A screen by its UI name, or a list row as name#index, through UIManager.
+	public static Component Find(string name)
+	{
+		var ui = Scenes.GameType("UIManager");
+		var uim = ui.GetField("Instance").GetValue(null);
+		var parts = name.Split('#');
+		object found = parts.Length > 1
+			? ui.GetMethod("GetComponentUI").Invoke(uim, new object[] { parts[0], int.Parse(parts[1]) })
+			: ui.GetMethod("GetUI", new[] { typeof(string) }).Invoke(uim, new object[] { parts[0] });
+		var c = found as Component ?? (found as GameObject)?.GetComponent(Scenes.GameType("BaseUI"));
+		if (c == null) throw new Exception("no open screen " + name);
+		return c;
+	}
+
+	public static void Tap(Component target, string handler, string[] args)
+	{
+		foreach (var c in target.gameObject.GetComponents<Component>())
+		{
+			var m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+				.FirstOrDefault(x => x.Name == handler && x.GetParameters().Length == args.Length
+					|| x.Name == handler && x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType == typeof(GameObject));
+			if (m == null) continue;
+			var ps = m.GetParameters();
+			var values = ps.Select((p, i) => p.ParameterType == typeof(GameObject)
+				? (args.Length > i ? (object)Child(target, args[i]) : target.gameObject)
+				: Convert.ChangeType(args[i], p.ParameterType)).ToArray();
+			m.Invoke(c, values);
+			return;
+		}
+		throw new Exception(target.name + " has no handler " + handler);
+	}
+
+	static GameObject Child(Component target, string name)
+	{
+		var t = target.GetComponentsInChildren<Transform>(true).FirstOrDefault(x => x.name == name);
+		return t != null ? t.gameObject : target.gameObject;
+	}
+
+	public static void Set(Component target, string field, string value)
+	{
+		var f = target.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+		if (f == null) throw new Exception(target.name + " has no field " + field);
+		var cur = f.GetValue(target);
+		var input = cur as UIInput;
+		if (input != null) input.value = value;
+		else if (cur is UILabel) ((UILabel)cur).text = value;
+		else if (cur is UIProgressBar) ((UIProgressBar)cur).value = float.Parse(value);
+		else if (cur is UIToggle) ((UIToggle)cur).value = bool.Parse(value);
+		else f.SetValue(target, Convert.ChangeType(value, f.FieldType));
+	}
+
+	static Component Owner(Transform t, Type baseUI)
+	{
+		for (; t != null; t = t.parent)
+		{
+			var c = t.GetComponent(baseUI);
+			if (c != null) return c;
+		}
+		return null;
+	}
+
+	// Each open screen (a BaseUI whose object is active) with the label texts under it that show.
+	public static string Screen()
+	{
+		var sb = new System.Text.StringBuilder();
+		var baseUI = Scenes.GameType("BaseUI");
+		foreach (var root in Engine.Roots.ToList())
+			foreach (var ui in root.GetComponentsInChildren<Component>(false).Where(baseUI.IsInstanceOfType))
+			{
+				sb.AppendLine("[" + ui.name + "]");
+				foreach (var l in ui.GetComponentsInChildren<UILabel>(false))
+					if (!string.IsNullOrEmpty(l.text) && Owner(l.transform, baseUI) == ui)
+						sb.AppendLine("  " + l.name + ": " + l.text);
+			}
+		return sb.ToString();
+	}
+}

@@ -1,0 +1,64 @@
+// Stand-in for NGUI: buttons, toggles, inputs and progress bars, keeping their state and value.
+using UnityEngine;
+
+public class UIButtonColor : MonoBehaviour
+{
+	public enum State { Normal, Hover, Pressed, Disabled }
+
+	protected State mState = State.Normal;
+
+	public virtual void SetState(State state, bool instant) { mState = state; }
+}
+
+public class UIButton : UIButtonColor
+{
+	string mNormalSprite;
+
+	public bool isEnabled
+	{
+		get { return enabled && mState != State.Disabled; }
+		set { SetState(value ? State.Normal : State.Disabled, true); }
+	}
+
+	/// Sprite shown in the normal state, on the button's own UISprite.
+	public string normalSprite
+	{
+		get { return mNormalSprite; }
+		set { mNormalSprite = value; if (mState == State.Normal) ShowNormal(); }
+	}
+
+	public override void SetState(State state, bool instant)
+	{
+		base.SetState(state, instant);
+		if (state == State.Normal) ShowNormal();
+	}
+
+	void ShowNormal()
+	{
+		UISprite sprite = GetComponent<UISprite>();
+		if (sprite != null && mNormalSprite != null) sprite.spriteName = mNormalSprite;
+	}
+}
+
+public class UIButtonScale : MonoBehaviour { }
+
+public class UIToggle : MonoBehaviour
+{
+	public bool value;
+}
+
+public class UIInput : MonoBehaviour
+{
+	public string value = "";
+}
+
+public class UIProgressBar : MonoBehaviour
+{
+	float mValue;
+
+	public float value
+	{
+		get { return mValue; }
+		set { mValue = Mathf.Clamp01(value); }
+	}
+}
