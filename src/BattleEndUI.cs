@@ -731,7 +731,7 @@ public class BattleEndUI : BaseUI
     /// </summary>
     private void SetRewardActivityStartTime()
     {
-        if (DataManager.Instance.LoginState != LoginState.Register)
+        if (DataManager.Instance.IsOldPlayer)
         {
             return;
         }

@@ -61,4 +61,9 @@ public class EventState
 	
 	///输了
 	public const long JUSTLOSE = 262144L;
+
+	///Facebook登录的标记, PopupOfflineUI 与 PopupFriendUI 读取
+	public const long FIRST_LOGIN_FACEBOOK = 524288L;
+	public const long FIRST_LOGIN_FACEBOOK_NEW = 1048576L;
+	public const long FACEBOOK_ALREADY_LOGIN_NEW = 2097152L;
 }

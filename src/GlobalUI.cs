@@ -37,13 +37,13 @@ public class GlobalUI : MonoBehaviour
         TwentyEightClient.instance.clientMaps[0] = middleClient;
         TwentyEightClient.instance.clientMaps[1] = leftClient;
         TwentyEightClient.instance.clientMaps[2] = rightClient;
-        // Runs the setup that was deferred until the scene loaded; it throws if no room message
-        // came before.
-        TwentyEightClient.instance.ClientInitialize();
         jackpot.ReUse();
         buttons.SetActive(false);
         round.currendRound = 0;
         round.maxRound = 10;
+        // Runs the setup that was deferred until the scene loaded, after the resets so a rejoin
+        // keeps the pot it restores; it throws if no room message came before.
+        TwentyEightClient.instance.ClientInitialize();
     }
 
     public void StartGame()

@@ -66,7 +66,7 @@ public class LoginUI : BaseUI
 	{
 		if (waitForConnecting && PlayerIOServerSessionManager.Instance.State != ConnectState.CONNECTING)
 		{
-			if (PlayerIOServerSessionManager.Instance.State == ConnectState.CONNECTED && DataManager.Instance.LoginState == LoginType.OUT)
+			if (PlayerIOServerSessionManager.Instance.State == ConnectState.CONNECTED && DataManager.Instance.LoginState == LoginType.IN)
 			{
 				waitForConnecting = false;
 				EnterGame (email, psw);

@@ -110,7 +110,7 @@ public class PlayerIODataBaseServerSessionManager : MonoBehaviour
 		NewGameManager.Instance.IsDisconnect = false;
 			// Before login has finished, a failed join shows the login-failed screen. After login,
 			// the player may retry or log out.
-			if (DataManager.Instance.LoginState != LoginState.Finished) {
+			if (DataManager.Instance.LoginState != LoginType.IN) {
 				if (UIManager.Instance.ContainsUI ("LoginUI")) {
 					(UIManager.Instance.GetUI ("LoginUI") as LoginUI).HideBtn ();
 				}

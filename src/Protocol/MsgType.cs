@@ -123,11 +123,26 @@ public static class MsgType
 	public const int RltVipLevelUp = 113;
 	public const int RltWhiteBallPosition = 114;
 	public const int RltWinABox = 115;
+	public const int Req28Call = 116;
+	public const int Req28Raise = 117;
+	public const int Req28Fold = 118;
+	public const int Req28ShowScore = 119;
+	public const int Rlt28Call = 120;
+	public const int Rlt28ChangeTurn = 121;
+	public const int Rlt28Fold = 122;
+	public const int Rlt28GoRoomGaming = 123;
+	public const int Rlt28GoRoomStart = 124;
+	public const int Rlt28PlayerComeIn = 125;
+	public const int Rlt28PlayerLeave = 126;
+	public const int Rlt28Raise = 127;
+	public const int Rlt28Result = 128;
+	public const int Rlt28ShowScore = 129;
+	public const int Rlt28StartGame = 130;
 
 	/// <summary>
 	/// Time.time of the last send of each code, read by the request throttles; 0 until sent.
 	/// </summary>
-	public static float[] lastTime = new float[116];
+	public static float[] lastTime = new float[131];
 
 	/// <summary>
 	/// Reply class of each Rlt code. RltBallPos, RltShotTimeData and RltOthersAchievements are built
@@ -199,5 +214,16 @@ public static class MsgType
 		map[RltVipLevelUp] = typeof(Protocol.RltVipLevelUp);
 		map[RltWhiteBallPosition] = typeof(Protocol.RltWhiteBallPosition);
 		map[RltWinABox] = typeof(Protocol.RltWinABox);
+		map[Rlt28Call] = typeof(Protocol.Rlt28Call);
+		map[Rlt28ChangeTurn] = typeof(Protocol.Rlt28ChangeTurn);
+		map[Rlt28Fold] = typeof(Protocol.Rlt28Fold);
+		map[Rlt28GoRoomGaming] = typeof(Protocol.Rlt28GoRoomGaming);
+		map[Rlt28GoRoomStart] = typeof(Protocol.Rlt28GoRoomStart);
+		map[Rlt28PlayerComeIn] = typeof(Protocol.Rlt28PlayerComeIn);
+		map[Rlt28PlayerLeave] = typeof(Protocol.Rlt28PlayerLeave);
+		map[Rlt28Raise] = typeof(Protocol.Rlt28Raise);
+		map[Rlt28Result] = typeof(Protocol.Rlt28Result);
+		map[Rlt28ShowScore] = typeof(Protocol.Rlt28ShowScore);
+		map[Rlt28StartGame] = typeof(Protocol.Rlt28StartGame);
 	}
 }

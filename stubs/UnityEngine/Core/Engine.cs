@@ -59,7 +59,7 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			Time.realtimeSinceStartup += dt;
 			if (pendingScene != null) LoadPending();
-			foreach (var mb in Snapshot()) if (!mb.started && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start", null, false); }
+			foreach (var mb in Snapshot()) if (!mb.started && !mb.destroyed && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start", null, false); }
 			fixedDue += Time.deltaTime;
 			for (float frameDelta = Time.deltaTime; Time.fixedDeltaTime > 0f && fixedDue >= Time.fixedDeltaTime; fixedDue -= Time.fixedDeltaTime)
 			{
@@ -126,7 +126,7 @@ namespace UnityEngine
 			var m = Find(mb.GetType(), name, arg != null);
 			if (m == null) { Debug.LogError("Method " + name + " not found on " + mb.GetType().Name); return null; }
 			try { return m.Invoke(mb, m.GetParameters().Length == 1 ? new[] { arg } : null); }
-			catch (TargetInvocationException e) { Fail(e.InnerException.ToString()); return null; }
+			catch (Exception e) { Fail((e.InnerException ?? e).ToString()); return null; }
 		}
 
 		/// Calls a message if the behaviour has it; an IEnumerator result runs as a coroutine. Returns whether it had it.
@@ -139,7 +139,7 @@ namespace UnityEngine
 				var r = m.Invoke(mb, m.GetParameters().Length == 1 ? new[] { arg } : null) as IEnumerator;
 				if (r != null) StartCoroutine(mb, r, name);
 			}
-			catch (TargetInvocationException e) { Fail(e.InnerException.ToString()); }
+			catch (Exception e) { Fail((e.InnerException ?? e).ToString()); }
 			return true;
 		}
 
@@ -370,14 +370,15 @@ namespace UnityEngine
 		{
 			Type t;
 			if (scriptTypes.TryGetValue(name, out t)) return t;
-			foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type[] types;
-				try { types = asm.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
-				t = types.FirstOrDefault(x => x.Name == name && typeof(MonoBehaviour).IsAssignableFrom(x) && !x.IsAbstract && !x.IsGenericTypeDefinition);
-				if (t != null) break;
-			}
-			return scriptTypes[name] = t;
+			t = AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types)
+				.Where(x => x.Name == name && typeof(MonoBehaviour).IsAssignableFrom(x) && !x.IsAbstract && !x.IsGenericTypeDefinition)
+				.OrderBy(x => x.Namespace != null).FirstOrDefault();
+			if (t != null) scriptTypes[name] = t;
+			return t;
+		}
+		static Type[] Types(Assembly asm)
+		{
+			try { return asm.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); }
 		}
 
 		/// A prefab asset: a template object (not in the scene) named by the path's last segment, carrying the script of that name.

@@ -6,7 +6,7 @@ namespace UnityEngine
 		public readonly string url;
 		public bool isDone { get { return true; } }
 		public override bool keepWaiting { get { return !isDone; } }
-		public string error { get { return "no network"; } }
+		public string error { get { return "no network"; } } public string text { get { return ""; } }
 		// As the engine does for a failed download, a blank texture.
 		public Texture2D texture { get { return new Texture2D { name = url }; } }
 
