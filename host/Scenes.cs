@@ -31,11 +31,10 @@ public static class Scenes
 		if (!EventListenerManager.Instance)
 		{
 			Make("EventListenerManager", "EventListenerManager", "PlayerIOServerSessionManager", "PlayerIODataBaseServerSessionManager",
-				"PlayerIORoomSessionManager", "PlayerIOMatchRoomSessionManager", "FacebookHandler", "GoogleIABEventListener", "StoreKitListener");
+				"PlayerIORoomSessionManager", "PlayerIOMatchRoomSessionManager", "FacebookHandler", "GoogleIABEventListener", "StoreKitListener", "JsonManager");
 			Make("AndoridEventLisener", "AndoridEventLisener");
 		}
 		Make("UIRoot", "UIManager");
-		Make("JsonManager", "JsonManager");
 		Make("GameStartSceneLuncher", "GameStartSceneLuncher");
 		Make("tutorialCamera", "tutorialCamera");
 	}

@@ -10,6 +10,8 @@ public class UIButtonColor : MonoBehaviour
 	public virtual void SetState(State state, bool instant) { mState = state; }
 }
 
+// a button is drawn by a sprite on its own object
+[UnityEngine.RequireComponent(typeof(UISprite))]
 public class UIButton : UIButtonColor
 {
 	string mNormalSprite;

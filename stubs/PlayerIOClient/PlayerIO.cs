@@ -35,9 +35,13 @@ namespace PlayerIOClient
 		/// <summary>Connects a guest or social user id, creating the user on first use.</summary>
 		public static void Connect(string gameId, string connectionId, string userId, string auth, string partnerId, Callback<Client> success, Callback<PlayerIOError> error)
 		{
-			if (string.IsNullOrEmpty(userId)) { PlayerIOError.Report(error, ErrorCode.UnknownUser, "No user id"); return; }
-			if (!Server.Users.ContainsKey(userId)) Server.Users[userId] = new Server.User();
-			success(new Client(userId));
+			// a server answers after a network round trip
+			UnityEngine.SdkCallbacks.Later(() =>
+			{
+				if (string.IsNullOrEmpty(userId)) { PlayerIOError.Report(error, ErrorCode.UnknownUser, "No user id"); return; }
+				if (!Server.Users.ContainsKey(userId)) Server.Users[userId] = new Server.User();
+				success(new Client(userId));
+			}, 1f);
 		}
 
 		/// <summary>Host/test-facing: forgets users, rooms and progress and reloads the seed.</summary>
@@ -50,21 +54,29 @@ namespace PlayerIOClient
 
 		public void SimpleRegister(string gameId, string username, string password, string email, Callback<Client> success, Callback<PlayerIOError> error)
 		{
-			if (string.IsNullOrEmpty(username) || string.IsNullOrEmpty(password)) { PlayerIOError.Report(error, ErrorCode.GeneralError, "Username and password are required"); return; }
-			string id = "simple" + username;
-			if (Server.Users.ContainsKey(id) || (!string.IsNullOrEmpty(email) && Server.FindByEmail(email) != null)) { PlayerIOError.Report(error, ErrorCode.UserExists, "User already exists: " + username); return; }
-			Server.Users[id] = new Server.User { Password = password, Email = email };
-			success(new Client(id));
+			// a server answers after a network round trip
+			UnityEngine.SdkCallbacks.Later(() =>
+			{
+				if (string.IsNullOrEmpty(username) || string.IsNullOrEmpty(password)) { PlayerIOError.Report(error, ErrorCode.GeneralError, "Username and password are required"); return; }
+				string id = "simple" + username;
+				if (Server.Users.ContainsKey(id) || (!string.IsNullOrEmpty(email) && Server.FindByEmail(email) != null)) { PlayerIOError.Report(error, ErrorCode.UserExists, "User already exists: " + username); return; }
+				Server.Users[id] = new Server.User { Password = password, Email = email };
+				success(new Client(id));
+			}, 1f);
 		}
 
 		/// <summary>Logs in a simple user by username or email.</summary>
 		public void SimpleConnect(string gameId, string usernameOrEmail, string password, Callback<Client> success, Callback<PlayerIOError> error)
 		{
-			string id = Server.Users.ContainsKey("simple" + usernameOrEmail) ? "simple" + usernameOrEmail : Server.FindByEmail(usernameOrEmail);
-			Server.User user;
-			if (id == null || !Server.Users.TryGetValue(id, out user) || user.Password == null) { PlayerIOError.Report(error, ErrorCode.UnknownUser, "Unknown user: " + usernameOrEmail); return; }
-			if (user.Password != password) { PlayerIOError.Report(error, ErrorCode.InvalidPassword, "Wrong password"); return; }
-			success(new Client(id));
+			// a server answers after a network round trip
+			UnityEngine.SdkCallbacks.Later(() =>
+			{
+				string id = Server.Users.ContainsKey("simple" + usernameOrEmail) ? "simple" + usernameOrEmail : Server.FindByEmail(usernameOrEmail);
+				Server.User user;
+				if (id == null || !Server.Users.TryGetValue(id, out user) || user.Password == null) { PlayerIOError.Report(error, ErrorCode.UnknownUser, "Unknown user: " + usernameOrEmail); return; }
+				if (user.Password != password) { PlayerIOError.Report(error, ErrorCode.InvalidPassword, "Wrong password"); return; }
+				success(new Client(id));
+			}, 1f);
 		}
 	}
 

@@ -412,6 +412,15 @@ namespace UnityEngine
 					f.SetValue(c, arr);
 				}
 				else if (Wireable(ft) && (value == null || !(Object)value)) f.SetValue(c, Blank(c, f.Name, ft, depth));
+				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && Wireable(ft.GetGenericArguments()[0]) && (value == null || ((System.Collections.IList)value).Count == 0))
+				{
+					var list = (System.Collections.IList)Activator.CreateInstance(ft);
+					for (int i = 0; i < 10; i++) list.Add(Blank(c, f.Name, ft.GetGenericArguments()[0], depth));
+					f.SetValue(c, list);
+				}
+				// the serializer gives other arrays and lists empty, not null
+				else if (value == null && ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+				else if (value == null && ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
 			}
 		}
 		static bool Wireable(Type t)

@@ -36,6 +36,9 @@ namespace UnityEngine
 		void Attach(Component c) { c.go = this; components.Add(c); }
 		public Component AddComponent(Type type)
 		{
+			// as the engine does, the components a type requires come first
+			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+				if (GetComponent(r.type) == null) AddComponent(r.type);
 			var c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			if (live && c is MonoBehaviour mb)

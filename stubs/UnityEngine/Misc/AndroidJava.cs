@@ -7,8 +7,10 @@ namespace UnityEngine
 
 		public AndroidJavaObject(string className) { this.className = className; }
 
-		public T Call<T>(string methodName, params object[] args) { Debug.Log(className + "." + methodName); return default(T); }
+		public T Call<T>(string methodName, params object[] args) { Debug.Log(className + "." + methodName); return Nothing<T>(); }
 		public void CallStatic(string methodName, params object[] args) { Debug.Log(className + "." + methodName); }
-		public T CallStatic<T>(string methodName, params object[] args) { Debug.Log(className + "." + methodName); return default(T); }
+		public T CallStatic<T>(string methodName, params object[] args) { Debug.Log(className + "." + methodName); return Nothing<T>(); }
+		// no answer: an empty string for text, the default otherwise
+		static T Nothing<T>() { return typeof(T) == typeof(string) ? (T)(object)"" : default(T); }
 	}
 }

@@ -7,12 +7,13 @@ namespace UnityEngine
 	internal class SdkCallbacks : MonoBehaviour
 	{
 		static SdkCallbacks runner;
-		static readonly List<Action> queue = new List<Action>();
+		static readonly List<KeyValuePair<float, Action>> queue = new List<KeyValuePair<float, Action>>();
 
 		// The runner of this engine run; it compares == null once the engine is reset, which ends SDK sessions too.
 		internal static SdkCallbacks Session { get { return runner; } }
 
-		internal static void Later(Action answer)
+		// delay: seconds of game time before the answer, as a network round trip takes
+		internal static void Later(Action answer, float delay = 0f)
 		{
 			if (runner == null)
 			{
@@ -22,17 +23,13 @@ namespace UnityEngine
 				DontDestroyOnLoad(go);
 				runner = go.AddComponent<SdkCallbacks>();
 			}
-			queue.Add(answer);
+			queue.Add(new KeyValuePair<float, Action>(Time.time + delay, answer));
 		}
 
 		void Update()
 		{
-			for (int n = queue.Count; n > 0 && queue.Count > 0; n--)
-			{
-				Action answer = queue[0];
-				queue.RemoveAt(0);
-				answer();
-			}
+			foreach (var answer in queue.ToArray())
+				if (answer.Key <= Time.time && queue.Remove(answer)) answer.Value();
 		}
 	}
 }
