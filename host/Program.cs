@@ -14,6 +14,9 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
+		// --social-user <id>: the social SDK's signed-in user (signed out without it)
+		int u = Array.IndexOf(args, "--social-user");
+		if (u >= 0) Facebook.Unity.FB.StandInUserId = args[u + 1];
 		Scenes.RegisterAll();
 		SceneManager.LoadScene("GameStart");
 		Engine.Run(2f);
