@@ -37,5 +37,6 @@ public static class Scenes
 		Make("UIRoot", "UIManager");
 		Make("GameStartSceneLuncher", "GameStartSceneLuncher");
 		Make("tutorialCamera", "tutorialCamera");
+		Make("FindAllUILabel", "FindAllUILabel");
 	}
 }

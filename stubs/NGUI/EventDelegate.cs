@@ -1,17 +1,26 @@
 // Stand-in for NGUI: EventDelegate, a callback kept in a list and run when the list is executed.
+using System;
 using System.Collections.Generic;
+using UnityEngine;
 
+[Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
 	Callback mCallback;
+	// a link the editor saved: a method of a script, by name
+	[SerializeField] MonoBehaviour mTarget;
+	[SerializeField] string mMethodName;
 
+	public EventDelegate() { }
 	public EventDelegate(Callback call) { mCallback = call; }
+	internal EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
 
 	public void Execute()
 	{
 		if (mCallback != null) mCallback();
+		else if (mTarget) Engine.Call(mTarget, mMethodName, null, false);
 	}
 
 	/// Adds the callback unless the list holds it already; returns the entry that runs it.

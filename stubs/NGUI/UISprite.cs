@@ -21,7 +21,9 @@ public class UISprite : UIBasicSprite
 public class UITexture : UIBasicSprite
 {
 	public Texture mainTexture;
-	public Material material;
+	Material mat;
+	// one the editor built carries the material it was given
+	public Material material { get { if (mat == null && gameObject.blank) mat = new Material(); return mat; } set { mat = value; } }
 	public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
 }
 

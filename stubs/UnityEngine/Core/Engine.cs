@@ -299,7 +299,7 @@ namespace UnityEngine
 
 		static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
 		{
-			var g = new GameObject(src.name) { tag = src.tag, layer = src.layer, self = src.self };
+			var g = new GameObject(src.name) { tag = src.tag, layer = src.layer, self = src.self, blank = src.blank };
 			map[src] = g;
 			map[src.transform] = g.transform;
 			foreach (var c in src.components) if (!(c is Transform)) map[c] = g.AddComponent(c.GetType());
@@ -381,23 +381,56 @@ namespace UnityEngine
 			try { return asm.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); }
 		}
 
-		/// A prefab asset: a template object (not in the scene) named by the path's last segment, carrying the script of that name.
+		/// A prefab asset: a template object (not in the scene) named by the path's last segment, carrying the script of that name (or that name + "Controller").
 		internal static GameObject Prefab(string name)
 		{
 			bool was = assetMode;
 			assetMode = true;
 			try
 			{
-				var g = new GameObject(name);
-				var type = ScriptType(name);
-				if (type != null) Wire(g.AddComponent(type));
+				var g = new GameObject(name) { blank = true }; // built in the editor, as its wired children
+				var type = ScriptType(name) ?? ScriptType(name + "Controller"); // "NewBall" carries NewBallController
+				if (type != null) Saved(Wire(g.AddComponent(type)), name);
 				return g;
 			}
 			finally { assetMode = was; }
 		}
 
 		/// Fills the null serialized Component/GameObject references of a game script with blank children, as the editor's wiring would.
-		public static void Wire(Component c) { Wire(c, 0); }
+		public static Component Wire(Component c) { Wire(c, 0); return c; }
+
+		/// Values the editor saved in a prefab, from Resources/PrefabValues/<name>.json: a field's value (a child's own values), or for a list or
+		/// array of children its length or its entries' values; entries beyond the length are removed.
+		static void Saved(Component c, string name)
+		{
+			var file = Path.Combine(ResourcesPath, "PrefabValues", name + ".json");
+			if (File.Exists(file)) Saved(c, Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file)));
+		}
+		static void Saved(Component c, Newtonsoft.Json.Linq.JObject values)
+		{
+			foreach (var p in values.Properties())
+			{
+				var f = SerializedFields(c.GetType(), typeof(MonoBehaviour)).First(x => x.Name == p.Name);
+				var list = f.GetValue(c) as IList;
+				var entry = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments().FirstOrDefault();
+				if (f.GetValue(c) is Component && p.Value is Newtonsoft.Json.Linq.JObject) { Saved((Component)f.GetValue(c), (Newtonsoft.Json.Linq.JObject)p.Value); continue; } // a child's own values
+				if (list == null || !Wireable(entry) || p.Value.Type == Newtonsoft.Json.Linq.JTokenType.String) { f.SetValue(c, p.Value.ToObject(f.FieldType)); continue; }
+				var entries = p.Value as Newtonsoft.Json.Linq.JArray;
+				int n = entries != null ? entries.Count : (int)p.Value;
+				var kept = list.Cast<object>().Take(n).ToList();
+				while (kept.Count < n) kept.Add(Blank(c, f.Name, f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0], 1));
+				foreach (var gone in list.Cast<object>().Skip(n).OfType<Component>()) DestroyNow(gone.gameObject);
+				if (f.FieldType.IsArray)
+				{
+					var arr = Array.CreateInstance(f.FieldType.GetElementType(), kept.Count);
+					for (int i = 0; i < kept.Count; i++) arr.SetValue(kept[i], i);
+					f.SetValue(c, arr);
+				}
+				else { list.Clear(); foreach (var k in kept) list.Add(k); }
+				for (int i = 0; entries != null && i < kept.Count; i++)
+					if (kept[i] is Component && entries[i] is Newtonsoft.Json.Linq.JObject) Saved((Component)kept[i], (Newtonsoft.Json.Linq.JObject)entries[i]);
+			}
+		}
 		static void Wire(Component c, int depth)
 		{
 			if (depth >= 3 || c.GetType().Assembly == typeof(Engine).Assembly) return;
@@ -418,10 +451,25 @@ namespace UnityEngine
 					for (int i = 0; i < 10; i++) list.Add(Blank(c, f.Name, ft.GetGenericArguments()[0], depth));
 					f.SetValue(c, list);
 				}
+				// asset arrays the editor filled (head textures, clips): blank assets
+				else if (ft.IsArray && IsAsset(ft.GetElementType()) && (value == null || ((Array)value).Length == 0))
+				{
+					var arr = Array.CreateInstance(ft.GetElementType(), 10);
+					for (int i = 0; i < arr.Length; i++) { var o = (Object)Activator.CreateInstance(ft.GetElementType()); o.name = f.Name + i; arr.SetValue(o, i); }
+					f.SetValue(c, arr);
+				}
 				// the serializer gives other arrays and lists empty, not null
 				else if (value == null && ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 				else if (value == null && ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+				// the editor links a tween's On Finished to the script's Play<Tween>Finished, e.g. HideOut to PlayHideOutFinished
+				var tween = f.GetValue(c) as UITweener;
+				if (tween && c is MonoBehaviour && c.GetType().GetMethod("Play" + f.Name + "Finished", Type.EmptyTypes) != null)
+					tween.onFinished.Add(new EventDelegate((MonoBehaviour)c, "Play" + f.Name + "Finished"));
 			}
+		}
+		static bool IsAsset(Type t)
+		{
+			return typeof(Object).IsAssignableFrom(t) && !Wireable(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null;
 		}
 		static bool Wireable(Type t)
 		{
@@ -429,7 +477,7 @@ namespace UnityEngine
 		}
 		static Object Blank(Component owner, string name, Type type, int depth)
 		{
-			var g = new GameObject(name);
+			var g = new GameObject(name) { blank = true };
 			g.transform.SetParent(owner.transform, false);
 			if (type == typeof(GameObject)) return g;
 			if (type == typeof(Transform)) return g.transform;

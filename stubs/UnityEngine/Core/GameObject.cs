@@ -9,6 +9,8 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool live, keep, self = true;
+		// made by the editor-wiring stand-in (Engine.Wire), not by a script
+		internal bool blank;
 		public Transform transform { get; private set; }
 		public GameObject gameObject { get { return this; } }
 		public string tag = "Untagged";
@@ -50,7 +52,14 @@ namespace UnityEngine
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
+		public Component GetComponent(Type type)
+		{
+			var found = components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
+			// a blank object stands for one the editor built: it has the engine and toolkit parts its scripts ask for
+			if (found == null && blank && type.Assembly == typeof(GameObject).Assembly && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+				found = AddComponent(type);
+			return found;
+		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
