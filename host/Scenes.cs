@@ -22,6 +22,7 @@ public static class Scenes
 	public static void RegisterAll()
 	{
 		Engine.RegisterScene("GameStart", GameStart);
+		Scene28.Register();
 	}
 
 	// The menu scene. Objects that keep themselves across loads (DontDestroyOnLoad) come with the
@@ -31,7 +32,7 @@ public static class Scenes
 		if (!EventListenerManager.Instance)
 		{
 			Make("EventListenerManager", "EventListenerManager", "PlayerIOServerSessionManager", "PlayerIODataBaseServerSessionManager",
-				"PlayerIORoomSessionManager", "PlayerIOMatchRoomSessionManager", "FacebookHandler", "GoogleIABEventListener", "StoreKitListener", "JsonManager");
+				"PlayerIORoomSessionManager", "PlayerIOMatchRoomSessionManager", "PlayerIOBlackJackRoomSessionManager", "FacebookHandler", "GoogleIABEventListener", "StoreKitListener", "JsonManager");
 			Make("AndoridEventLisener", "AndoridEventLisener");
 		}
 		Make("UIRoot", "UIManager");

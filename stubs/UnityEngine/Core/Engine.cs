@@ -414,6 +414,7 @@ namespace UnityEngine
 				var list = f.GetValue(c) as IList;
 				var entry = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments().FirstOrDefault();
 				if (f.GetValue(c) is Component && p.Value is Newtonsoft.Json.Linq.JObject) { Saved((Component)f.GetValue(c), (Newtonsoft.Json.Linq.JObject)p.Value); continue; } // a child's own values
+				if (p.Value.Type == Newtonsoft.Json.Linq.JTokenType.Null && f.GetValue(c) is Component) DestroyNow(((Component)f.GetValue(c)).gameObject); // left empty in the editor
 				if (list == null || !Wireable(entry) || p.Value.Type == Newtonsoft.Json.Linq.JTokenType.String) { f.SetValue(c, p.Value.ToObject(f.FieldType)); continue; }
 				var entries = p.Value as Newtonsoft.Json.Linq.JArray;
 				int n = entries != null ? entries.Count : (int)p.Value;
