@@ -1,0 +1,202 @@
+using System;
+using PlayerIOClient;
+using UnityEngine;
+using Xunit;
+
+public class EconomyTests
+{
+	// A new player in the menu.
+	static void Menu()
+	{
+		Play.Start();
+		PlayerPrefs.SetInt("TutorialState", 6);
+		Play.Do("tap LoginUI OnPressGuestHandler");
+		Play.Do("wait 3");
+	}
+
+	static string Id { get { return PlayerDataManager.Instance.currRoledata.serverID; } }
+
+	// What the server holds for this player.
+	static DatabaseObject Stored(string table, string key = null)
+	{
+		DatabaseObject found = null;
+		DataManager.Instance.Client.BigDB.Load(table, key ?? Id, o => found = o);
+		return found;
+	}
+
+	// The player's balance as the server would have it from earlier play.
+	static void Has(int cash, long coins)
+	{
+		var db = PlayerIODataBaseServerSessionManager.Instance.MyRoom.PlayerCoinsAssets;
+		db.Set("Cash", cash);
+		db.Set("Coins", coins);
+		db.Save();
+		PlayerDataManager.Instance.currRoledata.playerCoinsAssets.Cash = cash;
+		PlayerDataManager.Instance.currRoledata.playerCoinsAssets.Coins = coins;
+	}
+
+	static T UI<T>(string name) where T : class { return UIManager.Instance.GetUI(name) as T; }
+
+	[Fact]
+	public void ShopSellsCoinsAndBoxesForGemsAndTheBoxGivesAFragment()
+	{
+		Menu();
+		Has(300, 200);
+		Play.Do("tap MainLeftBottomUI OnPressShopPanel");
+		Play.Do("tap ShopUI OnPressGoldHandler");
+		UI<ShopUI>("ShopUI").GoldComponentUIScript[1].OnPressBuyHandler();
+		Assert.Contains("Spend 10 jewels for 1100 coins?", Play.Screen());
+		Play.Do("tap WarnningUI OnPressSureHandler");
+		Play.Do("wait 3"); // the coins count up into the balance
+		Play.Do("tap ShopUI OnPressBoxHanlder");
+		UI<ShopUI>("ShopUI").TreasureComponentUIScript[0].OnPressPurchaseHandler();
+		Play.Do("tap WarnningUI OnPressSureHandler");
+		var coins = Stored("PlayerCoinsAssets");
+		Assert.Equal((1300L, 275, 1), (coins.GetLong("Coins"), coins.GetInt("Cash"), coins.GetInt("Box")));
+		Assert.Contains("coinsLabel: 1,300", Play.Screen());
+
+		Play.Do("tap MainLeftTopUI OnPressTreasurehandler");
+		Play.Do("tap OpenBoxUI OnPressOpenBoxHandler");
+		Play.Do("wait 3");
+		Assert.Equal(0, Stored("PlayerCoinsAssets").GetInt("Box"));
+		Assert.Contains("You got a piece of", Play.Screen());
+		Assert.Single(Stored("PlayerCueFragsAssets").Properties);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void AGemPackNotPaidStaysAnUnpaidOrderAndGivesNothing()
+	{
+		Menu();
+		Play.Do("tap MainLeftBottomUI OnPressShopPanel");
+		Play.Do("tap ShopUI OnPressDiamondHandler");
+		UI<ShopUI>("ShopUI").DiamondScript[0].OnPressBuyHandler();
+		Play.Do("wait 3");
+		var order = Stored("PurchaseOrder", "0");
+		Assert.Equal((Id, "jewel_8", 0), (order.GetString("sid"), order.GetString("productid"), order.GetInt("state")));
+		Assert.Equal(0, Stored("PlayerCoinsAssets").GetInt("Cash"));
+		Assert.Contains("cashLabel: 0", Play.Screen());
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ACueIsBoughtForCoinsThenUsed()
+	{
+		Menu();
+		Has(0, 5000);
+		Play.Do("tap MainLeftBottomUI OnPressCuesHandler");
+		Play.Do("tap ShopCuesComponentUI#0 OnPressBuyCuesHandler");
+		Play.Do("tap WarnningUI OnPressSureHandler");
+		Assert.Equal(4000, Stored("PlayerCoinsAssets").GetLong("Coins"));
+		Assert.Equal(13, Stored("PlayerCuesAssets").GetArray("CuesList").GetObject(1).GetInt("Id"));
+
+		Play.Do("tap ShopCuesUI OnPressOwnedButtonHandler");
+		Play.Do("tap ShopCuesComponentUI#1 OnPressUseCuesHandler");
+		Assert.Equal(13, Stored("UserBase").GetInt("UsingCue"));
+		Assert.Contains("UseLabel: In use", Play.Screen().Split(new[] { "[ShopCuesComponentUI1]" }, StringSplitOptions.None)[1]);
+		Play.NoErrors();
+	}
+
+	// The free cue after a first match: rented for two days, then back to cue 400 and offered at half
+	// price; buying it keeps it for good and completes an achievement.
+	[Fact]
+	public void AFreeCueRunsOutAndIsBoughtAtHalfPrice()
+	{
+		Menu();
+		// the first match ended a day and a half ago
+		PlayerPrefs.SetString("ActivityRewardClaimTime" + Id, TimeManager.Instance.ServerTime.AddDays(-1.5).ToString());
+		Play.Do("tap MainRightTopUI OnPressClaimRewardHandler");
+		Assert.True(UI<PopupFreeCueUI>("PopupFreeCueUI").ClaimBtn.isEnabled);
+		Play.Do("tap PopupFreeCueUI OnPressReceiveCueHanlder");
+		Assert.Equal(36, Stored("UserBase").GetInt("UsingCue"));
+
+		var cues = Stored("PlayerCuesAssets");
+		cues.GetArray("CuesList").GetObject(1).Set("GotTime", DateTime.UtcNow.AddDays(-2.5));
+		cues.Save();
+		Has(0, 20000);
+		Play.Restart();
+		Play.Do("wait 3");
+		Assert.Equal(400, Stored("UserBase").GetInt("UsingCue"));
+		Play.Do("tap MainRightTopUI OnPressBuyCueHandler");
+		Assert.Contains("CueHalfPrice: 0", Play.Screen());
+		Play.Do("tap PopupBestOfferUI OnPressBuyCueHanlder");
+		Play.Do("tap WarnningUI OnPressSureHandler");
+		Assert.Equal(8000, Stored("PlayerCoinsAssets").GetLong("Coins"));
+		Assert.Equal(-1, Stored("PlayerCuesAssets").GetArray("CuesList").GetObject(1).GetInt("LifeTime"));
+		Assert.True(DataManager.Instance.Client.Achievements.Get("upgrade0").Completed);
+		Assert.Contains("[ReachedHintUI]", Play.Screen());
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void DailySignInGivesTheFirstDayReward()
+	{
+		Menu();
+		Play.Do("tap MainLeftBottomUI OnPressActivityPanel");
+		Play.Do("wait 3");
+		Assert.Contains("desLabel: Signed in 0 days", Play.Screen());
+		UI<ActivitySignUI>("ActivitySignUI").ListScript[0].OnPressHandler();
+		Assert.Contains("desLabel: Signed in 1 days", Play.Screen());
+		Assert.Equal(300, Stored("PlayerCoinsAssets").GetLong("Coins"));
+		Assert.Equal(1, Stored("PlayerActivityAssets").GetObject("2").GetInt("count"));
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ATalentPointIsSpent()
+	{
+		Menu();
+		var tech = Stored("PlayerTechAssets");
+		tech.Set("Last", 2);
+		tech.Save();
+		PlayerIODataBaseServerSessionManager.Instance.MyRoom.PlayerTechAssets = null;
+		Play.Do("tap MainLeftTopUI OnPressTalentHandler");
+		Play.Do("tap TechnologyComponentUI#0 OnPressAddButtonHandler");
+		tech = Stored("PlayerTechAssets");
+		Assert.Equal(1, tech.GetInt("Last"));
+		Assert.Contains("lastPoint: 1", Play.Screen());
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void TheWeeklyRankingListsThisWeeksWinners()
+	{
+		Menu();
+		int week = WorldRankManager.Instance.GetThisWeekNumber();
+		foreach (var p in new[] { "Ann|900", "Bob|4000" })
+		{
+			var o = new DatabaseObject();
+			o.Set("NickName", p.Split('|')[0]); o.Set("Level", 3); o.Set("Week1", week); o.Set("Winnings1", long.Parse(p.Split('|')[1]));
+			DataManager.Instance.Client.BigDB.CreateObject("UserBase", p.Split('|')[0], o, x => { });
+		}
+		Play.Do("tap MainLeftBottomUI OnPressRankPanel");
+		Play.Do("wait 2");
+		var s = Play.Screen();
+		Assert.True(s.IndexOf("Bob") >= 0 && s.IndexOf("Bob") < s.IndexOf("Ann"), s);
+		Play.NoErrors();
+	}
+
+	// Top of last week's world and country boards: the first login of the week offers the reward.
+	[Fact]
+	public void LastWeeksRankRewardIsOfferedAtTheFirstLoginOfTheWeek()
+	{
+		Menu();
+		int week = WorldRankManager.Instance.GetThisWeekNumber();
+		var u = Stored("UserBase");
+		u.Set("Level", 2); u.Set("Country", "US"); u.Set("Week1", week - 1); u.Set("Winnings1", 500L);
+		u.Set("GotWeek", week - 2); u.Set("GotCountryWeek", week - 2);
+		u.Save();
+		Play.Restart();
+		Play.Do("wait 3");
+		Assert.Contains("[PopupRankRewardUI]", Play.Screen());
+		Play.Do("tap PopupRankRewardUI OnPressClaimHandler");
+		var coins = Stored("PlayerCoinsAssets");
+		Assert.Equal((280, 9), (coins.GetInt("Cash"), coins.GetInt("Box")));
+		Assert.Equal(week, Stored("UserBase").GetInt("GotWeek"));
+
+		Play.Restart();
+		Play.Do("wait 3");
+		Assert.DoesNotContain("[PopupRankRewardUI]", Play.Screen());
+		Play.NoErrors();
+	}
+}
