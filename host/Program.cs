@@ -1,6 +1,8 @@
 // The start: does the engine's part. Loads GameStart, runs frames, and reads one command a line:
 //   tap <UIName>[#index] <Handler> [args]   calls a screen's handler as a tap would
 //   set <UIName> <field> <value>            fills a text input, slider or toggle
+//   aim <degrees> <force>                   turns the cue and sets the power bar
+//   place <x> <z>                           drags the cue ball in hand there
 //   wait <seconds>                          lets game time pass
 //   screen                                  prints each open screen and its visible label texts
 //   quit
@@ -46,6 +48,8 @@ public static class Program
 			case "screen": Console.Write(Screen()); return true;
 			case "tap": Tap(Find(w[1]), w[2], w.Skip(3).ToArray()); break;
 			case "set": Set(Find(w[1]), w[2], string.Join(" ", w.Skip(3))); break;
+			case "aim": Aim(float.Parse(w[1]), float.Parse(w[2])); break;
+			case "place": Place(float.Parse(w[1]), float.Parse(w[2])); break;
 			default: Console.WriteLine("? tap, set, wait, screen, quit"); return true;
 		}
 		Engine.Run(0.5f);
@@ -88,6 +92,27 @@ public static class Program
 	{
 		var t = target.GetComponentsInChildren<Transform>(true).FirstOrDefault(x => x.name == name);
 		return t != null ? t.gameObject : target.gameObject;
+	}
+
+	// The cue turned to an angle (degrees, 0 = toward +x) as the fine-aim wheel turns it, and the
+	// power bar dragged to a force 0..1.
+	static void Aim(float degrees, float force)
+	{
+		var cue = NewGameManager.Instance.m_kTableController.CueController;
+		cue.SetCueAngle(degrees - cue.transform.localEulerAngles.z);
+		DataManager.Instance.CueForceValue = force;
+	}
+
+	// Ball in hand: a finger drags the cue ball to physics (x, z) on the table.
+	static void Place(float x, float z)
+	{
+		var table = NewGameManager.Instance.m_kTableController;
+		Func<Vector3, Vector2> screen = p => new Vector2(p.x * table.scale, -p.z * table.scale) * (UnityEngine.Screen.height / UIManager.defaultHeight) + new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
+		Input.SimulateTouch(TouchPhase.Began, screen(table.AllBallsList[0].PhysicsPosition));
+		Engine.Step();
+		Input.SimulateTouch(TouchPhase.Moved, screen(new Vector3(x, 0f, z)));
+		Engine.Step();
+		Input.SimulateTouch(TouchPhase.Ended, screen(new Vector3(x, 0f, z)));
 	}
 
 	public static void Set(Component target, string field, string value)

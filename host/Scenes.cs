@@ -22,6 +22,7 @@ public static class Scenes
 	public static void RegisterAll()
 	{
 		Engine.RegisterScene("GameStart", GameStart);
+		TableScenes.Register();
 		Scene28.Register();
 	}
 

@@ -69,10 +69,11 @@ public class AIDataHelper
     private void doit(Callback success, Callback<PlayerIOError> error)
     {
         int playerLevel = PlayerDataManager.Instance.currRoledata.userbase.Level;
-        // The window is 40 keys per level, from two levels below to one above, capped at max;
+        // The window is 40 keys per level, from two levels below to one above, both ends capped at
+        // max (a level beyond the records gets the last one);
         // integer Random.Range excludes its upper end. Example: level 5 with max 1000 gives keys
         // 120 to 239, and level 1 gives 0 to 79.
-        int level = Random.Range(Mathf.Max(0,(playerLevel - 2) * 40), Mathf.Min((playerLevel + 1) * 40, max));
+        int level = Random.Range(Mathf.Min(Mathf.Max(0,(playerLevel - 2) * 40), max - 1), Mathf.Min((playerLevel + 1) * 40, max));
         // Records are keyed by the number as a string; if the load fails only error runs, and the
         // previous opponent's fields stay as they were.
         DataManager.Instance.Client.BigDB.Load("AIBaseData", level+"", delegate (DatabaseObject obj2) {

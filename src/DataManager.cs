@@ -11,7 +11,8 @@ using UnityEngine;
 public class DataManager
 {
     public UIPanelType uiPanelType;
-    public GameType GameType;
+    // An online type until a mode is picked, so a match saved before a restart is rejoined as its room's type.
+    public GameType GameType = GameType.SingleOnline8Ball;
 	private static DataManager _instance;
     /// <summary>
     /// ClientServer skips the PlayerIO match-start request while this is null.

@@ -152,11 +152,12 @@ public class MathHelper
     }
 
     /// <summary>
-    /// Tech level for spent points: how many cumulative NeedPoints thresholds are reached.
+    /// Tech level for spent points: the last cumulative NeedPoints threshold reached, so 0 points
+    /// give level 0 and a full track the last Effect entry.
     /// </summary>
     public int CalculateTechLevel(TechnologyConfigure configure, int points)
     {
-        int level = 0;
+        int level = -1;
         foreach (int need in configure.NeedPoints)
         {
             if (need <= points)
@@ -164,7 +165,7 @@ public class MathHelper
                 level++;
             }
         }
-        return level;
+        return Math.Max(0, level);
     }
 
     /// <summary>

@@ -204,6 +204,7 @@ public class RoleMatchingUI : BaseUI {
         EffectCoins.gameObject.SetActive(false);
         AudioManager.Instance.PlaySound(12, .5f);
         InitRole1Info();
+        SetEntryFee(0);
         GetEnemyInfo();
         role1TwwenPos1.PlayForward();
         role2TwwenPos1.PlayForward();
@@ -237,8 +238,7 @@ public class RoleMatchingUI : BaseUI {
 		Tips.gameObject.SetActive(false);
     }
     /// <summary>
-    /// Scene load waits until the pot counter reaches twice the entry fee. If Timing() is never
-    /// called, this loop never ends.
+    /// Scene load waits until the pot counter reaches twice the entry fee, which Timing() starts.
     /// </summary>
     System.Collections.IEnumerator WaitAlpha()
     {

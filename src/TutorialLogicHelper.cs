@@ -1,9 +1,10 @@
 /*
  * The first-run tutorial. TutorialState is -1 until it starts, then walks the table steps: 0 turn
  * the cue, 1 aim, 2 pull the force bar, 3 the shot rolls; InGameSceneState (5) once its balls stop,
- * and 6 once the player picks a match in the menu. Entering a table step shows that step's guidance;
- * the caller that leaves it hides it. A state from InGameSceneState on is kept in PlayerPrefs, so
- * the tutorial starts by itself only for a new player, or again from the menu's tutorial button.
+ * which returns to the menu, and 6 once the player picks a match there. Entering a table step shows
+ * that step's guidance; the caller that leaves it hides it. A state from InGameSceneState on is kept
+ * in PlayerPrefs, so the tutorial starts by itself only for a new player, or again from the menu's
+ * tutorial button.
  */
 using System.Collections;
 using UnityEngine;
@@ -133,10 +134,14 @@ public class TutorialLogicHelper
 			UIManager.Instance.SetActive(table.Tutorial1Obj, true);
 			break;
 		case 2:
-			if (UIManager.Instance.ContainsUI("CueForceUI"))
-			{
-				UIManager.Instance.SetActive((UIManager.Instance.GetUI("CueForceUI") as CueForceUI).Tutorial3Obj, true);
-			}
+			// The table of the tutorial has no HUD; its force bar comes with this step.
+			CueForceUI force = UIManager.Instance.CreateUI("CueForceUI", UIManager.Instance.LeftBottom, true) as CueForceUI;
+			force.SetUIShow();
+			UIManager.Instance.SetActive(force.Tutorial3Obj, true);
+			break;
+		case 5:
+			// The tutorial shot has come to rest: back to the menu, which matches the new player at once.
+			GameScenesManager.Instance.LoadScene("GameStart", null);
 			break;
 		}
 	}

@@ -46,6 +46,9 @@ public class UIManager : MonoBehaviour
 		logicHeight = defaultHeight;
 		logicWidth = defaultHeight * Screen.width / Screen.height;
 		screenRationToNormal = logicWidth / defaultWidth;
+		// Screens the scene itself holds under the root are known by their object names.
+		foreach (BaseUI ui in GetComponentsInChildren<BaseUI>(true))
+			uis[ui.name] = ui;
 	}
 
 	void OnDestroy()

@@ -62,8 +62,9 @@ namespace PHYSICS
 			Vector3 right = new Vector3(-d.z, 0f, d.x);
 			Vector3 hit = x * right - z * Vector3.up - Mathf.Sqrt(Mathf.Max(0f, radius * radius - x * x - z * z)) * d;
 			Vector3 J = I * (Mathf.Cos(phi) * d - Mathf.Sin(phi) * Vector3.up);
-			v = 0.2f * I * Mathf.Cos(phi) / mass * d;
-			w = Vector3.Cross(hit, J) * (0.2f * (1f + 0.5f * spin) / (KI * radius * radius * mass));
+			// Speed scale: the AI's softest pot (I = 928) must still carry across half the table.
+			v = 0.3f * I * Mathf.Cos(phi) / mass * d;
+			w = Vector3.Cross(hit, J) * (0.3f * (1f + 0.5f * spin) / (KI * radius * radius * mass));
 		}
 
 		// Velocity of the cloth contact point: zero when rolling.

@@ -44,12 +44,14 @@ namespace Protocol
 				PlayerDataManager.Instance.netWorkRoledata.userbase.Winnings2 = userbase.Winnings2;
 
                 LogHelper.Instance.Log("NickName:" + userbase.NickName);
-                // While the matching screen is open, the opponent's info is only shown there.
+                // While the matching screen is open, the opponent's info is shown there and the pot
+                // starts filling; the screen loads the table when it is full.
                 // Otherwise the scene for the current game type is loaded. In both cases the
                 // opponent is treated as the first shooter until the server says otherwise.
                 if (UIManager.Instance.ContainsUI("RoleMatchingUI"))
                 {
                     (UIManager.Instance.GetUI("RoleMatchingUI") as RoleMatchingUI).InitRole2Info(userbase.NickName, userbase.Level.ToString());
+                    (UIManager.Instance.GetUI("RoleMatchingUI") as RoleMatchingUI).Timing();
                     DataManager.Instance.IsMyTurn = false;
                 }
                 else

@@ -1,8 +1,8 @@
 /*
  * Result of a single-room match search, for the open RoleMatchingUI. The screen takes the entry fee
- * (0 means the selected room's own fee) and starts filling the pot. Rlt "Faild" means no player took
- * the seat, so the match goes on against a computer opponent drawn by AIDataHelper; otherwise the
- * opponent arrives by RltEnemyUserID.
+ * (0 means the selected room's own fee). Rlt "Faild" means no player took the seat, so the match
+ * goes on against a computer opponent drawn by AIDataHelper and the pot starts filling; otherwise
+ * the opponent arrives by RltEnemyUserID, which starts the pot.
  */
 namespace Protocol
 {
@@ -22,30 +22,42 @@ namespace Protocol
 			ui.SetEntryFee(EntryFee);
 			if (!failed)
 			{
-				ui.Timing();
 				return;
 			}
-			// Without a client, or when no opponent record loads, the AI plays with the offline profile.
+			// When no opponent record loads, the AI plays with the offline profile.
 			if (DataManager.Instance.Client == null)
 			{
-				MeetAI(ui, "AI", "X", 1, 400);
+				MeetAI(ui, null);
 				return;
 			}
-			AIDataHelper ai = AIDataHelper.Instance;
-			ai.Init(delegate { MeetAI(ui, ai.NickName, ai.IconUrl, ai.Level, ai.UsingCue); },
-				delegate { MeetAI(ui, "AI", "X", 1, 400); });
+			AIDataHelper.Instance.Init(delegate { MeetAI(ui, AIDataHelper.Instance); }, delegate { MeetAI(ui, null); });
 		}
 
-		static void MeetAI(RoleMatchingUI ui, string name, string icon, int level, int cue)
+		static void MeetAI(RoleMatchingUI ui, AIDataHelper ai)
 		{
 			RoleData role = new RoleData();
 			role.serverID = "ai";
-			role.userbase.NickName = name;
-			role.userbase.IconUrl = icon;
-			role.userbase.Level = level;
-			role.userbase.UsingCue = cue;
+			role.userbase.NickName = ai == null ? "AI" : ai.NickName;
+			role.userbase.IconUrl = ai == null ? "X" : ai.IconUrl;
+			role.userbase.Level = ai == null ? 1 : ai.Level;
+			role.userbase.UsingCue = ai == null ? 400 : ai.UsingCue;
+			if (ai != null)
+			{
+				role.playerTechAssets.Force = ai.Force;
+				role.playerTechAssets.Aim = ai.Aim;
+				role.playerTechAssets.Spin = ai.Spin;
+				role.playerTechAssets.Trace = ai.Trace;
+				role.playerTechAssets.Time = ai.Time;
+				role.playerTechAssets.Exp = ai.Exp;
+				role.playerTechAssets.Coins = ai.Coins;
+				role.playerContestAssets.WinGames = ai.WinNumber;
+				role.playerContestAssets.TotalGames = ai.TotalNumber;
+				role.playerContestAssets.WinStreak = ai.StreakNumber;
+				role.playerContestAssets.BallsPotted = ai.PottedBallNumber;
+				role.playerContestAssets.TotalWinnings = ai.TotalWinnings;
+			}
 			PlayerDataManager.Instance.netWorkRoledata = role;
-			ui.InitRole2Info(name, level.ToString());
+			ui.InitRole2Info(role.userbase.NickName, role.userbase.Level.ToString());
 			ui.Timing();
 		}
 	}

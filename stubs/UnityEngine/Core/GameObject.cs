@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -41,7 +42,17 @@ namespace UnityEngine
 			// as the engine does, the components a type requires come first
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
 				if (GetComponent(r.type) == null) AddComponent(r.type);
-			var c = (Component)Activator.CreateInstance(type, true);
+			Component c;
+			if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+				c = (Component)Activator.CreateInstance(type, true);
+			else
+			{
+				// a script that declares only constructors with arguments: the engine builds it without them
+				c = (Component)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+				var t = type.BaseType;
+				while (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) t = t.BaseType;
+				t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(c, null);
+			}
 			Attach(c);
 			if (live && c is MonoBehaviour mb)
 			{

@@ -18,7 +18,8 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		readonly List<Vector3> points = new List<Vector3>();
+		// a new line has two points, as in the engine
+		readonly List<Vector3> points = new List<Vector3> { Vector3.zero, Vector3.zero };
 
 		public void SetVertexCount(int count)
 		{
