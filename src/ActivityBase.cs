@@ -112,22 +112,6 @@ public class LTActivityBase : ActivityBase
 }
 
 /// <summary>
-/// A picture with a button that opens the UI named ButtonOpenUIName.
-/// </summary>
-public class LTButton : LTActivityBase
-{
-	public string Texture;
-	public string ButtonOpenUIName;
-
-	public override void Read(DatabaseObject obj)
-	{
-		base.Read(obj);
-		Texture = obj.GetString("Texture");
-		ButtonOpenUIName = obj.GetString("ButtonOpenUIName");
-	}
-}
-
-/// <summary>
 /// A picture without a button.
 /// </summary>
 public class LTNoButton : LTActivityBase
@@ -138,6 +122,20 @@ public class LTNoButton : LTActivityBase
 	{
 		base.Read(obj);
 		Texture = obj.GetString("Texture");
+	}
+}
+
+/// <summary>
+/// A picture with a button that opens the UI named ButtonOpenUIName.
+/// </summary>
+public class LTButton : LTNoButton
+{
+	public string ButtonOpenUIName;
+
+	public override void Read(DatabaseObject obj)
+	{
+		base.Read(obj);
+		ButtonOpenUIName = obj.GetString("ButtonOpenUIName");
 	}
 }
 
@@ -162,16 +160,15 @@ public class LTGift : LTActivityBase
 }
 
 /// <summary>
-/// Milestones on a value that is reached (ConditionType 2 level, 3 VIP level): reward i is due
-/// once Count reaches ConditionValue[i]; bit i of Mark is set once it is claimed.
+/// Milestones: reward i is due once the player's Count reaches ConditionValue[i]; bit i of Mark
+/// is set once it is claimed.
 /// </summary>
-public class LTAchieveCondition1 : LTActivityBase
+public abstract class LTAchieveCondition : LTActivityBase
 {
 	public int ConditionType;
 	public List<int> ConditionValue;
 	public List<string> assets;
 	public int des2;
-	public int Count;
 	public int Mark;
 
 	public override void Read(DatabaseObject obj)
@@ -185,24 +182,17 @@ public class LTAchieveCondition1 : LTActivityBase
 }
 
 /// <summary>
-/// Milestones on a value that is accumulated (ConditionType 0 coins, 1 cash gained), as
-/// LTAchieveCondition1.
+/// Milestones on a value that is reached (ConditionType 2 level, 3 VIP level).
 /// </summary>
-public class LTAchieveCondition2 : LTActivityBase
+public class LTAchieveCondition1 : LTAchieveCondition
 {
-	public int ConditionType;
-	public List<int> ConditionValue;
-	public List<string> assets;
-	public int des2;
-	public long Count;
-	public int Mark;
+	public int Count;
+}
 
-	public override void Read(DatabaseObject obj)
-	{
-		base.Read(obj);
-		ConditionType = obj.GetInt("ConditionType");
-		ConditionValue = Ints(obj, "ConditionValue");
-		assets = Strings(obj, "assets");
-		des2 = obj.GetInt("des2", 0);
-	}
+/// <summary>
+/// Milestones on a value that is accumulated (ConditionType 0 coins, 1 cash gained).
+/// </summary>
+public class LTAchieveCondition2 : LTAchieveCondition
+{
+	public long Count;
 }

@@ -119,18 +119,30 @@ public class OfflineTests
 	}
 
 	[Fact]
-	public void Dev()
+	public void SnookerRedScoresThenConcedingEndsTheFrame()
 	{
 		OfflineMenu();
-		Breaks(true);
 		Play.Do("tap PopupOfflineUI OnpressSnookerOffline");
-		for (int i = 0; i < 60; i++) { Engine.Step(); if (Table != null) output.WriteLine(Time.time.ToString("0.00") + " turn=" + DataManager.Instance.IsMyTurn + " started=" + NewGameManager.Instance.GameStarted + " cue=" + Table.AllBallsList[0].PhysicsPosition + " v=" + Table.AllBallsList[0].v + " sleep=" + NewGameManager.Instance.AllIsSleeping + " ai=" + Table.snookerAI.Caluculating); }
 		Settle();
-		output.WriteLine(State());
-		Play.Do("aim 0 1");
+		Assert.Contains("[GameSceneLetrodUI]", Play.Screen());
+		int mine = NewGameManager.Instance.score1, theirs = NewGameManager.Instance.score2;
+
+		// a red into the bottom-right pocket scores 1 and the player goes on to a colour
+		Lay(0, 250, 50, 1, 350, 150, 16, -240, 65, 17, -240, -65, 18, -240, 0, 19, 0, 0, 20, 200, 0, 21, 335, 0);
+		Play.Do("aim 315 0.5");
 		Play.Do("tap CueForceUI ShotHandler");
-		for (int i = 0; i < 8; i++) { Play.Do("wait 4"); output.WriteLine(State() + " s=" + NewGameManager.Instance.score1 + ":" + NewGameManager.Instance.score2); }
-		output.WriteLine(Play.Screen());
-		output.WriteLine(string.Join("\n", Engine.Errors));
+		Assert.False(Settle());
+		Assert.Equal(mine + 1, NewGameManager.Instance.score1);
+		Assert.Contains("Score_Snooker: " + (mine + 1) + " : " + theirs, Play.Screen());
+		Assert.Equal(0, NewGameManager.Instance.TargetBall);
+
+		// conceding, once confirmed, hands the frame to the computer
+		Play.Do("tap GiveUpBtnUI GoToGameOver");
+		Play.Do("tap WarnningUI OnPressSureHandler");
+		var end = End();
+		Assert.True(NewGameManager.Instance.GameOver);
+		Assert.True(end.Winner2Effect.activeSelf);
+		Play.NoErrors();
 	}
+
 }

@@ -13,7 +13,6 @@ namespace PlayerIOClient
 
 		public string Table { get; internal set; }
 		public string Key { get; internal set; }
-		public bool ExistsInDatabase { get { return Table != null; } }
 		public int Count { get { return props.Count; } }
 		public IEnumerable<string> Properties { get { return props.Keys.ToList(); } }
 
@@ -53,9 +52,6 @@ namespace PlayerIOClient
 		public long GetLong(string prop, long defaultValue) { return Contains(prop) ? GetLong(prop) : defaultValue; }
 		public float GetFloat(string prop) { return Values.Number<float>(Need(prop), prop); }
 		public float GetFloat(string prop, float defaultValue) { return Contains(prop) ? GetFloat(prop) : defaultValue; }
-		public double GetDouble(string prop) { return Values.Number<double>(Need(prop), prop); }
-		public bool GetBool(string prop) { return Values.As<bool>(Need(prop), prop); }
-		public bool GetBool(string prop, bool defaultValue) { return Contains(prop) ? GetBool(prop) : defaultValue; }
 		public DateTime GetDateTime(string prop) { return Values.As<DateTime>(Need(prop), prop); }
 		public DateTime GetDateTime(string prop, DateTime defaultValue) { return Contains(prop) ? GetDateTime(prop) : defaultValue; }
 		public string GetString(string prop) { return Values.As<string>(this[prop], prop); }

@@ -146,10 +146,7 @@ namespace PlayerIOClient
 		public uint GetUInt(uint index) { return Get<uint>(index); }
 		public long GetLong(uint index) { return Get<long>(index); }
 		public float GetFloat(uint index) { return Get<float>(index); }
-		public double GetDouble(uint index) { return Get<double>(index); }
-		public bool GetBool(uint index) { return Get<bool>(index); }
 		public string GetString(uint index) { return Get<string>(index); }
-		public byte[] GetByteArray(uint index) { return Get<byte[]>(index); }
 
 		T Get<T>(uint index)
 		{
