@@ -1,5 +1,5 @@
 // The start: does the engine's part. Loads GameStart, runs frames, and reads one command a line:
-//   tap <UIName>[#index] <Handler> [args]   calls a screen's handler as a tap would
+//   tap <UIName>[#index] <Handler> [args]   calls a screen's (or table object's) handler as a tap would
 //   set <UIName> <field> <value>            fills a text input, slider or toggle
 //   aim <degrees> <force>                   turns the cue and sets the power bar
 //   place <x> <z>                           drags the cue ball in hand there
@@ -66,6 +66,8 @@ public static class Program
 			? ui.GetMethod("GetComponentUI").Invoke(uim, new object[] { parts[0], int.Parse(parts[1]) })
 			: ui.GetMethod("GetUI", new[] { typeof(string) }).Invoke(uim, new object[] { parts[0] });
 		var c = found as Component ?? (found as GameObject)?.GetComponent(Scenes.GameType("BaseUI"));
+		// else an object on the table, such as a pocket's SelectBag
+		if (c == null && GameObject.Find(name) != null) c = GameObject.Find(name).transform;
 		if (c == null) throw new Exception("no open screen " + name);
 		return c;
 	}

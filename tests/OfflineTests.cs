@@ -1,13 +1,9 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class OfflineTests
 {
-	readonly ITestOutputHelper output;
-	public OfflineTests(ITestOutputHelper o) { output = o; }
-
 	static TableController Table { get { return NewGameManager.Instance.m_kTableController; } }
 
 	// The offline menu as a player reaches it when sign-in fails: the practice button.
@@ -23,48 +19,13 @@ public class OfflineTests
 		Play.Do("tap LoginFailedUI OnPressPracticeHandler");
 	}
 
-	string State()
-	{
-		var t = Table;
-		if (t == null) return "no table";
-		return "turn=" + DataManager.Instance.IsMyTurn + " target=" + NewGameManager.Instance.TargetBall + " obey=" + NewGameManager.Instance.IsObeyRules
-			+ " sleep=" + NewGameManager.Instance.AllIsSleeping + "\n" + string.Join(" ", t.AllBallsList.Select(b => b.ID + (b.ballIsOut ? ":out" : ":" + b.PhysicsPosition.x.ToString("0") + "," + b.PhysicsPosition.z.ToString("0"))));
-	}
-
-	// Waits until the player may shoot (the referee's turn message and a table at rest).
-	static void MyTurn()
-	{
-		for (int i = 0; i < 60 && !(DataManager.Instance.IsMyTurn && NewGameManager.Instance.AllIsSleeping && NewGameManager.Instance.CanControlCue && !NewGameManager.Instance.Shoted); i++)
-			Play.Do("wait 1");
-		Assert.True(DataManager.Instance.IsMyTurn);
-	}
-
-	// Sets the balls where a synced table would put them: (x, z) per id, the rest pocketed.
-	static void Lay(params float[] xz)
-	{
-		var pos = Enumerable.Repeat(new Vector3(10000, 10000, 10000), Table.AllBallsList.Count).ToArray();
-		for (int i = 0; i + 2 < xz.Length; i += 3) pos[(int)xz[i]] = new Vector3(xz[i + 1], 0, xz[i + 2]);
-		Table.ForceSetBallsPosition(pos);
-	}
-
-	// The referee's coin toss for who breaks, made to come out for the player (or the computer).
-	static void Breaks(bool player)
-	{
-		var r = new System.Random(1);
-		for (int seed = 1; ; seed++) { r = new System.Random(seed); if (new System.Random(seed).Next(2) == (player ? 1 : 0)) break; }
-		foreach (var referee in new object[] { ClientServer.Instance, SnookerClientServer.Instance, SideClientServer.Instance })
-		{
-			var f = referee.GetType().GetField("rand", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-			if (f != null) f.SetValue(referee, r);
-		}
-	}
-
-	// Waits while the table settles and the computer plays, until the player may shoot or the game is over.
-	// Returns whether the computer had a turn meanwhile.
+	// Waits while the table settles and the computer plays, until the player may shoot or the game
+	// is over; returns whether the computer had a turn meanwhile.
 	static bool Settle()
 	{
 		bool computer = false;
-		for (int i = 0; i < 240 && !NewGameManager.Instance.GameOver && !(DataManager.Instance.IsMyTurn && NewGameManager.Instance.AllIsSleeping && NewGameManager.Instance.CanControlCue && !NewGameManager.Instance.Shoted); i++)
+		for (int i = 0; i < 240 && !NewGameManager.Instance.GameOver && !(DataManager.Instance.IsMyTurn && NewGameManager.Instance.AllIsSleeping && NewGameManager.Instance.CanControlCue
+			&& (!NewGameManager.Instance.Shoted || Table.selectBags.Any(b => b.gameObject.activeSelf))); i++)
 		{
 			Play.Do("wait 1");
 			computer |= !DataManager.Instance.IsMyTurn;
@@ -79,47 +40,133 @@ public class OfflineTests
 		return UIManager.Instance.GetUI("BattleEndUI") as BattleEndUI;
 	}
 
+	// Sets the balls where a synced table would put them: (x, z) per id, the rest pocketed.
+	static void Lay(params float[] xz)
+	{
+		var pos = Enumerable.Repeat(new Vector3(10000, 10000, 10000), Table.AllBallsList.Count).ToArray();
+		for (int i = 0; i + 2 < xz.Length; i += 3) pos[(int)xz[i]] = new Vector3(xz[i + 1], 0, xz[i + 2]);
+		Table.ForceSetBallsPosition(pos);
+	}
+
+	// The referee's coin toss for who breaks, made to come out for the player: the 8-ball referee
+	// gives the break to the other side of its draw, the 9-ball referee to the drawn side.
+	static void Breaks()
+	{
+		Toss(ClientServer.Instance, 1);
+		Toss(SideClientServer.Instance, 0);
+	}
+
+	static void Toss(object referee, int draw)
+	{
+		int seed = 1;
+		while (new System.Random(seed).Next(2) != draw) seed++;
+		referee.GetType().GetField("rand", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(referee, new System.Random(seed));
+	}
+
+	// The 8-ball table from the offline menu, the player to break.
+	static void EightBall()
+	{
+		Breaks();
+		Play.Do("tap PopupOfflineUI Onpress8BallOffline");
+		Settle();
+	}
+
+	static BattleEndUI BlackTooEarly()
+	{
+		Lay(0, 250, 50, 8, 350, 150, 1, 0, -100);
+		Shoot("315 0.5");
+		Settle();
+		Assert.True(Table.AllBallsList[8].ballIsOut);
+		return End();
+	}
+
 	[Fact]
 	public void EightBallBreakThenComputerThenBlackEndsTheGame()
 	{
 		OfflineMenu();
-		Breaks(true);
-		Play.Do("tap PopupOfflineUI Onpress8BallOffline");
-		Settle();
+		EightBall();
 		Assert.Contains("EneNameLabel: AI", Play.Screen());
 		Assert.Equal(new Vector3(-200, 0, 0), Table.AllBallsList[0].PhysicsPosition);
 
+		// the cue ball in hand for the break stays behind the head string, a radius short of it
+		Play.Do("place -100 40");
+		var cue = Table.AllBallsList[0].PhysicsPosition;
+		Assert.Equal(-200 - NewBallController.radius, cue.x, 2);
+		Assert.Equal(40, cue.z, 2);
+
 		// the break scatters the rack; then the computer's turns until the player is back
-		Play.Do("aim 0 1");
-		Play.Do("tap CueForceUI ShotHandler");
+		Shoot(Mathf.Atan2(cue.z, 200 - cue.x) * Mathf.Rad2Deg + " 1");
 		Play.Do("wait 2");
 		Assert.False(NewGameManager.Instance.AllIsSleeping);
 		Assert.NotEqual(new Vector3(200, 0, 0), Table.AllBallsList[1].PhysicsPosition);
 		if (!Settle())
 		{
 			// a ball went down on the break: a soft shot away from every ball is a foul
-			Play.Do("aim 180 0.1");
-			Play.Do("tap CueForceUI ShotHandler");
+			Shoot("180 0.1");
 			Assert.True(Settle());
 		}
 		Assert.False(NewGameManager.Instance.IsFirstShot);
 		Assert.True(DataManager.Instance.IsMyTurn);
 
 		// the black potted before the player's group is cleared loses the game
-		Lay(0, 250, 50, 8, 350, 150, 1, 0, -100);
-		Play.Do("aim 315 0.5");
-		Play.Do("tap CueForceUI ShotHandler");
-		Settle();
-		Assert.True(Table.AllBallsList[8].ballIsOut);
-		var end = End();
+		var end = BlackTooEarly();
 		Assert.Equal("ai", DataManager.Instance.winnerID);
 		Assert.True(end.Winner2Effect.activeSelf);
 		Assert.False(end.Winner1Effect.activeSelf);
 		Play.NoErrors();
 	}
 
+	// The cue ball and one ball laid for a straight pot into the bottom-right pocket (3); the
+	// player keeps the table.
+	static void Pot(int id)
+	{
+		Lay(0, 250, 50, id, 350, 150);
+		Shoot("315 0.5");
+		Assert.False(Settle());
+	}
+
 	[Fact]
-	public void SnookerRedScoresThenConcedingEndsTheFrame()
+	public void EightBallClearingTheGroupThenTheBlackInTheCalledPocketWins()
+	{
+		OfflineMenu();
+		EightBall();
+
+		// a ball down on the break keeps the table; the first pot after it gives the player 1-7
+		Pot(1);
+		Assert.Equal(0, NewGameManager.Instance.TargetBall);
+		Pot(2);
+		Assert.True(NewGameManager.Instance.TargetBall < 0);
+		for (int id = 3; id <= 7; id++) Pot(id);
+
+		// on the black the pocket must be called before the shot
+		Assert.True(NewGameManager.Instance.Shoted);
+		Assert.True(Table.selectBags.All(b => b.gameObject.activeSelf));
+		Play.Do("tap SelectBag3 OnPressHandler");
+		Assert.False(NewGameManager.Instance.Shoted);
+		Assert.True(Table.selectBags[3].ISelected);
+		Pot(8);
+		var end = End();
+		Assert.Equal(PlayerDataManager.Instance.currRoledata.serverID, DataManager.Instance.winnerID);
+		Assert.True(end.Winner1Effect.activeSelf);
+		Play.NoErrors();
+	}
+
+	// The table as it lies, with ball id moved to (x, z).
+	static void Move(int id, float x, float z)
+	{
+		var pos = Table.AllBallsList.Select(b => b.ballIsOut ? new Vector3(10000, 10000, 10000) : b.PhysicsPosition).ToArray();
+		pos[id] = new Vector3(x, 0, z);
+		Table.ForceSetBallsPosition(pos);
+	}
+
+	static void Shoot(string aim)
+	{
+		Play.Do("aim " + aim);
+		Play.Do("tap CueForceUI ShotHandler");
+	}
+
+	[Fact]
+	public void SnookerFoulsHandTheTableBackAndConcedingEndsTheFrame()
 	{
 		OfflineMenu();
 		Play.Do("tap PopupOfflineUI OnpressSnookerOffline");
@@ -127,14 +174,24 @@ public class OfflineTests
 		Assert.Contains("[GameSceneLetrodUI]", Play.Screen());
 		int mine = NewGameManager.Instance.score1, theirs = NewGameManager.Instance.score2;
 
-		// a red into the bottom-right pocket scores 1 and the player goes on to a colour
-		Lay(0, 250, 50, 1, 350, 150, 16, -240, 65, 17, -240, -65, 18, -240, 0, 19, 0, 0, 20, 200, 0, 21, 335, 0);
-		Play.Do("aim 315 0.5");
-		Play.Do("tap CueForceUI ShotHandler");
-		Assert.False(Settle());
-		Assert.Equal(mine + 1, NewGameManager.Instance.score1);
-		Assert.Contains("Score_Snooker: " + (mine + 1) + " : " + theirs, Play.Screen());
-		Assert.Equal(0, NewGameManager.Instance.TargetBall);
+		// only the colours on the table, on their spots
+		Lay(0, 250, -50, 16, -240, 65, 17, -240, -65, 18, -240, 0, 19, 0, 0, 20, 200, 0, 21, 335, 0);
+		Assert.Equal(1, NewGameManager.Instance.TargetBall);
+
+		// hitting the blue when a red is due gives the computer 5; with no red to hit, its shot is a
+		// foul too, and the player may hand the table back
+		var cue = Table.AllBallsList[0].PhysicsPosition;
+		Shoot(Mathf.Atan2(cue.z, -cue.x) * Mathf.Rad2Deg + " 0.4");
+		Assert.True(Settle());
+		Assert.Equal(theirs + 5, NewGameManager.Instance.score2);
+		Assert.False(NewGameManager.Instance.IsObeyRules);
+		Assert.True((UIManager.Instance.GetUI("GameSceneLetrodUI") as GameSceneLetrodUI).LetrodObj.activeSelf);
+		int before = NewGameManager.Instance.score1;
+		Assert.True(before >= mine + 4);
+		Play.Do("tap GameSceneLetrodUI Letrod");
+		Assert.False(DataManager.Instance.IsMyTurn);
+		Assert.Equal(before, NewGameManager.Instance.score1);
+		Assert.True(Settle());
 
 		// conceding, once confirmed, hands the frame to the computer
 		Play.Do("tap GiveUpBtnUI GoToGameOver");
@@ -145,4 +202,66 @@ public class OfflineTests
 		Play.NoErrors();
 	}
 
+	[Fact]
+	public void SnookerClearanceEndsTheFrameOnTheBlack()
+	{
+		OfflineMenu();
+		Play.Do("tap PopupOfflineUI OnpressSnookerOffline");
+		Settle();
+		// each red with the black, which goes back on its spot; then the colours in order
+		for (int red = 1; red <= 15; red++)
+		{
+			Pot(red);
+			Pot(21);
+			Assert.Equal(new Vector3(335, 0, 0), Table.AllBallsList[21].PhysicsPosition);
+		}
+		Assert.Equal(2, NewGameManager.Instance.TargetBall);
+		for (int colour = 16; colour <= 20; colour++) Pot(colour);
+		Assert.Equal(7, NewGameManager.Instance.TargetBall);
+		Pot(21);
+		var end = End();
+		Assert.True(NewGameManager.Instance.score1 >= 147);
+		Assert.Contains("Score_Snooker: " + NewGameManager.Instance.score1 + " : ", Play.Screen());
+		Assert.True(end.Winner1Effect.activeSelf);
+		Play.NoErrors();
+	}
+
+	// 9-ball is entered only by a rematch after a 9-ball game; the last game type stands for that.
+	static void NineBallRematch()
+	{
+		DataManager.Instance.GameType = GameType.OffLineSidePocket;
+		Breaks();
+		Play.Do("tap BattleEndUI OnPressReMatchHandler");
+		Settle();
+		Assert.Equal(10, Table.AllBallsList.Count);
+		Assert.True(NewGameManager.Instance.IsFirstShot);
+		Assert.Equal(1, NewGameManager.Instance.TargetBall);
+	}
+
+	[Fact]
+	public void NineBallComboOnTheNineWinsAndHittingAnotherBallFirstIsAFoul()
+	{
+		OfflineMenu();
+		EightBall();
+		BlackTooEarly();
+		NineBallRematch();
+
+		// the 1 driven into the 9, which drops: a legal shot that pockets the 9 wins
+		Lay(0, 250, 50, 1, 295, 95, 9, 345, 145, 2, -300, -150);
+		Shoot("315 0.6");
+		Settle();
+		var end = End();
+		Assert.Equal(PlayerDataManager.Instance.currRoledata.serverID, DataManager.Instance.winnerID);
+		Assert.True(end.Winner1Effect.activeSelf);
+
+		// next game: the 2 hit before the lowest ball is a foul that gives the computer the table
+		NineBallRematch();
+		Lay(0, -100, 0, 2, 0, 0, 1, 0, 150, 9, 200, -100);
+		Shoot("0 0.4");
+		for (int i = 0; i < 20 && DataManager.Instance.IsMyTurn; i++) Play.Do("wait 0.5");
+		Assert.False(DataManager.Instance.IsMyTurn);
+		Assert.False(NewGameManager.Instance.IsObeyRules);
+		Assert.True(Settle());
+		Play.NoErrors();
+	}
 }
