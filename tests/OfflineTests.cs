@@ -151,14 +151,6 @@ public class OfflineTests
 		Play.NoErrors();
 	}
 
-	// The table as it lies, with ball id moved to (x, z).
-	static void Move(int id, float x, float z)
-	{
-		var pos = Table.AllBallsList.Select(b => b.ballIsOut ? new Vector3(10000, 10000, 10000) : b.PhysicsPosition).ToArray();
-		pos[id] = new Vector3(x, 0, z);
-		Table.ForceSetBallsPosition(pos);
-	}
-
 	static void Shoot(string aim)
 	{
 		Play.Do("aim " + aim);
