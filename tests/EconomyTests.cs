@@ -199,4 +199,66 @@ public class EconomyTests
 		Assert.DoesNotContain("[PopupRankRewardUI]", Play.Screen());
 		Play.NoErrors();
 	}
+
+	// Ten exp short of level 5, the player concedes to the computer: the loser's 18 exp raise the level,
+	// the level reward is paid, the match end shows the level-up popup, and the menu offers the level 5 gift.
+	[Fact]
+	public void ExpFromAMatchRaisesTheLevel()
+	{
+		Menu();
+		var u = Stored("UserBase");
+		u.Set("Level", 4); u.Set("Exp", 990L);
+		u.Save();
+		Play.Restart();
+		Play.Do("wait 3");
+		Play.Do("tap Main2DComponentUI#0 OnPressOpenUIHandler");
+		Play.Do("tap ContestButtonComponentUI#1 OnPressEnterHandler");
+		Play.Do("tap ContestButtonComponentUI#1 OnPressEnterHandler");
+		// no player takes the seat: the computer plays
+		var room = Multiplayer.StandInConnections(PlayerPrefs.GetString(Id + "RoomId"))[0];
+		room.Deliver(new Message(MsgType.RltSingleRoomMatchResult.ToString(), 0, "Faild"));
+		Play.Do("wait 16");
+		Play.Do("tap GameSceneLeftTopUI OnPressOptionButtonHandler");
+		Play.Do("tap PopupLeaveUI OnPressLeaveHandler");
+		Play.Do("wait 3");
+		u = Stored("UserBase");
+		Assert.Equal((5, 1008L, 25u), (u.GetInt("Level"), u.GetLong("Exp"), u.GetUInt("Vip")));
+		Assert.Equal(1, Stored("PlayerCoinsAssets").GetInt("Cash"));
+		Assert.Contains("[PopUpLevelUpUI]\n  VipPoints: +25\n  TechPoints: +0\n  CashLabel: +1\n  CoinsLabel: +8\n  LevelLabel: 5", Play.Screen());
+		// no reward video ever fills: its button gives nothing
+		Play.Do("tap BattleEndUI RewardVedioButtonOnPressHandler");
+		Play.Do("tap PopUpLevelUpUI OnPressCloseHandler");
+		Play.Do("wait 2");
+		Assert.DoesNotContain("[PopUpLevelUpUI]", Play.Screen());
+		Assert.DoesNotContain("[RewardVideoPopupComponentUI", Play.Screen());
+		Play.Do("tap BattleEndUI OnPressBackHandler");
+		Play.Do("wait 3");
+		Assert.Contains("[PopUpLevelGiftUI]\n  OriginalPriceLabel: $2.99", Play.Screen());
+		Play.NoErrors();
+	}
+
+	// Nothing local opens the seven-day sign: the server credits the day's reward and pushes the notice; the
+	// menu holds the amount back, shows the popup over the menu, and claiming counts the coins in.
+	[Fact]
+	public void ASevenDaySignPushedByTheServerIsClaimed()
+	{
+		Menu();
+		Has(0, 700);
+		Play.Do("tap Main2DComponentUI#0 OnPressOpenUIHandler");
+		Play.Do("tap ContestButtonComponentUI#1 OnPressEnterHandler");
+		Play.Do("tap ContestButtonComponentUI#1 OnPressEnterHandler");
+		var room = Multiplayer.StandInConnections(PlayerPrefs.GetString(Id + "RoomId"))[0];
+		room.Deliver(new Message(MsgType.Rlt7DaysSign.ToString(), 3, "1|500#"));
+		Play.Do("wait 35"); // no opponent: back to the menu
+		var sign = UI<SevenDaysSignUI>("SevenDaysSignUI");
+		Assert.True(sign.GetObj[1].activeSelf && !sign.GetObj[2].activeSelf);
+		Assert.Contains("coinsLabel: 200", Play.Screen());
+		Play.Do("tap SevenDaysSignUI OnPressSignButtonHandler");
+		Play.Do("wait 4");
+		var s = Play.Screen();
+		Assert.DoesNotContain("[SevenDaysSignUI]", s);
+		Assert.Contains("coinsLabel: 700", s);
+		Assert.Equal(700, Stored("PlayerCoinsAssets").GetLong("Coins"));
+		Play.NoErrors();
+	}
 }

@@ -462,10 +462,13 @@ namespace UnityEngine
 				// the serializer gives other arrays and lists empty, not null
 				else if (value == null && ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 				else if (value == null && ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
-				// the editor links a tween's On Finished to the script's Play<Tween>Finished, e.g. HideOut to PlayHideOutFinished
+				// the editor links a tween's On Finished to the script's Play<Tween>Finished, e.g. HideOut to PlayHideOutFinished;
+				// a hide tween of another name (TweenScaleHide) to PlayHideOutFinished
 				var tween = f.GetValue(c) as UITweener;
-				if (tween && c is MonoBehaviour && c.GetType().GetMethod("Play" + f.Name + "Finished", Type.EmptyTypes) != null)
-					tween.onFinished.Add(new EventDelegate((MonoBehaviour)c, "Play" + f.Name + "Finished"));
+				var done = "Play" + f.Name + "Finished";
+				if (c.GetType().GetMethod(done, Type.EmptyTypes) == null && f.Name.IndexOf("hide", StringComparison.OrdinalIgnoreCase) >= 0) done = "PlayHideOutFinished";
+				if (tween && c is MonoBehaviour && c.GetType().GetMethod(done, Type.EmptyTypes) != null)
+					tween.onFinished.Add(new EventDelegate((MonoBehaviour)c, done));
 			}
 		}
 		static bool IsAsset(Type t)
