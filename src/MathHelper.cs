@@ -83,8 +83,7 @@ public class MathHelper
 
     private bool UseRound()
     {
-        VersionConf conf = DataManager.Instance.VersionConf;
-        return conf != null && conf.GetOnSwitch(ServerSwitchMask.FIX_FLOAT_USE_ROUND_SWITCH);
+        return DataManager.Instance.VersionConf.GetOnSwitch(ServerSwitchMask.FIX_FLOAT_USE_ROUND_SWITCH);
     }
 
     /// <summary>
@@ -144,7 +143,7 @@ public class MathHelper
     }
 
     /// <summary>
-    /// The force multiplier for force points, the same line as CalculateAttributeAddition(p, 1, 1.66, 2).
+    /// The force multiplier for force points: 1 plus 0.066 a point, with no cap.
     /// </summary>
     public float Force(float points)
     {
