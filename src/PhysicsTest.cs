@@ -154,51 +154,11 @@ public class PhysicsTest : MonoBehaviour {
 		// With sinalpha 1 and cosalpha 0 the frame's x axis is table +z, the normal of the z=20
 		// cushion, and its y axis is table -x.
 		cosalpha=0.0f;
-		//define the changes of the states of each ball in the new coordinate system;
-		float ball1vx=ball1.v.x*cosalpha+ball1.v.z*sinalpha;
-		// ball1vx is the speed into the cushion and ball1vy the speed along it; ball2vy is the
-		// spin component about that same tangential axis.
-		float ball1vy=-ball1.v.x*sinalpha+ball1.v.z*cosalpha;
-		float ball2vx=-ball1.v.x*cosalpha+ball1.v.z*sinalpha;
-		float ball2vy=-ball1.w.x*sinalpha+ball1.w.z*cosalpha;
 		float random=MathHelper.Instance.getRand(1.0f,1.0f);
-		// vrel is the tangential slip: the speed along the cushion less w.y times radius times
-		// 0.017444445. wrel is the tangential spin times the same factor and radius.
-		float vrel=ball1vy-0.017444445f*NewBallController.radius*ball1.w.y;
-		float wrel=0.017444445f*NewBallController.radius*ball2vy;
-		float delta=0.0f;
-		float delta1=0.0f;
-		// delta and delta1 form the unit vector opposite the slip (vrel, wrel); for example, vrel
-		// 3 and wrel 4 give -0.6 and -0.8. When both are under Eps they stay 0, so the square root
-		// is never zero in the divisor and friction changes nothing.
-		if (Mathf.Abs(vrel)>MathHelper.Instance.Eps||Mathf.Abs(wrel)>MathHelper.Instance.Eps)
-		{
-			delta=-vrel/Mathf.Sqrt(wrel*wrel+vrel*vrel);
-			delta1=-wrel/Mathf.Sqrt(wrel*wrel+vrel*vrel);
-		}
-		// The normal speed is reversed and scaled by random, so a speed of 3 into the cushion with
-		// random 1 comes back as -3.
-		float vnew=-random*ball1vx;
-		// Friction is miubian times the change in normal speed, capped at the slip magnitude. With
-		// 3 becoming -3 this is 0.05 times 6, giving 0.3, and a slip of 0.2 cuts it to 0.2.
-		float fchange=Mathf.Abs(miubian*(vnew-ball1vx));
-		if (Mathf.Abs(miubian*(vnew-ball1vx))>Mathf.Sqrt(vrel*vrel+wrel*wrel))
-		{
-			fchange=Mathf.Sqrt(vrel*vrel+wrel*wrel);
-		}
-		float ball1vynew=ball1vy+fchange*delta;
-		// Turns the new normal and tangential speeds back to table x and z with the inverse of the
-		// rotation used above.
-		ball1.v.x=vnew*cosalpha-ball1vynew*sinalpha;
-		ball1.v.z=vnew*sinalpha+ball1vynew*cosalpha;
-		float ball2vxnew=ball2vx;
-		// The spin change divides the friction term by 0.006977778 times radius; that constant is
-		// 0.4 times the 0.017444445 used for slip.
-		float ball2vynew=ball2vy+fchange*delta1*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
-		ball1.w.x=ball2vxnew*cosalpha-ball2vynew*sinalpha;
-		ball1.w.z=ball2vxnew*sinalpha+ball2vynew*cosalpha;
-		// w.y changes with the opposite sign to the change made to the tangential speed.
-		ball1.w.y=ball1.w.y-fchange*delta*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
+		PHYSICS.Physics.Ball b1=new PHYSICS.Physics.Ball{v=ball1.v,w=ball1.w};
+		PHYSICS.Physics.CushionUp(b1,sinalpha,cosalpha,miubian,random);
+		ball1.v=b1.v;
+		ball1.w=b1.w;
 		//put the ball back on the boundary;
 		ball1.transform.localPosition=new Vector3(ball1.transform.localPosition.x,ball1.transform.localPosition.y,20.0f);
 	}
@@ -210,35 +170,11 @@ public class PhysicsTest : MonoBehaviour {
 		// Same steps as upcollider with the frame's x axis pointing to table -z, the normal of the
 		// z=-20 cushion; the ball is then set on z=-20.
 		cosalpha=0.0f;
-		//define the changes of the states of each ball in the new coordinate system;
-		float ball1vx=ball1.v.x*cosalpha+ball1.v.z*sinalpha;
-		float ball1vy=-ball1.v.x*sinalpha+ball1.v.z*cosalpha;
-		float ball2vx=-ball1.v.x*cosalpha+ball1.v.z*sinalpha;
-		float ball2vy=-ball1.w.x*sinalpha+ball1.w.z*cosalpha;
 		float random=MathHelper.Instance.getRand(1.0f,1.0f);
-		float vrel=ball1vy-0.017444445f*NewBallController.radius*ball1.w.y;
-		float wrel=0.017444445f*NewBallController.radius*ball2vy;
-		float delta=0.0f;
-		float delta1=0.0f;
-		if (Mathf.Abs(vrel)>MathHelper.Instance.Eps||Mathf.Abs(wrel)>MathHelper.Instance.Eps)
-		{
-			delta=-vrel/Mathf.Sqrt(wrel*wrel+vrel*vrel);
-			delta1=-wrel/Mathf.Sqrt(wrel*wrel+vrel*vrel);
-		}
-		float vnew=-random*ball1vx;
-		float fchange=Mathf.Abs(miubian*(vnew-ball1vx));
-		if (Mathf.Abs(miubian*(vnew-ball1vx))>Mathf.Sqrt(vrel*vrel+wrel*wrel))
-		{
-			fchange=Mathf.Sqrt(vrel*vrel+wrel*wrel);
-		}
-		float ball1vynew=ball1vy+fchange*delta;
-		ball1.v.x=vnew*cosalpha-ball1vynew*sinalpha;
-		ball1.v.z=vnew*sinalpha+ball1vynew*cosalpha;
-		float ball2vxnew=ball2vx;
-		float ball2vynew=ball2vy+fchange*delta1*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
-		ball1.w.x=ball2vxnew*cosalpha-ball2vynew*sinalpha;
-		ball1.w.z=ball2vxnew*sinalpha+ball2vynew*cosalpha;
-		ball1.w.y=ball1.w.y-fchange*delta*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
+		PHYSICS.Physics.Ball b1=new PHYSICS.Physics.Ball{v=ball1.v,w=ball1.w};
+		PHYSICS.Physics.CushionDown(b1,sinalpha,cosalpha,miubian,random);
+		ball1.v=b1.v;
+		ball1.w=b1.w;
 		ball1.transform.localPosition=new Vector3(ball1.transform.localPosition.x,ball1.transform.localPosition.y,-20.0f);
 	}
 	//deal with the collision between ball and boundary
@@ -249,35 +185,11 @@ public class PhysicsTest : MonoBehaviour {
 		// cosalpha -1 points the frame's x axis to table -x, so ball1vx is the speed toward the
 		// x=-20 cushion.
 		cosalpha=-1.0f;
-		//define the changes of the states of each ball in the new coordinate system;
-		float ball1vx=ball1.v.x*cosalpha+ball1.v.z*sinalpha;
-		float ball1vy=-ball1.v.x*sinalpha+ball1.v.z*cosalpha;
-		float ball2vx=-ball1.v.x*cosalpha+ball1.v.z*sinalpha;
-		float ball2vy=-ball1.w.x*sinalpha+ball1.w.z*cosalpha;
 		float random=MathHelper.Instance.getRand(1.0f,1.0f);
-		float vrel=ball1vy-0.017444445f*NewBallController.radius*ball1.w.y;
-		float wrel=0.017444445f*NewBallController.radius*ball2vy;
-		float delta=0.0f;
-		float delta1=0.0f;
-		if (Mathf.Abs(vrel)>MathHelper.Instance.Eps||Mathf.Abs(wrel)>MathHelper.Instance.Eps)
-		{
-			delta=-vrel/Mathf.Sqrt(wrel*wrel+vrel*vrel);
-			delta1=-wrel/Mathf.Sqrt(wrel*wrel+vrel*vrel);
-		}
-		float vnew=-random*ball1vx;
-		float fchange=Mathf.Abs(miubian*(vnew-ball1vx));
-		if (Mathf.Abs(miubian*(vnew-ball1vx))>Mathf.Sqrt(vrel*vrel+wrel*wrel))
-		{
-			fchange=Mathf.Sqrt(vrel*vrel+wrel*wrel);
-		}
-		float ball1vynew=ball1vy+fchange*delta;
-		ball1.v.x=vnew*cosalpha-ball1vynew*sinalpha;
-		ball1.v.z=vnew*sinalpha+ball1vynew*cosalpha;
-		float ball2vxnew=ball2vx;
-		float ball2vynew=ball2vy+fchange*delta1*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
-		ball1.w.x=ball2vxnew*cosalpha-ball2vynew*sinalpha;
-		ball1.w.z=ball2vxnew*sinalpha+ball2vynew*cosalpha;
-		ball1.w.y=ball1.w.y-fchange*delta*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
+		PHYSICS.Physics.Ball b1=new PHYSICS.Physics.Ball{v=ball1.v,w=ball1.w};
+		PHYSICS.Physics.CushionLeft(b1,sinalpha,cosalpha,miubian,random);
+		ball1.v=b1.v;
+		ball1.w=b1.w;
 		ball1.transform.localPosition=new Vector3(-20.0f,ball1.transform.localPosition.y,ball1.transform.localPosition.z);
 	}
 	//deal with the collision between ball and boundary
@@ -288,35 +200,11 @@ public class PhysicsTest : MonoBehaviour {
 		// cosalpha 1 makes the frame match table axes, so ball1vx is simply v.x toward the x=50
 		// cushion.
 		cosalpha=1.0f;
-		//define the changes of the states of each ball in the new coordinate system;
-		float ball1vx=ball1.v.x*cosalpha+ball1.v.z*sinalpha;
-		float ball1vy=-ball1.v.x*sinalpha+ball1.v.z*cosalpha;
-		float ball2vx=-ball1.v.x*cosalpha+ball1.v.z*sinalpha;
-		float ball2vy=-ball1.w.x*sinalpha+ball1.w.z*cosalpha;
 		float random=MathHelper.Instance.getRand(1.0f,1.0f);
-		float vrel=ball1vy-0.017444445f*NewBallController.radius*ball1.w.y;
-		float wrel=0.017444445f*NewBallController.radius*ball2vy;
-		float delta=0.0f;
-		float delta1=0.0f;
-		if (Mathf.Abs(vrel)>MathHelper.Instance.Eps||Mathf.Abs(wrel)>MathHelper.Instance.Eps)
-		{
-			delta=-vrel/Mathf.Sqrt(wrel*wrel+vrel*vrel);
-			delta1=-wrel/Mathf.Sqrt(wrel*wrel+vrel*vrel);
-		}
-		float vnew=-random*ball1vx;
-		float fchange=Mathf.Abs(miubian*(vnew-ball1vx));
-		if (Mathf.Abs(miubian*(vnew-ball1vx))>Mathf.Sqrt(vrel*vrel+wrel*wrel))
-		{
-			fchange=Mathf.Sqrt(vrel*vrel+wrel*wrel);
-		}
-		float ball1vynew=ball1vy+fchange*delta;
-		ball1.v.x=vnew*cosalpha-ball1vynew*sinalpha;
-		ball1.v.z=vnew*sinalpha+ball1vynew*cosalpha;
-		float ball2vxnew=ball2vx;
-		float ball2vynew=ball2vy+fchange*delta1*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
-		ball1.w.x=ball2vxnew*cosalpha-ball2vynew*sinalpha;
-		ball1.w.z=ball2vxnew*sinalpha+ball2vynew*cosalpha;
-		ball1.w.y=ball1.w.y-fchange*delta*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
+		PHYSICS.Physics.Ball b1=new PHYSICS.Physics.Ball{v=ball1.v,w=ball1.w};
+		PHYSICS.Physics.CushionRight(b1,sinalpha,cosalpha,miubian,random);
+		ball1.v=b1.v;
+		ball1.w=b1.w;
 		ball1.transform.localPosition=new Vector3(50.0f,ball1.transform.localPosition.y,ball1.transform.localPosition.z);
 	}
 	//deal with the collision between two balls
@@ -393,53 +281,14 @@ public class PhysicsTest : MonoBehaviour {
 		//move back to the beginning of the collision;
 		ball1.transform.localPosition+=ball1.v*s;
 		ball2.transform.localPosition+=ball2.v*s;
-		//define the changes of the states of each ball in the new coordinate system;
-		float ball1vx=ball1.v.x*cosalpha+ball1.v.z*sinalpha;
-		// ball1vx and ball2vx are speeds along the line of centres and the y values are speeds
-		// across it; ball3vy and ball4vy are each ball's spin about the across axis.
-		float ball1vy=-ball1.v.x*sinalpha+ball1.v.z*cosalpha;
-		float ball2vx=ball2.v.x*cosalpha+ball2.v.z*sinalpha;
-		float ball2vy=-ball2.v.x*sinalpha+ball2.v.z*cosalpha;
-		float ball3vy=-ball1.w.x*sinalpha+ball1.w.z*cosalpha;
-		float ball4vy=-ball2.w.x*sinalpha+ball2.w.z*cosalpha;
 		// random acts as the restitution coefficient e in u1x and u2x.
 		float random=MathHelper.Instance.getRand(0.5f,1.0f);
-		float vslip=ball1vy-ball2vy-0.017444445f*NewBallController.radius*(ball1.w.y-ball2.w.y);
-		float wrel=0.017444445f*NewBallController.radius*(ball3vy-ball4vy);
-		float delta=0.0f;
-		float delta1=0.0f;
-		if (Mathf.Abs(vslip)>MathHelper.Instance.Eps||Mathf.Abs(wrel)>MathHelper.Instance.Eps)
-		{
-			delta=-vslip/Mathf.Sqrt(wrel*wrel+vslip*vslip);
-			delta1=-wrel/Mathf.Sqrt(wrel*wrel+vslip*vslip);
-		}
-		// Equal-mass restitution gives u1x = (v1+v2)/2 + e(v2-v1)/2. With v1 2, v2 0 and e 0.5,
-		// u1x is 0.5 and u2x is 1.5, so the sum of 2 is kept; e 1 swaps the speeds.
-		float u1x=0.5f*((random+1.0f)*ball2vx-(random-1.0f)*ball1vx);
-		float u2x=0.5f*((random+1.0f)*ball1vx-(random-1.0f)*ball2vx);
-		// the real friction
-		float fchange=miu*delta*(u1x-ball1vx);
-		float fdchange=miu*delta1*(u1x-ball1vx);
-		//new decomposed velocity in the direction of tangential;
-		float ball1vynew=ball1vy+fchange;
-		float ball2vynew=ball2vy-fchange;
-		ball1.v.x=u1x*cosalpha-ball1vynew*sinalpha;;
-		ball1.v.z=u1x*sinalpha+ball1vynew*cosalpha;
-		ball2.v.x=u2x*cosalpha-ball2vynew*sinalpha;
-		ball2.v.z=u2x*sinalpha+ball2vynew*cosalpha;
-		ball2.v.y=0.0f;
-		//new decomposed angular velocity in the direction perpendicular to the surface of table poll;
-		float ball3vynew=ball3vy+fdchange*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
-		float ball4vynew=ball4vy-fdchange*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
-		// w.x and w.z are set from the across-axis spin only, leaving no spin about the line of
-		// centres.
-		ball1.w.x=ball3vynew*-sinalpha;;
-		ball1.w.z=ball3vynew*cosalpha;
-		ball2.w.x=ball4vynew*-sinalpha;
-		ball2.w.z=ball4vynew*cosalpha;
-		//angular velocity rotates along the axis that perpendicular to the table poll because of the friction;
-		ball1.w.y=ball1.w.y+miu*delta*NewBallController.radius*(u1x-ball1vx)/(0.006977778f*NewBallController.radius*NewBallController.radius);;
-		ball2.w.y=ball2.w.y-miu*delta*NewBallController.radius*(u1x-ball1vx)/(0.006977778f*NewBallController.radius*NewBallController.radius);;
+		PHYSICS.Physics.Ball b1=new PHYSICS.Physics.Ball{v=ball1.v,w=ball1.w},b2=new PHYSICS.Physics.Ball{v=ball2.v,w=ball2.w};
+		PHYSICS.Physics.BallBounce(b1,b2,sinalpha,cosalpha,miu,random);
+		ball1.v=b1.v;
+		ball1.w=b1.w;
+		ball2.v=b2.v;
+		ball2.w=b2.w;
 		return true;
 	}
 	//deal with the collision between two balls that already touch each other
@@ -454,58 +303,13 @@ public class PhysicsTest : MonoBehaviour {
 		cosalpha=((ball2.transform.localPosition.x-ball1.transform.localPosition.x))/
 			Mathf.Sqrt((ball1.transform.localPosition.x-ball2.transform.localPosition.x)*(ball1.transform.localPosition.x-ball2.transform.localPosition.x)+
 			           (ball1.transform.localPosition.z-ball2.transform.localPosition.z)*(ball1.transform.localPosition.z-ball2.transform.localPosition.z));
-		//define the changes of the states of each ball in the new coordinate system;
-		float ball1vx=ball1.v.x*cosalpha+ball1.v.z*sinalpha;
-		float ball1vy=-ball1.v.x*sinalpha+ball1.v.z*cosalpha;
-		float ball2vx=ball2.v.x*cosalpha+ball2.v.z*sinalpha;
-		float ball2vy=-ball2.v.x*sinalpha+ball2.v.z*cosalpha;
-		// ball3vx and ball4vx are spin about the across axis; ball3vy and ball4vy are built from
-		// linear velocity and later become the spin about the line of centres.
-		float ball3vy=-ball1.v.x*cosalpha+ball1.v.z*sinalpha;
-		float ball3vx=-ball1.w.x*sinalpha+ball1.w.z*cosalpha;
-		float ball4vy=-ball2.v.x*cosalpha+ball2.v.z*sinalpha;
-		float ball4vx=-ball2.w.x*sinalpha+ball2.w.z*cosalpha;
 		float random=MathHelper.Instance.getRand(0.5f,1.0f);
-		float vrel=ball1vy-ball2vy-0.017444445f*NewBallController.radius*(ball1.w.y-ball2.w.y);
-		float wrel=0.017444445f*NewBallController.radius*(ball3vx-ball4vx);
-		float delta=0.0f;
-		float delta1=0.0f;
-		if (Mathf.Abs(vrel)>MathHelper.Instance.Eps||Mathf.Abs(wrel)>MathHelper.Instance.Eps)
-		{
-			delta=-vrel/Mathf.Sqrt(wrel*wrel+vrel*vrel);
-			delta1=-wrel/Mathf.Sqrt(wrel*wrel+vrel*vrel);
-		}
-		// Writes Eps to the console on every call.
-		Debug.Log("eps:"+MathHelper.Instance.Eps);
-		// Same restitution formula as BallCollide, with random as the coefficient.
-		float ball1velocity=0.5f*((random+1.0f)*ball2vx-(random-1.0f)*ball1vx);
-		float ball2velocity=0.5f*((random+1.0f)*ball1vx-(random-1.0f)*ball2vx);
-		// the real friction
-		float fchange=Mathf.Abs(miu*(ball1velocity-ball1vx));
-		if (Mathf.Abs(miu*(ball1velocity-ball1vx))>Mathf.Sqrt(vrel*vrel+wrel*wrel))
-		{
-			fchange=Mathf.Sqrt(vrel*vrel+wrel*wrel);
-		}
-		float ball1vynew=ball1vy+fchange*delta;
-		float ball2vynew=ball2vy-fchange*delta;
-		float ball1vxnew=ball3vy;
-		float ball2vxnew=ball4vy;
-		float ball1wynew=ball3vx+fchange*delta1*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
-		float ball2wynew=ball4vx-fchange*delta1*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
-		//new decomposed velocity in the direction of tangential;
-		ball1.v.x=ball1velocity*cosalpha-ball1vynew*sinalpha;;
-		ball1.v.z=ball1velocity*sinalpha+ball1vynew*cosalpha;
-		ball2.v.x=ball2velocity*cosalpha-ball2vynew*sinalpha;
-		ball2.v.z=ball2velocity*sinalpha+ball2vynew*cosalpha;
-		ball2.v.y=0.0f;
-		//new decomposed angular velocity in the direction perpendicular to the surface of table poll;
-		ball1.w.x=ball1vxnew*cosalpha-ball1wynew*sinalpha;
-		ball1.w.z=ball1vxnew*sinalpha+ball1wynew*cosalpha;
-		ball2.w.x=ball2vxnew*cosalpha-ball2wynew*sinalpha;
-		ball2.w.z=ball2vxnew*sinalpha+ball2wynew*cosalpha;
-		//angular velocity rotates along the axis that perpendicular to the table poll because of the friction;
-		ball1.w.y=ball1.w.y-fchange*delta*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);;
-		ball2.w.y=ball2.w.y+fchange*delta*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);;
+		PHYSICS.Physics.Ball b1=new PHYSICS.Physics.Ball{v=ball1.v,w=ball1.w},b2=new PHYSICS.Physics.Ball{v=ball2.v,w=ball2.w};
+		PHYSICS.Physics.TouchBounce(b1,b2,sinalpha,cosalpha,miu,random);
+		ball1.v=b1.v;
+		ball1.w=b1.w;
+		ball2.v=b2.v;
+		ball2.w=b2.w;
 		// Direction from ball1 to ball2, used to push the pair apart.
 		Vector3 vdist=(new Vector3(cosalpha,0.0f,sinalpha)).normalized;
 		//make sure anymore collision will not happen;

@@ -183,52 +183,262 @@ namespace PHYSICS
 		}
 
 		/// <summary>
-		/// The contact exchange PhysicsTest prototyped: in the frame whose x axis is the normal
-		/// (cosalpha, sinalpha) from ball 1 to what it hits, the normal speeds follow restitution e,
-		/// and friction miu times the normal change pushes back the slip at the contact point, at
-		/// most until the slip stops. A wall (cushion, jaw, corner) does not move.
+		/// Velocity and spin of one ball, as the exchanges below read and write them.
 		/// </summary>
-		public bool Bounce(float cosalpha, float sinalpha, float e, float miu, ref Vector3 v1, ref Vector3 w1)
+		public class Ball
 		{
-			Vector3 v2 = Vector3.zero, w2 = Vector3.zero;
-			return Exchange(cosalpha, sinalpha, e, miu, true, ref v1, ref w1, ref v2, ref w2);
+			public Vector3 v, w;
 		}
 
-		public bool Bounce(float cosalpha, float sinalpha, float e, float miu, ref Vector3 v1, ref Vector3 w1, ref Vector3 v2, ref Vector3 w2)
+		// The contact exchanges of PhysicsTest's colliders, in the frame whose x axis (cosalpha,
+		// sinalpha) is the unit normal from ball1 to what it hits; random is the restitution. The
+		// four cushion ones are the same text, one per PhysicsTest cushion; Hit uses the first.
+		public static void CushionUp(Ball ball1, float sinalpha, float cosalpha, float miubian, float random)
 		{
-			return Exchange(cosalpha, sinalpha, e, miu, false, ref v1, ref w1, ref v2, ref w2);
-		}
-
-		bool Exchange(float cosalpha, float sinalpha, float e, float miu, bool wall, ref Vector3 v1, ref Vector3 w1, ref Vector3 v2, ref Vector3 w2)
-		{
-			Vector3 n = new Vector3(cosalpha, 0f, sinalpha);
-			if (n.sqrMagnitude < 1e-12f)
-				return false;
-			n = n.normalized;
-			float vn = Vector3.Dot(v1 - v2, n);
-			if (vn <= 0f)
-				return false;
-			float jn = (wall ? 1f : 0.5f) * (1f + e) * vn;
-			v1 -= jn * n;
-			if (!wall)
-				v2 += jn * n;
-			// Contact point at +r n on ball 1 and -r n on ball 2.
-			Vector3 u = v1 - v2 + K * radius * Vector3.Cross(w1 + w2, n);
-			u -= Vector3.Dot(u, n) * n;
-			float um = u.magnitude;
-			if (um < 1e-6f)
-				return true;
-			float jt = Mathf.Min(miu * jn, um / (wall ? 3.5f : 7f));
-			Vector3 F = -jt / um * u;
-			Vector3 dw = Vector3.Cross(n, F) / (KI * radius);
-			v1 += new Vector3(F.x, 0f, F.z);
-			w1 += dw;
-			if (!wall)
+			//define the changes of the states of each ball in the new coordinate system;
+			float ball1vx=ball1.v.x*cosalpha+ball1.v.z*sinalpha;
+			// ball1vx is the speed into the cushion and ball1vy the speed along it; ball2vy is the
+			// spin component about that same tangential axis.
+			float ball1vy=-ball1.v.x*sinalpha+ball1.v.z*cosalpha;
+			float ball2vx=-ball1.v.x*cosalpha+ball1.v.z*sinalpha;
+			float ball2vy=-ball1.w.x*sinalpha+ball1.w.z*cosalpha;
+			// vrel is the tangential slip: the speed along the cushion less w.y times radius times
+			// 0.017444445. wrel is the tangential spin times the same factor and radius.
+			float vrel=ball1vy-0.017444445f*NewBallController.radius*ball1.w.y;
+			float wrel=0.017444445f*NewBallController.radius*ball2vy;
+			float delta=0.0f;
+			float delta1=0.0f;
+			// delta and delta1 form the unit vector opposite the slip (vrel, wrel); for example, vrel
+			// 3 and wrel 4 give -0.6 and -0.8. When both are under Eps they stay 0, so the square root
+			// is never zero in the divisor and friction changes nothing.
+			if (Mathf.Abs(vrel)>MathHelper.Instance.Eps||Mathf.Abs(wrel)>MathHelper.Instance.Eps)
 			{
-				v2 -= new Vector3(F.x, 0f, F.z);
-				w2 += dw;
+				delta=-vrel/Mathf.Sqrt(wrel*wrel+vrel*vrel);
+				delta1=-wrel/Mathf.Sqrt(wrel*wrel+vrel*vrel);
 			}
-			return true;
+			// The normal speed is reversed and scaled by random, so a speed of 3 into the cushion with
+			// random 1 comes back as -3.
+			float vnew=-random*ball1vx;
+			// Friction is miubian times the change in normal speed, capped at the slip magnitude. With
+			// 3 becoming -3 this is 0.05 times 6, giving 0.3, and a slip of 0.2 cuts it to 0.2.
+			float fchange=Mathf.Abs(miubian*(vnew-ball1vx));
+			if (Mathf.Abs(miubian*(vnew-ball1vx))>Mathf.Sqrt(vrel*vrel+wrel*wrel))
+			{
+				fchange=Mathf.Sqrt(vrel*vrel+wrel*wrel);
+			}
+			float ball1vynew=ball1vy+fchange*delta;
+			// Turns the new normal and tangential speeds back to table x and z with the inverse of the
+			// rotation used above.
+			ball1.v.x=vnew*cosalpha-ball1vynew*sinalpha;
+			ball1.v.z=vnew*sinalpha+ball1vynew*cosalpha;
+			float ball2vxnew=ball2vx;
+			// The spin change divides the friction term by 0.006977778 times radius; that constant is
+			// 0.4 times the 0.017444445 used for slip.
+			float ball2vynew=ball2vy+fchange*delta1*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
+			ball1.w.x=ball2vxnew*cosalpha-ball2vynew*sinalpha;
+			ball1.w.z=ball2vxnew*sinalpha+ball2vynew*cosalpha;
+			// w.y changes with the opposite sign to the change made to the tangential speed.
+			ball1.w.y=ball1.w.y-fchange*delta*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
+		}
+
+		public static void CushionDown(Ball ball1, float sinalpha, float cosalpha, float miubian, float random)
+		{
+			//define the changes of the states of each ball in the new coordinate system;
+			float ball1vx=ball1.v.x*cosalpha+ball1.v.z*sinalpha;
+			float ball1vy=-ball1.v.x*sinalpha+ball1.v.z*cosalpha;
+			float ball2vx=-ball1.v.x*cosalpha+ball1.v.z*sinalpha;
+			float ball2vy=-ball1.w.x*sinalpha+ball1.w.z*cosalpha;
+			float vrel=ball1vy-0.017444445f*NewBallController.radius*ball1.w.y;
+			float wrel=0.017444445f*NewBallController.radius*ball2vy;
+			float delta=0.0f;
+			float delta1=0.0f;
+			if (Mathf.Abs(vrel)>MathHelper.Instance.Eps||Mathf.Abs(wrel)>MathHelper.Instance.Eps)
+			{
+				delta=-vrel/Mathf.Sqrt(wrel*wrel+vrel*vrel);
+				delta1=-wrel/Mathf.Sqrt(wrel*wrel+vrel*vrel);
+			}
+			float vnew=-random*ball1vx;
+			float fchange=Mathf.Abs(miubian*(vnew-ball1vx));
+			if (Mathf.Abs(miubian*(vnew-ball1vx))>Mathf.Sqrt(vrel*vrel+wrel*wrel))
+			{
+				fchange=Mathf.Sqrt(vrel*vrel+wrel*wrel);
+			}
+			float ball1vynew=ball1vy+fchange*delta;
+			ball1.v.x=vnew*cosalpha-ball1vynew*sinalpha;
+			ball1.v.z=vnew*sinalpha+ball1vynew*cosalpha;
+			float ball2vxnew=ball2vx;
+			float ball2vynew=ball2vy+fchange*delta1*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
+			ball1.w.x=ball2vxnew*cosalpha-ball2vynew*sinalpha;
+			ball1.w.z=ball2vxnew*sinalpha+ball2vynew*cosalpha;
+			ball1.w.y=ball1.w.y-fchange*delta*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
+		}
+
+		public static void CushionLeft(Ball ball1, float sinalpha, float cosalpha, float miubian, float random)
+		{
+			//define the changes of the states of each ball in the new coordinate system;
+			float ball1vx=ball1.v.x*cosalpha+ball1.v.z*sinalpha;
+			float ball1vy=-ball1.v.x*sinalpha+ball1.v.z*cosalpha;
+			float ball2vx=-ball1.v.x*cosalpha+ball1.v.z*sinalpha;
+			float ball2vy=-ball1.w.x*sinalpha+ball1.w.z*cosalpha;
+			float vrel=ball1vy-0.017444445f*NewBallController.radius*ball1.w.y;
+			float wrel=0.017444445f*NewBallController.radius*ball2vy;
+			float delta=0.0f;
+			float delta1=0.0f;
+			if (Mathf.Abs(vrel)>MathHelper.Instance.Eps||Mathf.Abs(wrel)>MathHelper.Instance.Eps)
+			{
+				delta=-vrel/Mathf.Sqrt(wrel*wrel+vrel*vrel);
+				delta1=-wrel/Mathf.Sqrt(wrel*wrel+vrel*vrel);
+			}
+			float vnew=-random*ball1vx;
+			float fchange=Mathf.Abs(miubian*(vnew-ball1vx));
+			if (Mathf.Abs(miubian*(vnew-ball1vx))>Mathf.Sqrt(vrel*vrel+wrel*wrel))
+			{
+				fchange=Mathf.Sqrt(vrel*vrel+wrel*wrel);
+			}
+			float ball1vynew=ball1vy+fchange*delta;
+			ball1.v.x=vnew*cosalpha-ball1vynew*sinalpha;
+			ball1.v.z=vnew*sinalpha+ball1vynew*cosalpha;
+			float ball2vxnew=ball2vx;
+			float ball2vynew=ball2vy+fchange*delta1*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
+			ball1.w.x=ball2vxnew*cosalpha-ball2vynew*sinalpha;
+			ball1.w.z=ball2vxnew*sinalpha+ball2vynew*cosalpha;
+			ball1.w.y=ball1.w.y-fchange*delta*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
+		}
+
+		public static void CushionRight(Ball ball1, float sinalpha, float cosalpha, float miubian, float random)
+		{
+			//define the changes of the states of each ball in the new coordinate system;
+			float ball1vx=ball1.v.x*cosalpha+ball1.v.z*sinalpha;
+			float ball1vy=-ball1.v.x*sinalpha+ball1.v.z*cosalpha;
+			float ball2vx=-ball1.v.x*cosalpha+ball1.v.z*sinalpha;
+			float ball2vy=-ball1.w.x*sinalpha+ball1.w.z*cosalpha;
+			float vrel=ball1vy-0.017444445f*NewBallController.radius*ball1.w.y;
+			float wrel=0.017444445f*NewBallController.radius*ball2vy;
+			float delta=0.0f;
+			float delta1=0.0f;
+			if (Mathf.Abs(vrel)>MathHelper.Instance.Eps||Mathf.Abs(wrel)>MathHelper.Instance.Eps)
+			{
+				delta=-vrel/Mathf.Sqrt(wrel*wrel+vrel*vrel);
+				delta1=-wrel/Mathf.Sqrt(wrel*wrel+vrel*vrel);
+			}
+			float vnew=-random*ball1vx;
+			float fchange=Mathf.Abs(miubian*(vnew-ball1vx));
+			if (Mathf.Abs(miubian*(vnew-ball1vx))>Mathf.Sqrt(vrel*vrel+wrel*wrel))
+			{
+				fchange=Mathf.Sqrt(vrel*vrel+wrel*wrel);
+			}
+			float ball1vynew=ball1vy+fchange*delta;
+			ball1.v.x=vnew*cosalpha-ball1vynew*sinalpha;
+			ball1.v.z=vnew*sinalpha+ball1vynew*cosalpha;
+			float ball2vxnew=ball2vx;
+			float ball2vynew=ball2vy+fchange*delta1*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
+			ball1.w.x=ball2vxnew*cosalpha-ball2vynew*sinalpha;
+			ball1.w.z=ball2vxnew*sinalpha+ball2vynew*cosalpha;
+			ball1.w.y=ball1.w.y-fchange*delta*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
+		}
+
+		public static void BallBounce(Ball ball1, Ball ball2, float sinalpha, float cosalpha, float miu, float random)
+		{
+			//define the changes of the states of each ball in the new coordinate system;
+			float ball1vx=ball1.v.x*cosalpha+ball1.v.z*sinalpha;
+			// ball1vx and ball2vx are speeds along the line of centres and the y values are speeds
+			// across it; ball3vy and ball4vy are each ball's spin about the across axis.
+			float ball1vy=-ball1.v.x*sinalpha+ball1.v.z*cosalpha;
+			float ball2vx=ball2.v.x*cosalpha+ball2.v.z*sinalpha;
+			float ball2vy=-ball2.v.x*sinalpha+ball2.v.z*cosalpha;
+			float ball3vy=-ball1.w.x*sinalpha+ball1.w.z*cosalpha;
+			float ball4vy=-ball2.w.x*sinalpha+ball2.w.z*cosalpha;
+			float vslip=ball1vy-ball2vy-0.017444445f*NewBallController.radius*(ball1.w.y-ball2.w.y);
+			float wrel=0.017444445f*NewBallController.radius*(ball3vy-ball4vy);
+			float delta=0.0f;
+			float delta1=0.0f;
+			if (Mathf.Abs(vslip)>MathHelper.Instance.Eps||Mathf.Abs(wrel)>MathHelper.Instance.Eps)
+			{
+				delta=-vslip/Mathf.Sqrt(wrel*wrel+vslip*vslip);
+				delta1=-wrel/Mathf.Sqrt(wrel*wrel+vslip*vslip);
+			}
+			// Equal-mass restitution gives u1x = (v1+v2)/2 + e(v2-v1)/2. With v1 2, v2 0 and e 0.5,
+			// u1x is 0.5 and u2x is 1.5, so the sum of 2 is kept; e 1 swaps the speeds.
+			float u1x=0.5f*((random+1.0f)*ball2vx-(random-1.0f)*ball1vx);
+			float u2x=0.5f*((random+1.0f)*ball1vx-(random-1.0f)*ball2vx);
+			// the real friction
+			float fchange=miu*delta*(u1x-ball1vx);
+			float fdchange=miu*delta1*(u1x-ball1vx);
+			//new decomposed velocity in the direction of tangential;
+			float ball1vynew=ball1vy+fchange;
+			float ball2vynew=ball2vy-fchange;
+			ball1.v.x=u1x*cosalpha-ball1vynew*sinalpha;;
+			ball1.v.z=u1x*sinalpha+ball1vynew*cosalpha;
+			ball2.v.x=u2x*cosalpha-ball2vynew*sinalpha;
+			ball2.v.z=u2x*sinalpha+ball2vynew*cosalpha;
+			ball2.v.y=0.0f;
+			//new decomposed angular velocity in the direction perpendicular to the surface of table poll;
+			float ball3vynew=ball3vy+fdchange*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
+			float ball4vynew=ball4vy-fdchange*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
+			// w.x and w.z are set from the across-axis spin only, leaving no spin about the line of
+			// centres.
+			ball1.w.x=ball3vynew*-sinalpha;;
+			ball1.w.z=ball3vynew*cosalpha;
+			ball2.w.x=ball4vynew*-sinalpha;
+			ball2.w.z=ball4vynew*cosalpha;
+			//angular velocity rotates along the axis that perpendicular to the table poll because of the friction;
+			ball1.w.y=ball1.w.y+miu*delta*NewBallController.radius*(u1x-ball1vx)/(0.006977778f*NewBallController.radius*NewBallController.radius);;
+			ball2.w.y=ball2.w.y-miu*delta*NewBallController.radius*(u1x-ball1vx)/(0.006977778f*NewBallController.radius*NewBallController.radius);;
+		}
+
+		public static void TouchBounce(Ball ball1, Ball ball2, float sinalpha, float cosalpha, float miu, float random)
+		{
+			//define the changes of the states of each ball in the new coordinate system;
+			float ball1vx=ball1.v.x*cosalpha+ball1.v.z*sinalpha;
+			float ball1vy=-ball1.v.x*sinalpha+ball1.v.z*cosalpha;
+			float ball2vx=ball2.v.x*cosalpha+ball2.v.z*sinalpha;
+			float ball2vy=-ball2.v.x*sinalpha+ball2.v.z*cosalpha;
+			// ball3vx and ball4vx are spin about the across axis; ball3vy and ball4vy are built from
+			// linear velocity and later become the spin about the line of centres.
+			float ball3vy=-ball1.v.x*cosalpha+ball1.v.z*sinalpha;
+			float ball3vx=-ball1.w.x*sinalpha+ball1.w.z*cosalpha;
+			float ball4vy=-ball2.v.x*cosalpha+ball2.v.z*sinalpha;
+			float ball4vx=-ball2.w.x*sinalpha+ball2.w.z*cosalpha;
+			float vrel=ball1vy-ball2vy-0.017444445f*NewBallController.radius*(ball1.w.y-ball2.w.y);
+			float wrel=0.017444445f*NewBallController.radius*(ball3vx-ball4vx);
+			float delta=0.0f;
+			float delta1=0.0f;
+			if (Mathf.Abs(vrel)>MathHelper.Instance.Eps||Mathf.Abs(wrel)>MathHelper.Instance.Eps)
+			{
+				delta=-vrel/Mathf.Sqrt(wrel*wrel+vrel*vrel);
+				delta1=-wrel/Mathf.Sqrt(wrel*wrel+vrel*vrel);
+			}
+			// Writes Eps to the console on every call.
+			Debug.Log("eps:"+MathHelper.Instance.Eps);
+			// Same restitution formula as BallCollide, with random as the coefficient.
+			float ball1velocity=0.5f*((random+1.0f)*ball2vx-(random-1.0f)*ball1vx);
+			float ball2velocity=0.5f*((random+1.0f)*ball1vx-(random-1.0f)*ball2vx);
+			// the real friction
+			float fchange=Mathf.Abs(miu*(ball1velocity-ball1vx));
+			if (Mathf.Abs(miu*(ball1velocity-ball1vx))>Mathf.Sqrt(vrel*vrel+wrel*wrel))
+			{
+				fchange=Mathf.Sqrt(vrel*vrel+wrel*wrel);
+			}
+			float ball1vynew=ball1vy+fchange*delta;
+			float ball2vynew=ball2vy-fchange*delta;
+			float ball1vxnew=ball3vy;
+			float ball2vxnew=ball4vy;
+			float ball1wynew=ball3vx+fchange*delta1*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
+			float ball2wynew=ball4vx-fchange*delta1*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);
+			//new decomposed velocity in the direction of tangential;
+			ball1.v.x=ball1velocity*cosalpha-ball1vynew*sinalpha;;
+			ball1.v.z=ball1velocity*sinalpha+ball1vynew*cosalpha;
+			ball2.v.x=ball2velocity*cosalpha-ball2vynew*sinalpha;
+			ball2.v.z=ball2velocity*sinalpha+ball2vynew*cosalpha;
+			ball2.v.y=0.0f;
+			//new decomposed angular velocity in the direction perpendicular to the surface of table poll;
+			ball1.w.x=ball1vxnew*cosalpha-ball1wynew*sinalpha;
+			ball1.w.z=ball1vxnew*sinalpha+ball1wynew*cosalpha;
+			ball2.w.x=ball2vxnew*cosalpha-ball2wynew*sinalpha;
+			ball2.w.z=ball2vxnew*sinalpha+ball2wynew*cosalpha;
+			//angular velocity rotates along the axis that perpendicular to the table poll because of the friction;
+			ball1.w.y=ball1.w.y-fchange*delta*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);;
+			ball2.w.y=ball2.w.y+fchange*delta*NewBallController.radius/(0.006977778f*NewBallController.radius*NewBallController.radius);;
 		}
 
 		// Earliest s in [0, max] with |d + s dv| = dist while closing; -1 if none.
@@ -261,12 +471,16 @@ namespace PHYSICS
 				return false;
 			p1 += v1 * s;
 			p2 += v2 * s;
-			Vector3 n = p2 - p1;
-			float e = MathHelper.Instance.getRand(0.9f, 0.98f);
-			bool hit = Bounce(n.x, n.z, e, miu, ref v1, ref w1, ref v2, ref w2);
+			Vector3 n = new Vector3(p2.x - p1.x, 0f, p2.z - p1.z).normalized;
+			Ball ball1 = new Ball { v = v1, w = w1 }, ball2 = new Ball { v = v2, w = w2 };
+			BallBounce(ball1, ball2, n.z, n.x, miu, MathHelper.Instance.getRand(0.9f, 0.98f));
+			v1 = ball1.v;
+			w1 = ball1.w;
+			v2 = ball2.v;
+			w2 = ball2.w;
 			p1 -= v1 * s;
 			p2 -= v2 * s;
-			return hit;
+			return true;
 		}
 
 		public bool BallCollideDectection(Vector3 p1, Vector3 v1, Vector3 p2, Vector3 v2, Vector3 w2, ref bool peng, ref int pid, ref float collidetime, int j)
@@ -308,8 +522,11 @@ namespace PHYSICS
 		bool Hit(Vector3 n, float s, float friction, ref Vector3 pos, ref Vector3 v, ref Vector3 w, ref bool peng)
 		{
 			pos += v * s;
-			if (!Bounce(n.x, n.z, CushionE, friction, ref v, ref w))
-				return false;
+			n = n.normalized;
+			Ball ball1 = new Ball { v = v, w = w };
+			CushionUp(ball1, n.z, n.x, friction, CushionE);
+			v = ball1.v;
+			w = ball1.w;
 			pos += v * (Dt - s);
 			peng = true;
 			return true;
