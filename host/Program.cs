@@ -3,8 +3,10 @@
 //   set <UIName> <field> <value>            fills a text input, slider or toggle
 //   aim <degrees> <force>                   turns the cue and sets the power bar
 //   place <x> <z>                           drags the cue ball in hand there
+//   touch <x> <y>                           a finger down and up at screen coordinates
+//   deliver <table|match|28> <Type> [values] hands the game a server message on that room
 //   wait <seconds>                          lets game time pass
-//   screen                                  prints each open screen and its visible label texts
+//   screen                                  prints each open screen and its visible label texts, and the balls at a table
 //   quit
 using System;
 using System.Linq;
@@ -19,8 +21,10 @@ public static class Program
 		// --social-user <id>: the social SDK's signed-in user (signed out without it)
 		int u = Array.IndexOf(args, "--social-user");
 		if (u >= 0) Facebook.Unity.FB.StandInUserId = args[u + 1];
+		// --scene <name>: another registered scene instead of the menu
+		int s = Array.IndexOf(args, "--scene");
 		Scenes.RegisterAll();
-		SceneManager.LoadScene("GameStart");
+		SceneManager.LoadScene(s >= 0 ? args[s + 1] : "GameStart");
 		Engine.Run(2f);
 		string line;
 		while ((line = Console.ReadLine()) != null)
@@ -50,26 +54,41 @@ public static class Program
 			case "set": Set(Find(w[1]), w[2], string.Join(" ", w.Skip(3))); break;
 			case "aim": Aim(float.Parse(w[1]), float.Parse(w[2])); break;
 			case "place": Place(float.Parse(w[1]), float.Parse(w[2])); break;
-			default: Console.WriteLine("? tap, set, wait, screen, quit"); return true;
+			case "touch": Touch(new Vector2(float.Parse(w[1]), float.Parse(w[2]))); break;
+			case "deliver": Deliver(w[1], w[2], w.Skip(3).ToArray()); break;
+			default: Console.WriteLine("? tap, set, aim, place, touch, deliver, wait, screen, quit"); return true;
 		}
 		Engine.Run(0.5f);
 		return true;
 	}
 
-	// A screen by its UI name, or a list row as name#index, through UIManager.
+	// A screen by its UI name, or a list row as name#index, through UIManager or a list an open screen
+	// keeps (named by the field or its row type); else any object of that name, hidden ones too.
 	public static Component Find(string name)
 	{
 		var ui = Scenes.GameType("UIManager");
 		var uim = ui.GetField("Instance").GetValue(null);
 		var parts = name.Split('#');
-		object found = parts.Length > 1
+		object found = uim == null ? null : parts.Length > 1
 			? ui.GetMethod("GetComponentUI").Invoke(uim, new object[] { parts[0], int.Parse(parts[1]) })
 			: ui.GetMethod("GetUI", new[] { typeof(string) }).Invoke(uim, new object[] { parts[0] });
 		var c = found as Component ?? (found as GameObject)?.GetComponent(Scenes.GameType("BaseUI"));
-		// else an object on the table, such as a pocket's SelectBag
-		if (c == null && GameObject.Find(name) != null) c = GameObject.Find(name).transform;
+		if (c == null && parts.Length > 1) c = Row(parts[0], int.Parse(parts[1]));
+		if (c == null) c = Engine.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>(true)).FirstOrDefault(t => t.name == name);
 		if (c == null) throw new Exception("no open screen " + name);
 		return c;
+	}
+
+	static Component Row(string list, int index)
+	{
+		foreach (var screen in OpenScreens())
+			foreach (var f in screen.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+			{
+				var rows = f.GetValue(screen) as System.Collections.IList;
+				if (rows == null || rows.Count <= index || !(rows[index] is Component)) continue;
+				if (f.Name == list || rows[index].GetType().Name == list) return (Component)rows[index];
+			}
+		return null;
 	}
 
 	public static void Tap(Component target, string handler, string[] args)
@@ -117,10 +136,39 @@ public static class Program
 		Input.SimulateTouch(TouchPhase.Ended, screen(new Vector3(x, 0f, z)));
 	}
 
+	// A finger down, then up, at screen (x, y).
+	static void Touch(Vector2 at)
+	{
+		Input.SimulateTouch(TouchPhase.Began, at);
+		Engine.Step();
+		Input.SimulateTouch(TouchPhase.Ended, at);
+	}
+
+	// As the server would: a message of the given type to the newest connection of the room the game
+	// joined, each value typed as the reply's property in the order the room pump sets them.
+	static readonly System.Collections.Generic.Dictionary<string, string> rooms = new System.Collections.Generic.Dictionary<string, string>
+		{ { "table", "PlayerIORoomSessionManager" }, { "match", "PlayerIOMatchRoomSessionManager" }, { "28", "PlayerIOBlackJackRoomSessionManager" } };
+
+	static void Deliver(string room, string type, string[] values)
+	{
+		var manager = Scenes.GameType(rooms[room]);
+		var joined = (PlayerIOClient.Connection)manager.GetField("connection", BindingFlags.NonPublic | BindingFlags.Instance)
+			.GetValue(manager.GetField("Instance").GetValue(null));
+		if (joined == null) throw new Exception("no " + room + " room joined");
+		int code = (int)typeof(MsgType).GetField(type).GetValue(null);
+		var props = MsgType.map[code].GetProperties();
+		var typed = values.Select((v, i) => Convert.ChangeType(v, i < props.Length ? props[i].PropertyType : typeof(string))).ToArray();
+		(PlayerIOClient.Multiplayer.StandInConnections(joined.RoomId).LastOrDefault() ?? joined).Deliver(new PlayerIOClient.Message(code.ToString(), typed));
+	}
+
 	public static void Set(Component target, string field, string value)
 	{
-		var f = target.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-		if (f == null) throw new Exception(target.name + " has no field " + field);
+		const BindingFlags any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+		// the field of the screen, or of another component on the same object
+		var owner = target.gameObject.GetComponents<Component>().Prepend(target).FirstOrDefault(x => x.GetType().GetField(field, any) != null);
+		if (owner == null) throw new Exception(target.name + " has no field " + field);
+		target = owner;
+		var f = target.GetType().GetField(field, any);
 		var cur = f.GetValue(target);
 		var input = cur as UIInput;
 		if (input != null) input.value = value;
@@ -140,19 +188,35 @@ public static class Program
 		return null;
 	}
 
-	// Each open screen (a BaseUI whose object is active) with the label texts under it that show.
+	static System.Collections.Generic.IEnumerable<Component> OpenScreens()
+	{
+		var baseUI = Scenes.GameType("BaseUI");
+		return Engine.Roots.SelectMany(r => r.GetComponentsInChildren<Component>(false).Where(baseUI.IsInstanceOfType));
+	}
+
+	// Each open screen (a BaseUI whose object is active) with the label texts under it that show; in a
+	// scene with no screens, the labels that show; at a billiards table, each ball still on the table.
 	public static string Screen()
 	{
 		var sb = new System.Text.StringBuilder();
 		var baseUI = Scenes.GameType("BaseUI");
-		foreach (var root in Engine.Roots.ToList())
-			foreach (var ui in root.GetComponentsInChildren<Component>(false).Where(baseUI.IsInstanceOfType))
+		var screens = OpenScreens().ToList();
+		foreach (var ui in screens)
+		{
+			sb.AppendLine("[" + ui.name + "]");
+			foreach (var l in ui.GetComponentsInChildren<UILabel>(false))
+				if (!string.IsNullOrEmpty(l.text) && Owner(l.transform, baseUI) == ui)
+					sb.AppendLine("  " + l.name + ": " + l.text);
+		}
+		if (screens.Count == 0)
+			foreach (var l in Engine.Roots.SelectMany(r => r.GetComponentsInChildren<Component>(false)))
 			{
-				sb.AppendLine("[" + ui.name + "]");
-				foreach (var l in ui.GetComponentsInChildren<UILabel>(false))
-					if (!string.IsNullOrEmpty(l.text) && Owner(l.transform, baseUI) == ui)
-						sb.AppendLine("  " + l.name + ": " + l.text);
+				var text = (l as UILabel)?.text ?? (l as UnityEngine.UI.Text)?.text;
+				if (!string.IsNullOrEmpty(text)) sb.AppendLine("  " + l.transform.parent?.name + "/" + l.name + ": " + text);
 			}
+		var table = NewGameManager.Instance != null ? NewGameManager.Instance.m_kTableController : null;
+		if (table != null && table.NotInHoleBallsList != null)
+			sb.AppendLine("balls: " + string.Join(", ", table.NotInHoleBallsList.Select(b => b.ID + " (" + b.PhysicsPosition.x.ToString("0.00") + ", " + b.PhysicsPosition.z.ToString("0.00") + ")")));
 		return sb.ToString();
 	}
 }

@@ -9,7 +9,8 @@ public static class Scene28
 		Engine.RegisterScene("Test", Test);
 		Engine.RegisterScene("PhysicsSandbox", () => Scenes.Make("PhysicsTest", "PhysicsTest"));
 		Engine.RegisterScene("TopScene", TopScene);
-		Engine.RegisterScene("LocalHTML", () => Scenes.Make("LocalHTMLSceneManager", "LocalHTMLSceneManager"));
+		// the page the editor names, shipped in StreamingAssets
+		Engine.RegisterScene("LocalHTML", () => Scenes.Make("LocalHTMLSceneManager", "LocalHTMLSceneManager").GetComponent<LocalHTMLSceneManager>().fileName = "local.html");
 	}
 
 	// A serialized field the editor fills, private ones too.

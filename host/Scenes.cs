@@ -40,5 +40,6 @@ public static class Scenes
 		Make("GameStartSceneLuncher", "GameStartSceneLuncher");
 		Make("tutorialCamera", "tutorialCamera");
 		Make("FindAllUILabel", "FindAllUILabel");
+		Make("_28Enter", "_28Enter");
 	}
 }

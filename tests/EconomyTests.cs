@@ -44,12 +44,12 @@ public class EconomyTests
 		Has(300, 200);
 		Play.Do("tap MainLeftBottomUI OnPressShopPanel");
 		Play.Do("tap ShopUI OnPressGoldHandler");
-		UI<ShopUI>("ShopUI").GoldComponentUIScript[1].OnPressBuyHandler();
+		Play.Do("tap GoldComponentUIScript#1 OnPressBuyHandler");
 		Assert.Contains("Spend 10 jewels for 1100 coins?", Play.Screen());
 		Play.Do("tap WarnningUI OnPressSureHandler");
 		Play.Do("wait 3"); // the coins count up into the balance
 		Play.Do("tap ShopUI OnPressBoxHanlder");
-		UI<ShopUI>("ShopUI").TreasureComponentUIScript[0].OnPressPurchaseHandler();
+		Play.Do("tap TreasureComponentUIScript#0 OnPressPurchaseHandler");
 		Play.Do("tap WarnningUI OnPressSureHandler");
 		var coins = Stored("PlayerCoinsAssets");
 		Assert.Equal((1300L, 275, 1), (coins.GetLong("Coins"), coins.GetInt("Cash"), coins.GetInt("Box")));
@@ -70,7 +70,7 @@ public class EconomyTests
 		Menu();
 		Play.Do("tap MainLeftBottomUI OnPressShopPanel");
 		Play.Do("tap ShopUI OnPressDiamondHandler");
-		UI<ShopUI>("ShopUI").DiamondScript[0].OnPressBuyHandler();
+		Play.Do("tap DiamondScript#0 OnPressBuyHandler");
 		Play.Do("wait 3");
 		var order = Stored("PurchaseOrder", "0");
 		Assert.Equal((Id, "jewel_8", 0), (order.GetString("sid"), order.GetString("productid"), order.GetInt("state")));
@@ -135,7 +135,7 @@ public class EconomyTests
 		Play.Do("tap MainLeftBottomUI OnPressActivityPanel");
 		Play.Do("wait 3");
 		Assert.Contains("desLabel: Signed in 0 days", Play.Screen());
-		UI<ActivitySignUI>("ActivitySignUI").ListScript[0].OnPressHandler();
+		Play.Do("tap ActivitySignComponentUI#0 OnPressHandler");
 		Assert.Contains("desLabel: Signed in 1 days", Play.Screen());
 		Assert.Equal(300, Stored("PlayerCoinsAssets").GetLong("Coins"));
 		Assert.Equal(1, Stored("PlayerActivityAssets").GetObject("2").GetInt("count"));

@@ -11,7 +11,6 @@ public class MiniGameTests
 	static object Get(object o, string f) { return o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o); }
 
 	static Connection conn;
-	static void Deliver(int code, params object[] v) { conn.Deliver(new Message(code.ToString(), v)); Engine.Run(0.2f); }
 	static string Coins() { return string.Join(",", TwentyEightClient.instance.clientMaps.Select(m => ((UILabel)Get(m, "coinsLabel")).text)); }
 
 	// Seated by the server's messages, seat 2 raises, the local player (seat 1) calls, seat 0 folds, seat 1 wins the pot, then leaves.
@@ -19,31 +18,28 @@ public class MiniGameTests
 	public void TwentyEightRoundPaysTheWinner()
 	{
 		Login();
-		new GameObject("enter").AddComponent<_28Enter>().OnClick();
-		Engine.Run(0.2f);
+		Play.Do("tap _28Enter OnClick");
 		conn = (Connection)Get(PlayerIOBlackJackRoomSessionManager.Instance, "connection");
 		Assert.Equal(conn, Multiplayer.StandInConnections(conn.RoomId).Single());
-		Deliver(MsgType.Rlt28GoRoomStart, "s0,s1,s2", "1000,1000,1000", 1);
-		Engine.Run(0.5f);
+		Play.Do("deliver 28 Rlt28GoRoomStart s0,s1,s2 1000,1000,1000 1");
 		Assert.Equal("Test", SceneManager.GetActiveScene().name);
-		Deliver(MsgType.Rlt28StartGame, 2, 5);
-		Engine.Run(4f);
-		Deliver(MsgType.Rlt28Raise, 2, 10L, 3);
-		Deliver(MsgType.Rlt28ChangeTurn, 1);
-		_28Buttons.instance.Call1Button();
+		Play.Do("deliver 28 Rlt28StartGame 2 5");
+		Play.Do("wait 4");
+		Play.Do("deliver 28 Rlt28Raise 2 10 3");
+		Play.Do("deliver 28 Rlt28ChangeTurn 1");
+		Play.Do("tap buttons Call1Button");
 		Assert.Equal("116(10, False, True)", conn.Sent.Last().ToString());
-		Deliver(MsgType.Rlt28Call, 1, 10L, 7, false);
-		Deliver(MsgType.Rlt28ChangeTurn, 0);
-		Deliver(MsgType.Rlt28Fold, 0);
-		Engine.Run(1f);
-		var jackpot = (JackpotController)Get(GlobalUI.instance, "jackpot");
-		Assert.Equal("26", jackpot.coinsDes.text);
+		Play.Do("deliver 28 Rlt28Call 1 10 7 false");
+		Play.Do("deliver 28 Rlt28ChangeTurn 0");
+		Play.Do("deliver 28 Rlt28Fold 0");
+		Assert.Contains("jackpot/coinsDes: 26", Play.Screen());
 		Assert.Equal("984,994,984", Coins());
-		Deliver(MsgType.Rlt28Result, 1, "0,26,0");
+		Play.Do("deliver 28 Rlt28Result 1 0,26,0");
 		Assert.Equal("1010,994,984", Coins());
 		Assert.True(((GameObject)Get(GlobalUI.instance, "showScoreButton")).activeSelf);
-		_28Buttons.instance.ReturnButton();
-		Engine.Run(2f);
+		// the return button sits on the hidden action bar
+		Play.Do("tap buttons ReturnButton");
+		Play.Do("wait 2");
 		Assert.False(conn.Connected);
 		Assert.Contains("[MainCenter2DUI]", Play.Screen());
 		Play.NoErrors();
@@ -54,11 +50,9 @@ public class MiniGameTests
 	public void TwentyEightRejoinMidGame()
 	{
 		Login();
-		new GameObject("enter").AddComponent<_28Enter>().OnClick();
-		Engine.Run(0.2f);
-		conn = (Connection)Get(PlayerIOBlackJackRoomSessionManager.Instance, "connection");
-		Deliver(MsgType.Rlt28GoRoomGaming, "s0,s1,s2", "900,900,900", 0, 1, 3, 10L, 36L, "0:;1:4,6;2:8");
-		Engine.Run(4f);
+		Play.Do("tap _28Enter OnClick");
+		Play.Do("deliver 28 Rlt28GoRoomGaming s0,s1,s2 900,900,900 0 1 3 10 36 0:;1:4,6;2:8");
+		Play.Do("wait 4");
 		var maps = TwentyEightClient.instance.clientMaps;
 		Assert.Equal("36", ((JackpotController)Get(GlobalUI.instance, "jackpot")).coinsDes.text);
 		Assert.Equal(10, TwentyEightClient.instance.stake);
@@ -113,6 +107,18 @@ public class MiniGameTests
 		Assert.Equal(box + (item.ItemType == 3 ? item.ItemNum : 0), assets.GetInt("Box", 0));
 		Assert.True(t.RewardObj.activeSelf);
 		Assert.Contains((item.ItemType == 0 ? 1 : item.ItemNum).ToString(), t.RewardLable.text);
+		Play.NoErrors();
+	}
+
+	// The web view sample opens the page its scene names from StreamingAssets.
+	[Fact]
+	public void LocalHtmlSceneLoadsItsPage()
+	{
+		Play.Start(false);
+		SceneManager.LoadScene("LocalHTML");
+		Engine.Step();
+		Play.Do("tap LocalHTMLSceneManager LoadFromFile");
+		Assert.True(System.IO.File.Exists(new System.Uri(GameObject.Find("WebView").GetComponent<UniWebView>().url).LocalPath));
 		Play.NoErrors();
 	}
 

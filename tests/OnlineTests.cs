@@ -36,7 +36,6 @@ public class OnlineTests
 		return coins;
 	}
 
-	static void Deliver(Connection c, int type, params object[] values) { c.Deliver(new Message(type.ToString(), values)); }
 
 	// Two players wait in room 1; a level 1 player joins the one nearer its level, the server names the opponent and the table loads.
 	static Connection HumanTable()
@@ -46,8 +45,7 @@ public class OnlineTests
 		mp.CreateRoom("near", "ESingle1", true, new Dictionary<string, string> { { "count", "1" }, { "level", "2" } }, id => { });
 		var room = EnterRoom();
 		Assert.Equal("near", room.RoomId);
-		Deliver(room, MsgType.RltEnemyUserID, "rival");
-		Play.Do("wait 1");
+		Play.Do("deliver table RltEnemyUserID rival");
 		Assert.Contains("role2Name: Rival", Play.Screen());
 		// the pot of 2 x 200 fills, then the table loads
 		Play.Do("wait 14");
@@ -73,18 +71,16 @@ public class OnlineTests
 	{
 		Menu();
 		var room = HumanTable();
-		Deliver(room, MsgType.RltCurrentPlayerAndTime, "rival", 30f, true, true, false, 0L);
-		Play.Do("wait 1");
+		Play.Do("deliver table RltCurrentPlayerAndTime rival 30 true true false 0");
 		Assert.False(DataManager.Instance.IsMyTurn);
 		var balls = NewGameManager.Instance.m_kTableController.AllBallsList;
 		var rack = balls[1].PhysicsPosition;
-		Deliver(room, MsgType.RltShotBall, 1500f, 0f, 0f, 0f, 0f, 1f, balls[0].PhysicsPosition.x, balls[0].PhysicsPosition.z);
+		Play.Do("deliver table RltShotBall 1500 0 0 0 0 1 " + balls[0].PhysicsPosition.x + " " + balls[0].PhysicsPosition.z);
 		Play.Do("wait 8");
 		Assert.NotEqual(rack, balls[1].PhysicsPosition);
 		Assert.Contains(room.Sent, m => m.Type == MsgType.SyncAllIsSleeping.ToString());
 		// then our turn: the shot goes to the server for the opponent
-		Deliver(room, MsgType.RltCurrentPlayerAndTime, Me, 30f, true, false, false, 0L);
-		Play.Do("wait 1");
+		Play.Do("deliver table RltCurrentPlayerAndTime " + Me + " 30 true false false 0");
 		Play.Do("aim 0 1");
 		Play.Do("tap CueForceUI ShotHandler");
 		Assert.Equal(8u, room.Sent.Last(m => m.Type == MsgType.SyncShotBall.ToString()).Count);
@@ -111,22 +107,12 @@ public class OnlineTests
 	{
 		Menu();
 		var match = EnterRoom(2);
-		Deliver(match, MsgType.RltMatchSuccessAndNeedCreateRoom, "NSingle1");
-		Play.Do("wait 1");
+		Play.Do("deliver match RltMatchSuccessAndNeedCreateRoom NSingle1");
 		var id = PlayerPrefs.GetString(Me + "RoomId");
 		Assert.Equal(MsgType.SyncCreateRoomSuccess + "(" + id + ")", match.Sent.Last().ToString());
-		Deliver(Multiplayer.StandInConnections(id).Single(), MsgType.RltEnemyUserID, "rival");
-		Play.Do("wait 1");
+		Play.Do("deliver table RltEnemyUserID rival");
 		Assert.Contains("role2Name: Rival", Play.Screen());
 		Play.NoErrors();
-	}
-
-	static void Touch(float x, float y)
-	{
-		Input.SimulateTouch(TouchPhase.Began, new Vector2(x, y));
-		Engine.Step();
-		Input.SimulateTouch(TouchPhase.Ended, new Vector2(x, y));
-		Engine.Step();
 	}
 
 	// A new player gets the tutorial table; after its shot the menu matches by itself; no player comes, so a computer
@@ -141,8 +127,8 @@ public class OnlineTests
 		Assert.True(NewGameManager.Instance.m_kTableController.Tutorial0Obj.activeSelf);
 		var coins = StoredCoins();
 		// turn the cue, then aim: the force bar comes
-		Touch(Screen.width * 0.7f, Screen.height * 0.5f);
-		Touch(Screen.width * 0.7f, Screen.height * 0.6f);
+		Play.Do("touch 896 360");
+		Play.Do("touch 896 432");
 		Assert.Equal(2, TutorialLogicHelper.Instance.TutorialState);
 		Play.Do("aim 0 1");
 		Play.Do("tap CueForceUI ShotHandler");
@@ -185,7 +171,7 @@ public class OnlineTests
 		// the opponent's seat and ours again
 		Assert.Equal(2, Multiplayer.StandInConnections(room.RoomId).Length);
 		var back = Multiplayer.StandInConnections(room.RoomId).Last();
-		Deliver(back, MsgType.RltPleasePrepareReConnect);
+		Play.Do("deliver table RltPleasePrepareReConnect");
 		Play.Do("wait 5");
 		Assert.Equal("PhysicsTest", SceneManager.GetActiveScene().name);
 		Assert.Contains(back.Sent, m => m.Type == MsgType.ReqReConnectData.ToString());

@@ -10,7 +10,12 @@ public class UniWebView : MonoBehaviour
 	public string url;
 	public bool toolBarShow;
 
-	public void Load() { Debug.Log("Web view load: " + url); }
+	public void Load()
+	{
+		Debug.Log("Web view load: " + url);
+		string path = url.StartsWith("file://") ? url.Substring(7) : null;
+		if (path != null) Debug.Log(File.Exists(path) ? File.ReadAllText(path) : "Web view: no page at " + path);
+	}
 	public void LoadHTMLString(string htmlString, string baseUrl) { Debug.Log("Web view load HTML (" + (htmlString ?? "").Length + " chars)"); }
 
 	public void Show(bool fade, UniWebViewTransitionEdge direction, float duration, Action finishAction)
