@@ -18,7 +18,7 @@ public class TutorialLogicHelper
 	public int InGameSceneState = 5;
 	public int TutorialState;
 	/// <summary>
-	/// Set when the tutorial starts; the first match after it is against the strongest AI.
+	/// Set when the first-run tutorial starts; the first match after it is against the strongest AI.
 	/// </summary>
 	public bool IsTutorial;
 	private bool startWanted;
@@ -73,8 +73,8 @@ public class TutorialLogicHelper
 				return;
 			}
 		}
+		IsTutorial = !startWanted;
 		startWanted = false;
-		IsTutorial = true;
 		TutorialState = 0;
 		GameScenesManager.Instance.StartTutorialMode();
 		// The menu's objects go with its scene, so the session object waits for the table.

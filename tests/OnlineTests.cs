@@ -161,6 +161,25 @@ public class OnlineTests
 		Play.NoErrors();
 	}
 
+	// The tutorial again from the menu's course button: the next room card searches as usual.
+	[Fact]
+	public void CourseTutorialLeavesRoomSearchAsUsual()
+	{
+		Menu();
+		Play.Do("tap MainLeftBottomUI OnPressCourseBtn");
+		Play.Do("wait 3");
+		Assert.Equal(GameType.TutorialMode, DataManager.Instance.GameType);
+		Touch(Screen.width * 0.7f, Screen.height * 0.5f);
+		Touch(Screen.width * 0.7f, Screen.height * 0.6f);
+		Play.Do("aim 0 1");
+		Play.Do("tap CueForceUI ShotHandler");
+		Play.Do("wait 12");
+		Assert.Contains("[MainCenter2DUI]", Play.Screen());
+		EnterRoom();
+		Assert.False(MathHelper.Instance.ForceAIlevelMax);
+		Play.NoErrors();
+	}
+
 	// A player above the levels the opponent records cover meets the strongest record.
 	[Fact]
 	public void ComputerOpponentBeyondTheRecordsIsTheLast()
