@@ -1,8 +1,9 @@
 /*
  * The login transport behind PlayerIOServerSessionManager. Each login path signs in to PlayerIO;
  * once signed in, the account handshake runs: DataManager.Client is set, ClientMyRoom.Init loads
- * the account's server id, the "MyRoom" connection is made, VersionConf is loaded and
- * ReqMyServerID loads the profile, which moves DataManager.LoginState to IN. State becomes
+ * the account's server id, the "MyRoom" connection is made, VersionConf is loaded, a new
+ * registration saves the nickname and avatar the register screen set, and ReqMyServerID loads
+ * the profile, which moves DataManager.LoginState to IN. State becomes
  * CONNECTED only then. A failed sign-in or handshake shows LoginFailedUI.
  * Account and email users are PlayerIO simple users, so their connect user id is "simple" + uid
  * (the key ClientMyRoom.ReqBindProfile binds a social id under).
@@ -12,6 +13,7 @@ using PlayerIOClient;
 public class PlayerIOConnector
 {
 	public ConnectState State = ConnectState.DisConnected;
+	private bool register;
 
 	public void Connect(string uid, string psw, string gameID, string connectionID, string ip, int port)
 	{
@@ -28,6 +30,7 @@ public class PlayerIOConnector
 	public void Register(string uid, string psw, string email, string gameID, string connectionID, string ip, int port)
 	{
 		State = ConnectState.CONNECTING;
+		register = true;
 		PlayerIOClient.PlayerIO.QuickConnect.SimpleRegister(gameID, uid, psw, email, OnConnected, OnConnectError);
 	}
 
@@ -53,6 +56,7 @@ public class PlayerIOConnector
 	public void Disconnect()
 	{
 		State = ConnectState.DisConnected;
+		register = false;
 		DataManager.Instance.Client = null;
 	}
 
@@ -78,6 +82,12 @@ public class PlayerIOConnector
 
 	private void EndHandshake()
 	{
+		if (register)
+		{
+			register = false;
+			UserBase userbase = PlayerDataManager.Instance.currRoledata.userbase;
+			PlayerIODataBaseServerSessionManager.Instance.MyRoom.SavePlayerNickName(userbase.NickName, userbase.IconUrl);
+		}
 		PlayerIODataBaseServerSessionManager.Instance.MyRoom.ReqMyServerID();
 		State = ConnectState.CONNECTED;
 	}

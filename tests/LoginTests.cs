@@ -14,10 +14,12 @@ public class LoginTests
 		Assert.False(string.IsNullOrEmpty(PlayerDataManager.Instance.currRoledata.serverID));
 	}
 
-	static void Register(string user, string email, string password)
+	static void Register(string user, string email, string password, bool savePassword = false)
 	{
 		Play.Do("tap LoginUI OnPressValdazoHandler");
 		Play.Do("tap PopUpLoginUI OnPressGoRegisterHandler");
+		Play.Do("set PopUpRegisterUI toggle " + savePassword);
+		Play.Do("tap PopUpRegisterUI OnPressSavePwd");
 		Play.Do("set PopUpRegisterUI NickNameInput Ann");
 		Play.Do("set PopUpRegisterUI UserNameInput " + user);
 		Play.Do("set PopUpRegisterUI PasswordInput " + password);
@@ -62,6 +64,20 @@ public class LoginTests
 		Play.Do("tap PopUpLoginUI OnPressLoginHandler");
 		Menu();
 		Assert.Equal(id, PlayerDataManager.Instance.currRoledata.serverID);
+	}
+
+	// The nickname given at registration is the account's: the menu shows it, at the next start too.
+	[Fact]
+	public void RegisteredNicknameShowsInTheMenu()
+	{
+		Play.Start();
+		PlayerPrefs.SetInt("TutorialState", 6);
+		Register("annabel", "ann@example.com", "secret1", true);
+		Menu();
+		Assert.Contains("nickName: Ann", Play.Screen());
+		Play.Restart();
+		Menu();
+		Assert.Contains("nickName: Ann", Play.Screen());
 	}
 
 	[Fact]
