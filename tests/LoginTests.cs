@@ -105,6 +105,9 @@ public class LoginTests
 		Play.Do("wait 2");
 		Assert.True(PlayerDataManager.Instance.currRoledata.userbase.Fb);
 		Assert.Equal(cash + 5, PlayerDataManager.Instance.currRoledata.playerCoinsAssets.Cash);
+		// the menu's social tile goes, the others stay
+		Assert.DoesNotContain("[Main2DComponentUI4]", Play.Screen());
+		Assert.Contains("MenuName: Minigames", Play.Screen());
 
 		Play.Restart();
 		Facebook.Unity.FB.StandInUserId = "777";
