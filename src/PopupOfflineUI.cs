@@ -41,4 +41,9 @@ public class PopupOfflineUI : BaseUI {
     {
         GameScenesManager.Instance.StartSnookerOffLineMode(true);
     }
+
+    public void Onpress9BallOffline()
+    {
+        GameScenesManager.Instance.Start9BallOffLineMode();
+    }
 }

@@ -218,12 +218,11 @@ public class OfflineTests
 		Play.NoErrors();
 	}
 
-	// 9-ball is entered only by a rematch after a 9-ball game; the last game type stands for that.
-	static void NineBallRematch()
+	// 9-ball from the offline menu, and again by the rematch after it.
+	static void NineBall(string tap)
 	{
-		DataManager.Instance.GameType = GameType.OffLineSidePocket;
 		Breaks();
-		Play.Do("tap BattleEndUI OnPressReMatchHandler");
+		Play.Do(tap);
 		Settle();
 		Assert.Equal(10, Table.AllBallsList.Count);
 		Assert.True(NewGameManager.Instance.IsFirstShot);
@@ -234,9 +233,7 @@ public class OfflineTests
 	public void NineBallComboOnTheNineWinsAndHittingAnotherBallFirstIsAFoul()
 	{
 		OfflineMenu();
-		EightBall();
-		BlackTooEarly();
-		NineBallRematch();
+		NineBall("tap PopupOfflineUI Onpress9BallOffline");
 
 		// the 1 driven into the 9, which drops: a legal shot that pockets the 9 wins
 		Lay(0, 250, 50, 1, 295, 95, 9, 345, 145, 2, -300, -150);
@@ -247,7 +244,7 @@ public class OfflineTests
 		Assert.True(end.Winner1Effect.activeSelf);
 
 		// next game: the 2 hit before the lowest ball is a foul that gives the computer the table
-		NineBallRematch();
+		NineBall("tap BattleEndUI OnPressReMatchHandler");
 		Lay(0, -100, 0, 2, 0, 0, 1, 0, 150, 9, 200, -100);
 		Shoot("0 0.4");
 		for (int i = 0; i < 20 && DataManager.Instance.IsMyTurn; i++) Play.Do("wait 0.5");
