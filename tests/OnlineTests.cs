@@ -155,8 +155,8 @@ public class OnlineTests
 		Play.Do("tap MainLeftBottomUI OnPressCourseBtn");
 		Play.Do("wait 3");
 		Assert.Equal(GameType.TutorialMode, DataManager.Instance.GameType);
-		Touch(Screen.width * 0.7f, Screen.height * 0.5f);
-		Touch(Screen.width * 0.7f, Screen.height * 0.6f);
+		Play.Do("touch 896 360");
+		Play.Do("touch 896 432");
 		Play.Do("aim 0 1");
 		Play.Do("tap CueForceUI ShotHandler");
 		Play.Do("wait 12");
