@@ -14,10 +14,12 @@ public class LoginTests
 		Assert.False(string.IsNullOrEmpty(PlayerDataManager.Instance.currRoledata.serverID));
 	}
 
-	static void Register(string user, string email, string password)
+	static void Register(string user, string email, string password, bool savePassword = false)
 	{
 		Play.Do("tap LoginUI OnPressValdazoHandler");
 		Play.Do("tap PopUpLoginUI OnPressGoRegisterHandler");
+		Play.Do("set PopUpRegisterUI toggle " + savePassword);
+		Play.Do("tap PopUpRegisterUI OnPressSavePwd");
 		Play.Do("set PopUpRegisterUI NickNameInput Ann");
 		Play.Do("set PopUpRegisterUI UserNameInput " + user);
 		Play.Do("set PopUpRegisterUI PasswordInput " + password);
@@ -62,6 +64,28 @@ public class LoginTests
 		Play.Do("tap PopUpLoginUI OnPressLoginHandler");
 		Menu();
 		Assert.Equal(id, PlayerDataManager.Instance.currRoledata.serverID);
+	}
+
+	// The server's data outlives the game: the next start logs the saved player in with the coins it has now.
+	[Fact]
+	public void ASavedLoginStartsAgainWithTheSameCoins()
+	{
+		Play.Start();
+		PlayerPrefs.SetInt("TutorialState", 6);
+		Register("annabel", "ann@example.com", "secret1", true);
+		Menu();
+		Play.Do("tap MainLeftBottomUI OnPressActivityPanel");
+		Play.Do("wait 3");
+		((ActivitySignUI)UIManager.Instance.GetUI("ActivitySignUI")).ListScript[0].OnPressHandler();
+		Play.Do("wait 3"); // the reward counts up into the balance
+		var id = PlayerDataManager.Instance.currRoledata.serverID;
+		var coins = PlayerDataManager.Instance.currRoledata.playerCoinsAssets.Coins;
+		Assert.NotEqual(200, coins);
+
+		Play.Restart();
+		Menu();
+		Assert.Equal(id, PlayerDataManager.Instance.currRoledata.serverID);
+		Assert.Contains("coinsLabel: " + coins, Play.Screen());
 	}
 
 	[Fact]

@@ -182,9 +182,8 @@ public class OnlineTests
 		DataManager.Instance.Client.Multiplayer.JoinRoom(room.RoomId, null, c => { });
 		Play.Restart();
 		Play.Do("wait 3");
-		// the opponent's seat and ours again
-		Assert.Equal(2, Multiplayer.StandInConnections(room.RoomId).Length);
-		var back = Multiplayer.StandInConnections(room.RoomId).Last();
+		// the room, read back from the server's file, has our seat again
+		var back = Multiplayer.StandInConnections(room.RoomId).Single();
 		Deliver(back, MsgType.RltPleasePrepareReConnect);
 		Play.Do("wait 5");
 		Assert.Equal("PhysicsTest", SceneManager.GetActiveScene().name);

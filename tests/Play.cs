@@ -14,19 +14,21 @@ public static class Play
 	// A new install: no saved settings, an empty server. With loadMenu, the menu scene is loaded as at start.
 	public static void Start(bool loadMenu = true)
 	{
-		PlayerIOClient.PlayerIO.ResetStandIn();
 		Fresh(Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json"), loadMenu);
 	}
 
-	// The next start of the same install: the saved settings and the server are kept.
+	// The next start of the same install: the saved settings and the server's file are kept.
 	public static void Restart() { Fresh(Engine.PrefsFile, true); }
 
-	// The engine and the game's static state as at process start.
+	// The engine and the game's static state as at process start; the server as its file (beside the prefs file) holds it.
 	static void Fresh(string prefs, bool loadMenu)
 	{
+		bool install = prefs != Engine.PrefsFile;
 		Engine.Reset();
 		Engine.Quiet = true;
 		Engine.PrefsFile = prefs;
+		if (install) PlayerIOClient.PlayerIO.ResetStandIn();
+		else PlayerIOClient.PlayerIO.LoadStandIn();
 		foreach (var t in typeof(DataManager).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
 		{
 			foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))

@@ -74,6 +74,7 @@ namespace PlayerIOClient
 			int old;
 			mine.TryGetValue(id, out old);
 			mine[id] = Math.Max(0, Math.Min(def.ProgressGoal, change(old)));
+			Server.Write();
 			Reload();
 			successCallback(Get(id));
 		}

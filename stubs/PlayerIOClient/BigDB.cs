@@ -1,4 +1,4 @@
-// Stands in for the PlayerIO client/server: BigDB load, create and index ranges over the in-memory tables.
+// Stands in for the PlayerIO client/server: BigDB load, create and index ranges over the server's tables.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -36,7 +36,7 @@ namespace PlayerIOClient
 			if (NoKey(key, errorCallback)) return;
 			Dictionary<string, Server.Stored> t = Server.Table(table);
 			Server.Stored stored;
-			if (!t.TryGetValue(key, out stored)) t[key] = stored = new Server.Stored { Data = new DatabaseObject(), Version = 1 };
+			if (!t.TryGetValue(key, out stored)) { t[key] = stored = new Server.Stored { Data = new DatabaseObject(), Version = 1 }; Server.Write(); }
 			successCallback(DatabaseObject.FromStore(table, key, stored));
 		}
 
@@ -46,6 +46,7 @@ namespace PlayerIOClient
 			Dictionary<string, Server.Stored> t = Server.Table(table);
 			if (t.ContainsKey(key)) { PlayerIOError.Report(errorCallback, ErrorCode.ObjectExists, table + "/" + key + " already exists"); return; }
 			Server.Stored stored = t[key] = new Server.Stored { Data = (obj ?? new DatabaseObject()).CopyProps(), Version = 1 };
+			Server.Write();
 			successCallback(DatabaseObject.FromStore(table, key, stored));
 		}
 

@@ -1,4 +1,4 @@
-// Stands in for the PlayerIO client/server: BigDB objects and arrays, with typed getters, setters and saving back to the in-memory store.
+// Stands in for the PlayerIO client/server: BigDB objects and arrays, with typed getters, setters and saving back to the server's store.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -91,6 +91,7 @@ namespace PlayerIOClient
 				else target[p] = Values.Copy(now);
 			}
 			stored.Version++;
+			Server.Write();
 			Loaded(stored.Version);
 			if (successCallback != null) successCallback();
 		}

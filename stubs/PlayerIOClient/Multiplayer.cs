@@ -1,7 +1,8 @@
-// Stands in for the PlayerIO client/server: rooms made in this process, connections that record what they send, and messages.
+// Stands in for the PlayerIO client/server: rooms (kept with the server's data; their connections live in this process only), connections that record what they send, and messages.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 
 namespace PlayerIOClient
 {
@@ -10,7 +11,7 @@ namespace PlayerIOClient
 		public string Id, RoomType;
 		public bool Visible;
 		public Dictionary<string, string> RoomData;
-		public readonly List<Connection> Connections = new List<Connection>();
+		[JsonIgnore] public readonly List<Connection> Connections = new List<Connection>();
 	}
 
 	public class RoomInfo
@@ -23,7 +24,6 @@ namespace PlayerIOClient
 
 	public class Multiplayer
 	{
-		static int roomCount;
 		readonly string userId;
 
 		internal Multiplayer(string userId) { this.userId = userId; }
@@ -37,9 +37,10 @@ namespace PlayerIOClient
 
 		public void CreateRoom(string roomId, string roomType, bool visible, Dictionary<string, string> roomData, Callback<string> successCallback, Callback<PlayerIOError> errorCallback = null)
 		{
-			if (roomId == null) roomId = "room" + ++roomCount;
+			if (roomId == null) roomId = "room" + ++Server.RoomCount;
 			if (Server.Rooms.ContainsKey(roomId)) { PlayerIOError.Report(errorCallback, ErrorCode.RoomExists, "Room " + roomId + " already exists"); return; }
 			Server.Rooms[roomId] = new Room { Id = roomId, RoomType = roomType, Visible = visible, RoomData = new Dictionary<string, string>(roomData ?? new Dictionary<string, string>()) };
+			Server.Write();
 			successCallback(roomId);
 		}
 
@@ -114,7 +115,7 @@ namespace PlayerIOClient
 			if (!Connected) return;
 			Connected = false;
 			room.Connections.Remove(this);
-			if (room.Connections.Count == 0) Server.Rooms.Remove(room.Id);
+			if (room.Connections.Count == 0 && Server.Rooms.Remove(room.Id)) Server.Write();
 			if (OnDisconnect != null) OnDisconnect(this, "Disconnected");
 		}
 	}

@@ -1,7 +1,9 @@
-// Stands in for the PlayerIO client/server: connect and register entry points, the Client, errors, and the in-memory server state with its seed.
+// Stands in for the PlayerIO client/server: connect and register entry points, the Client, errors, and the server state with its seed, kept in a file beside the prefs file.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -39,13 +41,16 @@ namespace PlayerIOClient
 			UnityEngine.SdkCallbacks.Later(() =>
 			{
 				if (string.IsNullOrEmpty(userId)) { PlayerIOError.Report(error, ErrorCode.UnknownUser, "No user id"); return; }
-				if (!Server.Users.ContainsKey(userId)) Server.Users[userId] = new Server.User();
+				if (!Server.Users.ContainsKey(userId)) { Server.Users[userId] = new Server.User(); Server.Write(); }
 				success(new Client(userId));
 			}, 1f);
 		}
 
-		/// <summary>Host/test-facing: forgets users, rooms and progress and reloads the seed.</summary>
+		/// <summary>Host/test-facing: a new install of the prefs file (Engine.PrefsFile): forgets users, rooms and progress and reloads the seed.</summary>
 		public static void ResetStandIn() { Server.Reset(); }
+
+		/// <summary>Host/test-facing: reads the server's file again, as the next start of the same install does.</summary>
+		public static void LoadStandIn() { Server.Load(); }
 	}
 
 	public class QuickConnect
@@ -61,6 +66,7 @@ namespace PlayerIOClient
 				string id = "simple" + username;
 				if (Server.Users.ContainsKey(id) || (!string.IsNullOrEmpty(email) && Server.FindByEmail(email) != null)) { PlayerIOError.Report(error, ErrorCode.UserExists, "User already exists: " + username); return; }
 				Server.Users[id] = new Server.User { Password = password, Email = email };
+				Server.Write();
 				success(new Client(id));
 			}, 1f);
 		}
@@ -96,7 +102,11 @@ namespace PlayerIOClient
 		}
 	}
 
-	/// <summary>What the server keeps: users, BigDB tables, rooms and achievement progress.</summary>
+	/// <summary>
+	/// What the server keeps: users, BigDB tables, rooms and achievement progress. They live in one
+	/// file beside the prefs file (PlayerPrefs.json keeps PlayerPrefs.server.json), read at start and
+	/// written on each change; a new install starts from the seed's records.
+	/// </summary>
 	internal static class Server
 	{
 		internal class User { public string Password; public string Email; }
@@ -105,28 +115,56 @@ namespace PlayerIOClient
 		internal static Dictionary<string, User> Users;
 		internal static Dictionary<string, Dictionary<string, Stored>> Tables;
 		internal static Dictionary<string, Room> Rooms;
+		internal static int RoomCount;
 		internal static List<AchievementDef> AchievementDefs;
 		internal static Dictionary<string, Dictionary<string, int>> Progress;
+		static string file;
 
-		static Server() { Reset(); }
+		static Server() { Load(); }
+
+		static string FileOf(string prefs) { return Path.ChangeExtension(prefs, ".server.json"); }
 
 		internal static void Reset()
 		{
-			Users = new Dictionary<string, User>();
+			File.Delete(FileOf(UnityEngine.Engine.PrefsFile));
+			Load();
+		}
+
+		internal static void Load()
+		{
+			file = FileOf(UnityEngine.Engine.PrefsFile);
+			JObject seed = Read(Path.Combine(AppContext.BaseDirectory, "PlayerIOClient", "seed.json"));
+			JObject saved = File.Exists(file) ? Read(file) : seed;
 			Tables = new Dictionary<string, Dictionary<string, Stored>>();
-			Rooms = new Dictionary<string, Room>();
-			AchievementDefs = new List<AchievementDef>();
-			Progress = new Dictionary<string, Dictionary<string, int>>();
-			string path = Path.Combine(AppContext.BaseDirectory, "PlayerIOClient", "seed.json");
-			if (!File.Exists(path)) return;
-			JObject seed;
-			using (JsonTextReader reader = new JsonTextReader(new StreamReader(path)) { DateParseHandling = DateParseHandling.None })
-				seed = JObject.Load(reader);
-			foreach (JProperty table in ((JObject)seed["BigDB"]).Properties())
+			foreach (JProperty table in ((JObject)saved["BigDB"] ?? new JObject()).Properties())
 				foreach (JProperty obj in ((JObject)table.Value).Properties())
 					Table(table.Name)[obj.Name] = new Stored { Data = (DatabaseObject)FromJson(obj.Value), Version = 1 };
-			foreach (JObject a in (JArray)seed["Achievements"])
-				AchievementDefs.Add(a.ToObject<AchievementDef>());
+			Users = Get<Dictionary<string, User>>(saved, "Users");
+			Rooms = Get<Dictionary<string, Room>>(saved, "Rooms");
+			RoomCount = (int?)saved["RoomCount"] ?? 0;
+			Progress = Get<Dictionary<string, Dictionary<string, int>>>(saved, "Progress");
+			AchievementDefs = Get<List<AchievementDef>>(seed, "Achievements");
+		}
+
+		static JObject Read(string path)
+		{
+			if (!File.Exists(path)) return new JObject();
+			using (JsonTextReader reader = new JsonTextReader(new StreamReader(path)) { DateParseHandling = DateParseHandling.None })
+				return JObject.Load(reader);
+		}
+
+		static T Get<T>(JObject o, string name) where T : new()
+		{
+			JToken t = o[name];
+			return t == null ? new T() : t.ToObject<T>();
+		}
+
+		/// <summary>Writes everything the server keeps to its file.</summary>
+		internal static void Write()
+		{
+			JObject bigDB = new JObject(Tables.Select(t => new JProperty(t.Key, new JObject(t.Value.Select(o => new JProperty(o.Key, ToJson(o.Value.Data)))))));
+			JObject all = new JObject { { "BigDB", bigDB }, { "Users", JObject.FromObject(Users) }, { "Rooms", JObject.FromObject(Rooms) }, { "RoomCount", RoomCount }, { "Progress", JObject.FromObject(Progress) } };
+			File.WriteAllText(file, all.ToString(Formatting.None));
 		}
 
 		internal static Dictionary<string, Stored> Table(string name)
@@ -143,11 +181,28 @@ namespace PlayerIOClient
 			return null;
 		}
 
+		/// <summary>A stored value as JSON; the types plain JSON would read back as another are tagged, e.g. {"$long":5}.</summary>
+		static JToken ToJson(object v)
+		{
+			DatabaseObject o = v as DatabaseObject;
+			if (o != null) return new JObject(o.Properties.Select(p => new JProperty(p, ToJson(o[p]))));
+			DatabaseArray a = v as DatabaseArray;
+			if (a != null) return new JArray(a.Items.Select(ToJson));
+			if (v is int || v is float || v is bool || v is string) return new JValue(v);
+			if (v is long) return new JObject(new JProperty("$long", v));
+			if (v is uint) return new JObject(new JProperty("$uint", v));
+			if (v is double) return new JObject(new JProperty("$double", v));
+			if (v is DateTime) return new JObject(new JProperty("$date", ((DateTime)v).ToString("o", CultureInfo.InvariantCulture)));
+			return new JObject(new JProperty("$bytes", Convert.ToBase64String((byte[])v)));
+		}
+
 		static object FromJson(JToken t)
 		{
 			switch (t.Type)
 			{
 				case JTokenType.Object:
+					JProperty tag = ((JObject)t).Count == 1 ? ((JObject)t).Properties().First() : null;
+					if (tag != null && tag.Name.StartsWith("$")) return Tagged(tag);
 					DatabaseObject o = new DatabaseObject();
 					foreach (JProperty p in ((JObject)t).Properties()) o.SetValue(p.Name, FromJson(p.Value));
 					return o;
@@ -162,6 +217,19 @@ namespace PlayerIOClient
 				case JTokenType.Boolean: return t.Value<bool>();
 				case JTokenType.String: return t.Value<string>();
 				default: throw new InvalidDataException("Unsupported seed value: " + t);
+			}
+		}
+
+		static object Tagged(JProperty tag)
+		{
+			switch (tag.Name)
+			{
+				case "$long": return tag.Value.Value<long>();
+				case "$uint": return tag.Value.Value<uint>();
+				case "$double": return tag.Value.Value<double>();
+				case "$date": return DateTime.Parse(tag.Value.Value<string>(), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+				case "$bytes": return Convert.FromBase64String(tag.Value.Value<string>());
+				default: throw new InvalidDataException("Unsupported stored value: " + tag);
 			}
 		}
 	}
