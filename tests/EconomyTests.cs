@@ -21,6 +21,7 @@ public class EconomyTests
 	{
 		DatabaseObject found = null;
 		DataManager.Instance.Client.BigDB.Load(table, key ?? Id, o => found = o);
+		Play.Do("wait 0.3"); // the answer comes after a round trip
 		return found;
 	}
 
@@ -48,6 +49,7 @@ public class EconomyTests
 		Assert.Contains("Spend 10 jewels for 1100 coins?", Play.Screen());
 		Play.Do("tap WarnningUI OnPressSureHandler");
 		Play.Do("wait 3"); // the coins count up into the balance
+		Assert.DoesNotContain("[Loading]", Play.Screen());
 		Play.Do("tap ShopUI OnPressBoxHanlder");
 		UI<ShopUI>("ShopUI").TreasureComponentUIScript[0].OnPressPurchaseHandler();
 		Play.Do("tap WarnningUI OnPressSureHandler");
@@ -136,6 +138,7 @@ public class EconomyTests
 		Play.Do("wait 3");
 		Assert.Contains("desLabel: Signed in 0 days", Play.Screen());
 		UI<ActivitySignUI>("ActivitySignUI").ListScript[0].OnPressHandler();
+		Play.Do("wait 1");
 		Assert.Contains("desLabel: Signed in 1 days", Play.Screen());
 		Assert.Equal(300, Stored("PlayerCoinsAssets").GetLong("Coins"));
 		Assert.Equal(1, Stored("PlayerActivityAssets").GetObject("2").GetInt("count"));

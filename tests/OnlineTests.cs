@@ -33,6 +33,7 @@ public class OnlineTests
 	{
 		long coins = -1;
 		DataManager.Instance.Client.BigDB.Load("PlayerCoinsAssets", Me, o => coins = o.GetLong("Coins"));
+		Play.Do("wait 0.3"); // the answer comes after a round trip
 		return coins;
 	}
 
@@ -169,6 +170,7 @@ public class OnlineTests
 		PlayerDataManager.Instance.currRoledata.userbase.Level = 12;
 		bool found = false;
 		AIDataHelper.Instance.Init(() => found = true, e => { });
+		Play.Do("wait 1");
 		Assert.True(found);
 		Assert.Equal("Lena119", AIDataHelper.Instance.NickName);
 	}

@@ -1,4 +1,5 @@
-// Stands in for the PlayerIO client/server: BigDB load, create and index ranges over the server's tables.
+// Stands in for the PlayerIO client/server: BigDB load, create and index ranges over the server's tables; answers come after a round trip.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -17,9 +18,17 @@ namespace PlayerIOClient
 
 		internal BigDB() { }
 
+		/// <summary>The server does the work at once; its answer reaches the client after a network round trip.</summary>
+		internal static void Answer(Action answer) { UnityEngine.SdkCallbacks.Later(answer, 0.2f); }
+
+		internal static void Error(Callback<PlayerIOError> errorCallback, ErrorCode code, string message)
+		{
+			Answer(() => PlayerIOError.Report(errorCallback, code, message));
+		}
+
 		static bool NoKey(string key, Callback<PlayerIOError> errorCallback)
 		{
-			if (key == null) PlayerIOError.Report(errorCallback, ErrorCode.GeneralError, "No key given");
+			if (key == null) Error(errorCallback, ErrorCode.GeneralError, "No key given");
 			return key == null;
 		}
 
@@ -28,7 +37,8 @@ namespace PlayerIOClient
 		{
 			if (NoKey(key, errorCallback)) return;
 			Server.Stored stored;
-			successCallback(Server.Table(table).TryGetValue(key, out stored) ? DatabaseObject.FromStore(table, key, stored) : null);
+			DatabaseObject found = Server.Table(table).TryGetValue(key, out stored) ? DatabaseObject.FromStore(table, key, stored) : null;
+			Answer(() => successCallback(found));
 		}
 
 		public void LoadOrCreate(string table, string key, Callback<DatabaseObject> successCallback, Callback<PlayerIOError> errorCallback = null)
@@ -37,17 +47,19 @@ namespace PlayerIOClient
 			Dictionary<string, Server.Stored> t = Server.Table(table);
 			Server.Stored stored;
 			if (!t.TryGetValue(key, out stored)) { t[key] = stored = new Server.Stored { Data = new DatabaseObject(), Version = 1 }; Server.Write(); }
-			successCallback(DatabaseObject.FromStore(table, key, stored));
+			DatabaseObject found = DatabaseObject.FromStore(table, key, stored);
+			Answer(() => successCallback(found));
 		}
 
 		public void CreateObject(string table, string key, DatabaseObject obj, Callback<DatabaseObject> successCallback, Callback<PlayerIOError> errorCallback = null)
 		{
 			if (NoKey(key, errorCallback)) return;
 			Dictionary<string, Server.Stored> t = Server.Table(table);
-			if (t.ContainsKey(key)) { PlayerIOError.Report(errorCallback, ErrorCode.ObjectExists, table + "/" + key + " already exists"); return; }
+			if (t.ContainsKey(key)) { Error(errorCallback, ErrorCode.ObjectExists, table + "/" + key + " already exists"); return; }
 			Server.Stored stored = t[key] = new Server.Stored { Data = (obj ?? new DatabaseObject()).CopyProps(), Version = 1 };
 			Server.Write();
-			successCallback(DatabaseObject.FromStore(table, key, stored));
+			DatabaseObject created = DatabaseObject.FromStore(table, key, stored);
+			Answer(() => successCallback(created));
 		}
 
 		/// <summary>
@@ -57,7 +69,7 @@ namespace PlayerIOClient
 		public void LoadRange(string table, string index, object[] path, object start, object stop, int limit, Callback<DatabaseObject[]> successCallback, Callback<PlayerIOError> errorCallback = null)
 		{
 			string[] props;
-			if (!Indexes.TryGetValue(table + "/" + index, out props)) { PlayerIOError.Report(errorCallback, ErrorCode.UnknownIndex, "No index " + index + " on " + table); return; }
+			if (!Indexes.TryGetValue(table + "/" + index, out props)) { Error(errorCallback, ErrorCode.UnknownIndex, "No index " + index + " on " + table); return; }
 			path = path ?? new object[0];
 			string[] names = props.Select(p => p.TrimStart('-')).ToArray();
 			IEnumerable<KeyValuePair<string, Server.Stored>> rows = Server.Table(table)
@@ -80,7 +92,8 @@ namespace PlayerIOClient
 				}
 				return string.CompareOrdinal(a.Key, b.Key);
 			});
-			successCallback(list.Take(limit > 0 ? limit : list.Count).Select(r => DatabaseObject.FromStore(table, r.Key, r.Value)).ToArray());
+			DatabaseObject[] found = list.Take(limit > 0 ? limit : list.Count).Select(r => DatabaseObject.FromStore(table, r.Key, r.Value)).ToArray();
+			Answer(() => successCallback(found));
 		}
 	}
 }

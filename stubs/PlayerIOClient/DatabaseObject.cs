@@ -75,11 +75,11 @@ namespace PlayerIOClient
 		/// </summary>
 		public void Save(bool useOptimisticLock, bool fullOverwrite, Callback successCallback = null, Callback<PlayerIOError> errorCallback = null)
 		{
-			if (Table == null) { PlayerIOError.Report(errorCallback, ErrorCode.GeneralError, "Object is not in the database"); return; }
+			if (Table == null) { BigDB.Error(errorCallback, ErrorCode.GeneralError, "Object is not in the database"); return; }
 			Dictionary<string, Server.Stored> table = Server.Table(Table);
 			Server.Stored stored;
 			if (!table.TryGetValue(Key, out stored)) table[Key] = stored = new Server.Stored { Data = new DatabaseObject() };
-			if (useOptimisticLock && stored.Version != Version) { PlayerIOError.Report(errorCallback, ErrorCode.StaleVersion, Table + "/" + Key + " was saved by someone else"); return; }
+			if (useOptimisticLock && stored.Version != Version) { BigDB.Error(errorCallback, ErrorCode.StaleVersion, Table + "/" + Key + " was saved by someone else"); return; }
 			Dictionary<string, object> target = stored.Data.props;
 			if (fullOverwrite) target.Clear();
 			foreach (string p in props.Keys.Union(loaded.Keys))
@@ -93,7 +93,7 @@ namespace PlayerIOClient
 			stored.Version++;
 			Server.Write();
 			Loaded(stored.Version);
-			if (successCallback != null) successCallback();
+			if (successCallback != null) BigDB.Answer(() => successCallback());
 		}
 
 		/// <summary>A detached copy of what the store holds, bound to its table and key.</summary>
