@@ -113,6 +113,9 @@ public class LoginTests
 		Play.Do("wait 2");
 		Assert.True(PlayerDataManager.Instance.currRoledata.userbase.Fb);
 		Assert.Equal(cash + 5, PlayerDataManager.Instance.currRoledata.playerCoinsAssets.Cash);
+		// the profile read from the social account names the player
+		Assert.Contains("nickName: User777", Play.Screen());
+		Play.NoErrors();
 
 		Play.Restart();
 		Facebook.Unity.FB.StandInUserId = "777";

@@ -1,4 +1,4 @@
-// Stands in for the Facebook.Unity SDK: init succeeds; the player is signed out unless the host names a user (FB.StandInUserId), and graph reads and app requests answer empty.
+// Stands in for the Facebook.Unity SDK: init succeeds; the player is signed out unless the host names a user (FB.StandInUserId); graph reads give that user's name and picture and empty lists; app requests answer cancelled.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -85,13 +85,21 @@ namespace Facebook.Unity
 
 		public static void LogOut() { AccessToken.SignIn(null); }
 
-		// The stand-in has no graph: every read lists nothing.
+		// The graph knows the signed-in user alone: "/me" gives its id and first name, "/me/picture" its picture's
+		// address; a list (friends, requests) is empty, and a signed-out SDK reads nothing.
 		public static void API(string query, HttpMethod method, Action<IGraphResult> callback)
 		{
 			Debug.Log("FB " + method + " " + query);
+			AccessToken me = AccessToken.CurrentAccessToken;
+			string path = query.Split('?')[0];
+			var answer = new Dictionary<string, object> { { "data", new List<object>() } };
+			if (me != null && path == "/me")
+				answer = new Dictionary<string, object> { { "id", me.UserId }, { "first_name", "User" + me.UserId } };
+			else if (me != null && path == "/me/picture")
+				answer["data"] = new Dictionary<string, object> { { "url", "https://graph.facebook.com/" + me.UserId + "/picture?type=large" } };
 			SdkCallbacks.Later(() =>
 			{
-				var r = new Result { RawResult = "{\"data\":[]}", ResultDictionary = new Dictionary<string, object> { { "data", new List<object>() } } };
+				var r = new Result { RawResult = Newtonsoft.Json.JsonConvert.SerializeObject(answer), ResultDictionary = answer };
 				if (callback != null) callback(r);
 			});
 		}
