@@ -150,6 +150,9 @@ public class LoginTests
 		Register("ann", "ann@example.com", "secret1");
 		Assert.Contains("Error_User: " + JsonManager.Instance.languageConfigure[496], Play.Screen());
 		Assert.Equal(LoginType.OUT, DataManager.Instance.LoginState);
+		// typing a longer name clears the warning
+		Play.Do("set PopUpRegisterUI UserNameInput annabel");
+		Assert.DoesNotContain("Error_User:", Play.Screen());
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
-// Stand-in for NGUI: buttons, toggles, inputs and progress bars, keeping their state and value.
+// Stand-in for NGUI: buttons, toggles, inputs and progress bars, keeping their state and value; an input calls its onChange delegates when its value changes.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UIButtonColor : MonoBehaviour
@@ -51,7 +52,20 @@ public class UIToggle : MonoBehaviour
 
 public class UIInput : MonoBehaviour
 {
-	public string value = "";
+	// the editor links these to the screen's handlers (Resources/PrefabValues)
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+	string mValue = "";
+
+	public string value
+	{
+		get { return mValue; }
+		set
+		{
+			if (mValue == value) return;
+			mValue = value;
+			EventDelegate.Execute(onChange);
+		}
+	}
 }
 
 public class UIProgressBar : MonoBehaviour

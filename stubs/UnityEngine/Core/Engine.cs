@@ -400,20 +400,22 @@ namespace UnityEngine
 		public static Component Wire(Component c) { Wire(c, 0); return c; }
 
 		/// Values the editor saved in a prefab, from Resources/PrefabValues/<name>.json: a field's value (a child's own values), or for a list or
-		/// array of children its length or its entries' values; entries beyond the length are removed.
+		/// array of children its length or its entries' values; entries beyond the length are removed. A child's event list (an input's
+		/// onChange) names the method of the script holding the child that the editor linked it to.
 		static void Saved(Component c, string name)
 		{
 			var file = Path.Combine(ResourcesPath, "PrefabValues", name + ".json");
 			if (File.Exists(file)) Saved(c, Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file)));
 		}
-		static void Saved(Component c, Newtonsoft.Json.Linq.JObject values)
+		static void Saved(Component c, Newtonsoft.Json.Linq.JObject values, MonoBehaviour holder = null)
 		{
 			foreach (var p in values.Properties())
 			{
 				var f = SerializedFields(c.GetType(), typeof(MonoBehaviour)).First(x => x.Name == p.Name);
 				var list = f.GetValue(c) as IList;
 				var entry = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments().FirstOrDefault();
-				if (f.GetValue(c) is Component && p.Value is Newtonsoft.Json.Linq.JObject) { Saved((Component)f.GetValue(c), (Newtonsoft.Json.Linq.JObject)p.Value); continue; } // a child's own values
+				if (f.GetValue(c) is Component && p.Value is Newtonsoft.Json.Linq.JObject) { Saved((Component)f.GetValue(c), (Newtonsoft.Json.Linq.JObject)p.Value, c as MonoBehaviour); continue; } // a child's own values
+				if (entry == typeof(EventDelegate)) { list.Add(new EventDelegate(holder, (string)p.Value)); continue; }
 				if (p.Value.Type == Newtonsoft.Json.Linq.JTokenType.Null && f.GetValue(c) is Component) DestroyNow(((Component)f.GetValue(c)).gameObject); // left empty in the editor
 				if (list == null || !Wireable(entry) || p.Value.Type == Newtonsoft.Json.Linq.JTokenType.String) { f.SetValue(c, p.Value.ToObject(f.FieldType)); continue; }
 				var entries = p.Value as Newtonsoft.Json.Linq.JArray;
