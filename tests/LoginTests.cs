@@ -66,17 +66,27 @@ public class LoginTests
 		Assert.Equal(id, PlayerDataManager.Instance.currRoledata.serverID);
 	}
 
-	// The nickname given at registration is the account's: the menu shows it, at the next start too.
+	// The server's data outlives the game: the next start logs the saved player in with its nickname and the coins it has now.
 	[Fact]
-	public void RegisteredNicknameShowsInTheMenu()
+	public void ASavedLoginStartsAgainAsTheSamePlayer()
 	{
 		Play.Start();
 		PlayerPrefs.SetInt("TutorialState", 6);
 		Register("annabel", "ann@example.com", "secret1", true);
 		Menu();
 		Assert.Contains("nickName: Ann", Play.Screen());
+		Play.Do("tap MainLeftBottomUI OnPressActivityPanel");
+		Play.Do("wait 3");
+		Play.Do("tap ActivitySignComponentUI#0 OnPressHandler");
+		Play.Do("wait 3"); // the reward counts up into the balance
+		var id = PlayerDataManager.Instance.currRoledata.serverID;
+		var coins = PlayerDataManager.Instance.currRoledata.playerCoinsAssets.Coins;
+		Assert.NotEqual(200, coins);
+
 		Play.Restart();
 		Menu();
+		Assert.Equal(id, PlayerDataManager.Instance.currRoledata.serverID);
+		Assert.Contains("coinsLabel: " + coins, Play.Screen());
 		Assert.Contains("nickName: Ann", Play.Screen());
 	}
 
@@ -105,9 +115,11 @@ public class LoginTests
 		Play.Do("wait 2");
 		Assert.True(PlayerDataManager.Instance.currRoledata.userbase.Fb);
 		Assert.Equal(cash + 5, PlayerDataManager.Instance.currRoledata.playerCoinsAssets.Cash);
-		// the menu's social tile goes, the others stay
+		// the menu's social tile goes, the others stay; the profile read from the social account names the player
 		Assert.DoesNotContain("[Main2DComponentUI4]", Play.Screen());
 		Assert.Contains("MenuName: Minigames", Play.Screen());
+		Assert.Contains("nickName: User777", Play.Screen());
+		Play.NoErrors();
 
 		Play.Restart();
 		Facebook.Unity.FB.StandInUserId = "777";
@@ -142,6 +154,9 @@ public class LoginTests
 		Register("ann", "ann@example.com", "secret1");
 		Assert.Contains("Error_User: " + JsonManager.Instance.languageConfigure[496], Play.Screen());
 		Assert.Equal(LoginType.OUT, DataManager.Instance.LoginState);
+		// typing a longer name clears the warning
+		Play.Do("set PopUpRegisterUI UserNameInput annabel");
+		Assert.DoesNotContain("Error_User:", Play.Screen());
 	}
 
 	[Fact]

@@ -33,6 +33,7 @@ public class OnlineTests
 	{
 		long coins = -1;
 		DataManager.Instance.Client.BigDB.Load("PlayerCoinsAssets", Me, o => coins = o.GetLong("Coins"));
+		Play.Do("wait 0.3"); // the answer comes after a round trip
 		return coins;
 	}
 
@@ -174,6 +175,7 @@ public class OnlineTests
 		PlayerDataManager.Instance.currRoledata.userbase.Level = 12;
 		bool found = false;
 		AIDataHelper.Instance.Init(() => found = true, e => { });
+		Play.Do("wait 1");
 		Assert.True(found);
 		Assert.Equal("Lena119", AIDataHelper.Instance.NickName);
 	}
@@ -187,9 +189,8 @@ public class OnlineTests
 		DataManager.Instance.Client.Multiplayer.JoinRoom(room.RoomId, null, c => { });
 		Play.Restart();
 		Play.Do("wait 3");
-		// the opponent's seat and ours again
-		Assert.Equal(2, Multiplayer.StandInConnections(room.RoomId).Length);
-		var back = Multiplayer.StandInConnections(room.RoomId).Last();
+		// the room, read back from the server's file, has our seat again
+		var back = Multiplayer.StandInConnections(room.RoomId).Single();
 		Play.Do("deliver table RltPleasePrepareReConnect");
 		Play.Do("wait 5");
 		Assert.Equal("PhysicsTest", SceneManager.GetActiveScene().name);
