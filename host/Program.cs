@@ -1,6 +1,6 @@
-// The start: does the engine's part. Loads GameStart, runs frames, and reads one command a line:
+// The start: does the engine's part. Loads GameStart (or --scene <name>), runs frames, and reads one command a line:
 //   tap <UIName>[#index] <Handler> [args]   calls a screen's (or table object's) handler as a tap would
-//   set <UIName> <field> <value>            fills a text input, slider or toggle
+//   set <UIName> <field> <value>            fills a text input, slider, toggle or plain field
 //   aim <degrees> <force>                   turns the cue and sets the power bar
 //   place <x> <z>                           drags the cue ball in hand there
 //   touch <x> <y>                           a finger down and up at screen coordinates
