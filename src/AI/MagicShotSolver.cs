@@ -113,9 +113,9 @@ namespace AI
         /// </summary>
         private IEnumerator MagicShotPosToPos(Vector3 p1, Vector3 p2, int visited, float alpha, int deep, int maxDeep)
         {
-            // alpha*12000 bounds any score this branch can reach, so a branch that cannot beat the
+            // alpha*12000*1.5 bounds any score this branch can reach, so a branch that cannot beat the
             // best result is pruned.
-            if (alpha * 12000 < data.MaxAISolve.score)
+            if (alpha * 12000 * 1.5f < data.MaxAISolve.score)
             {
                 yield break;
             }
