@@ -69,18 +69,18 @@ namespace AI
 
             // Fallback: picks a random pocket and places the cue ball next to a target.
             data.SelectHoleId = UnityEngine.Random.Range(0, 6);
+            bool canHit = false;
             for (int j = 0; j < data.TargetList.Count; j++)
             {
-                bool canHit = false;
-                if (data.FindAnyBallInRect(data.TableController.AllBallsList[0].PhysicsPosition, data.TargetList[j].PhysicsPosition, data.TargetList[j].ID))
+                if (!data.FindAnyBallInRect(data.TableController.AllBallsList[0].PhysicsPosition, data.TargetList[j].PhysicsPosition, data.TargetList[j].ID))
                 {
                     canHit = true;
                     break;
                 }
-                if (!canHit)
-                {
-                    yield break;
-                }
+            }
+            if (canHit)
+            {
+                yield break;
             }
 
             // Offset of two radii plus one unit, rotated in 5-degree steps: 72 spots around each
