@@ -144,7 +144,7 @@ namespace AI
         private void CalculateIfCanInHole(NewBallController ball, Hole hole, Vector2 targetPos, int value)
         {
             // Skips when the best score already exceeds this aim point's ceiling.
-            if (data.MaxAISolve.score > value)
+            if (data.MaxAISolve.score > value * 1.5f)
             {
                 return;
             }
