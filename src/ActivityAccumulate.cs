@@ -339,13 +339,14 @@ public class ActivityAccumulate : BaseUI
             accumulateGift[i].Num.text = value[i].ToString();
             accumulateGift[i].transform.localPosition = new Vector3(realNum * (i + 1) * UIManager.screenRationToNormal, 0, 0);
         }
-        for (int i = count; i < accumulateGift.Length; i++)
+        for (int i = 0; i < accumulateGift.Length; i++)
         {
-            accumulateGift[i].gameObject.SetActive(false);      //count 之后的gift设置隐藏
+            accumulateGift[i].gameObject.SetActive(i < count);      //count 之后的gift设置隐藏
         }
         // Each reached milestone adds 1/count to the bar. Progress inside the current segment adds
         // only a tenth of a segment-scaled fraction.
         float value1 =1 / (float)count; //进度条分段
+        ProgressBar.value = 1f;
         for (int i = 0; i < value.Count; i++)
         {
             if (value[0] > currvalue)
@@ -358,8 +359,8 @@ public class ActivityAccumulate : BaseUI
             else if(value[i]>currvalue)
             {
                 // Between thresholds i-1 and i: with count 4, thresholds 10/30 and current 20, i=1
-                // gives 0.25 + (10/30)*0.1 ≈ 0.283. If every threshold is reached, the bar is not
-                // updated.
+                // gives 0.25 + (10/30)*0.1 ≈ 0.283. If every threshold is reached, the bar stays
+                // full.
                 float num = ((float)currvalue - (float)value[i - 1]) * value1 / (value[i] * value1);
                 num = num * 0.1f;
                 ProgressBar.value = i * value1 + (float)num;
