@@ -50,6 +50,10 @@ public class ActivityAccumulateComponentUI : BaseUI
         this.ActivityId = activityID;
         this.id = id;
         this.index=index;
+        Gold = 0;
+        Diamond = 0;
+        GoldTrans = null;
+        DiamondTrans = null;
         int type;
         string icon;
 
@@ -164,6 +168,7 @@ public class ActivityAccumulateComponentUI : BaseUI
         //coins
         else if(conditionType == 0)
         {
+            GoldIcon.transform.localPosition = new Vector3(-310, GoldIcon.transform.localPosition.y, GoldIcon.transform.localPosition.z);
             InitIconShow();
             CoinsAndCashLabel.text = string.Format(JsonManager.Instance.languageConfigure[des], value.ToString());
             CoinsAndCashLabel.transform.localPosition = new Vector3(CoinsAndCashLabel.transform.localPosition.x * UIManager.screenRationToNormal, CoinsAndCashLabel.transform.localPosition.y, CoinsAndCashLabel.transform.localPosition.z);
@@ -195,7 +200,7 @@ public class ActivityAccumulateComponentUI : BaseUI
 
     /// <summary>
     /// Queues the gold and diamond fly animations, then sends the claim with the server id and
-    /// original slot index. Gold and Diamond keep values from earlier Inits if this row had none.
+    /// original slot index. Gold and Diamond are zero if this row had none.
     /// </summary>
     public void ReceiveReward()
     {
