@@ -34,6 +34,8 @@ public class ActivityGiftComponentUI : BaseUI
         int Index = 0;
         productId = prodctId;
         this.index = index;
+        Gold = 0;
+        Diamond = 0;
         foreach (KeyValuePair<string, string> k in ActivityManager.Instance.GetSingleIcon(assets)) {
             
             // A key with no comma makes IndexOf return -1 and Substring throw.
@@ -85,8 +87,8 @@ public class ActivityGiftComponentUI : BaseUI
         {
             Info.transform.localPosition = new Vector3(0, Info.transform.localPosition.y, 0);
         }
-        // Hides the unused slots from Index onward, so a pack with fewer items leaves no stale
-        // slots from a reused card.
+        // Shows the first Index slots and hides the rest, so a reused card shows exactly this
+        // pack's items.
         SetInfoShow(Index);
         // The price is only set when the store has reported a price for this product; otherwise
         // the label keeps whatever it had.
@@ -110,9 +112,9 @@ public class ActivityGiftComponentUI : BaseUI
     }
     private void SetInfoShow(int num)
     {
-        for (int i = num; i < ItemUI.Length; i++)
+        for (int i = 0; i < ItemUI.Length; i++)
         {
-            NGUITools.SetActive(ItemUI[i].gameObject, false);
+            NGUITools.SetActive(ItemUI[i].gameObject, i < num);
         }
     }
 
