@@ -21,7 +21,7 @@ public class ActivitySignUI : BaseUI
     public List<ActivitySignComponentUI> ListScript;
     public void Init(ActivityBase activityBase)
     {
-        // With an empty activity map, sign stays unset and the Count checks below throw.
+        // With an empty activity map, sign stays unset and the scroll positioning below is skipped.
         if (ActivityManager.Instance.map.Count>0)
         {
             sign = activityBase as ActivitySign;
@@ -30,6 +30,10 @@ public class ActivitySignUI : BaseUI
             this.desLabel.text = str;
             SetShowReSignBtn();
             InitData();
+        }
+        if (sign == null)
+        {
+            return;
         }
         // Scroll offset by how many days are signed: up to 12 or exactly 28 uses the top position,
         // 13-18 the middle, over 18 (but not 28) the bottom.
