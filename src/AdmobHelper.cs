@@ -59,6 +59,10 @@ public class AdmobHelper {
 			return;
 		}
 		string unitId = "YOUR_NATIVE_AD_UNIT_ID";
+		if(nativeExpressAdView != null)
+		{
+			nativeExpressAdView.Destroy();
+		}
 		nativeExpressAdView = new NativeExpressAdView(unitId,AdSize.MediumRectangle,AdPosition.Center);
 			nativeExpressAdView.LoadAd (new AdRequest.Builder().Build());
 
@@ -130,6 +134,8 @@ public class AdmobHelper {
 		if(nativeExpressAdView != null)
 		{
 			nativeExpressAdView.Destroy();
+			nativeExpressAdView = null;
+			isLoaded = faildLoaded = false;
 			RequestNativeExpressAdView();
 		}
 	}
