@@ -27,7 +27,7 @@ public class AdsConfigure : TableBase {
     {
         Load(() =>
         {
-            if (AdsList == null) return;
+            if (AdsList == null || AdsList.Count == 0) return;
             // Integer Random.Range excludes Count, so any index from 0 to Count - 1 can be chosen.
             Advertisement ad = AdsList[Random.Range(0, AdsList.Count)];
             UIManager.Instance.StartCoroutine(loadTex(ad.url, (tex) => { ad.Tex = tex; callback(ad); }));
