@@ -318,9 +318,9 @@ public class BattleEndUI : BaseUI
 
                 }
 
-                // Same elapsed amount as currExplevelExp. The overflow bar is driven by total
-                // elapsed, not elapsed minus has.
-                int lastExplevelExp = (int)((Time.time - LastTime - AnimatePlayDeltaTime) * 30 * multExp);
+                // Elapsed amount beyond has, so the overflow bar starts from zero in the new
+                // level.
+                int lastExplevelExp = (int)((Time.time - LastTime - AnimatePlayDeltaTime) * 30 * multExp - has);
                 if (lastExplevelExp >= last)
                 {
 
