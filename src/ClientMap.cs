@@ -129,8 +129,8 @@ public class ClientMap : MonoBehaviour
                         _28BallUnit unit = _28BallUnit.GetBallFromID(ballIDs[i]);
                         unit.MoveTo(allBallPosition[index++]);
                     }
-                    // Here more than 28 counts as a burst, while GetABall uses 28 or more.
-                    if (count > 28)
+                    // As in GetABall, 28 or more public points is a burst: the hidden ball adds at least 1.
+                    if (count >= 28)
                     {
                         ShowOverflow();
                     }
@@ -342,7 +342,7 @@ public class ClientMap : MonoBehaviour
 
 
             // The deduction runs when this seat's hidden ball arrives. Example with 3 players:
-            // (3-1)*2 + 2 = 6 coins taken, while only 2 go to the pot.
+            // (3-1)*2 + 2 = 6 coins taken, and the same 6 go to the pot.
             HideBallArea.instance.ClientRegister(allBallPosition[index++],
                 () =>
                 {
@@ -355,7 +355,7 @@ public class ClientMap : MonoBehaviour
                         Debug.Log("活跃玩家数量=" + TwentyEightClient.instance.playerCountOnStart);
                         coins -= 2;
                         coinsLabel.text = coins.ToString();
-                        GlobalUI.instance.ChangeCoins(2, coinsTransform);
+                        GlobalUI.instance.ChangeCoins((TwentyEightClient.instance.playerCountOnStart - 1) * 2 + 2, coinsTransform);
                         scoreLabel.text = "0";
                         if (allscoreLabel != null)
                         {

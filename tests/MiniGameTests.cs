@@ -32,7 +32,7 @@ public class MiniGameTests
 		Play.Do("deliver 28 Rlt28Call 1 10 7 false");
 		Play.Do("deliver 28 Rlt28ChangeTurn 0");
 		Play.Do("deliver 28 Rlt28Fold 0");
-		Assert.Contains("jackpot/coinsDes: 26", Play.Screen());
+		Assert.Contains("jackpot/coinsDes: 38", Play.Screen());
 		Assert.Equal("984,994,984", Coins());
 		Play.Do("deliver 28 Rlt28Result 1 0,26,0");
 		Assert.Equal("1010,994,984", Coins());
