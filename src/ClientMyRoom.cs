@@ -61,6 +61,7 @@ public class ClientMyRoom
                     {
                         if (!a)
                         {
+                            callback(false);
                             return;
                         }
 
@@ -574,13 +575,13 @@ public class ClientMyRoom
 					float myscore = this.PlayerCoinsAssets.GetFloat("score", 1500);
 					float aiscore = obj.GetFloat("score", 1500);
 
-					float ea = 1 / (1 + (float)Math.Pow(10, (myscore - aiscore) / 400.0f));
+					float ea = 1 / (1 + (float)Math.Pow(10, (aiscore - myscore) / 400.0f));
 
-					myscore = myscore + ea * CalculateParamK(myscore);
-					aiscore = aiscore - ea * CalculateParamK(aiscore);
+					myscore = myscore - ea * CalculateParamK(myscore);
+					aiscore = aiscore + ea * CalculateParamK(aiscore);
 					//第一种方法，适用于前期只有小部分玩家参与，不需要个人化计算
-					obj.Set("score", myscore);
-					this.PlayerCoinsAssets.Set("score", aiscore);
+					obj.Set("score", aiscore);
+					this.PlayerCoinsAssets.Set("score", myscore);
 
 					obj.Save();
 					this.PlayerCoinsAssets.Save();
@@ -614,6 +615,7 @@ public class ClientMyRoom
                 if (cupArr == null)
                 {
                     cupArr = new DatabaseArray();
+                    this.PlayerCupsAssets.Set("arr", cupArr);
                 }
 
                 // 拷贝的对象。
@@ -920,6 +922,7 @@ public class ClientMyRoom
         {
             int nowLevel = GetVipLevel(PlayerUserBase.GetUInt("Vip"));
             // 计算VIP系数。
+            uint baseValue = value;
             value = (uint)((float)value * (float)JsonManager.Instance.vipConfigure[nowLevel].VIPBonus);
             int nextLevel = this.GetVipLevel(PlayerUserBase.GetUInt("Vip") + value);
 
@@ -937,7 +940,7 @@ public class ClientMyRoom
                 {
                     //有可能玩家在别的地方操作过记录，这里就会重新加载，如果两个地方操作太频发的话，会导致上面直接获取到的金钱无效。
                     PlayerUserBase = null;
-                    this.AddVip(value);
+                    this.AddVip(baseValue);
                 }
             });
         });
@@ -1141,7 +1144,7 @@ public class ClientMyRoom
                         int id = ActivityManager.Instance.ActivitiesList.list[i];
                         if (!ActivityManager.Instance.map.ContainsKey(id))
                         {
-                            return;
+                            continue;
                         }
                         ActivityBase activity = ActivityManager.Instance.map[id];
                         if (activity.type == (int)LTACTIVITY_TYPE.Condition2)
@@ -1149,7 +1152,7 @@ public class ClientMyRoom
                             LTAchieveCondition2 condition2 = activity as LTAchieveCondition2;
                             if (condition2.startTime > TimeManager.Instance.ServerTime || condition2.closeTime < TimeManager.Instance.ServerTime)
                             {
-                                return;
+                                continue;
                             }
 
                             if (condition2.ConditionType == 0 || condition2.ConditionType == 1)
@@ -2034,7 +2037,7 @@ public class ClientMyRoom
             // 不是补签的话，今天签过就不能签了
             if (!reSign)
             {
-                if (obj.GetDateTime("time").Day == DateTime.UtcNow.Day)
+                if (obj.GetDateTime("time").Date == DateTime.UtcNow.Date)
                 {
                     return;
                 }
@@ -2153,13 +2156,13 @@ public class ClientMyRoom
             {
                 return;
             }
-            last = last - addPoints;
-            this.PlayerTechAssets.Set("Last", last);
             if (this.PlayerTechAssets.GetInt(this.TechName[index], 0) + addPoints > 60)
             {
                 // 不能加点，提高客户端健壮性，理论上不会执行这步
                 return;
             }
+            last = last - addPoints;
+            this.PlayerTechAssets.Set("Last", last);
             int maygivebox = 0;
             bool mayGiveCue = false;
             if (this.PlayerTechAssets.GetInt("Max" + this.TechName[index], 0) < 12 && this.PlayerTechAssets.GetInt(this.TechName[index], 0) + addPoints >= 12)
@@ -3271,6 +3274,7 @@ public class ClientMyRoom
             this.PreparePlayerUserBase(delegate (bool success2)
             {
                 int vipLevel = this.GetVipLevel(this.PlayerUserBase.GetUInt("Vip"));
+                long baseCoins = coins;
                 coins = (long)(coins * (float)JsonManager.Instance.vipConfigure[vipLevel].FreeGoldCoins);
 
                 this.PlayerCoinsAssets.Set("Coins", this.PlayerCoinsAssets.GetLong("Coins") + coins);
@@ -3294,7 +3298,7 @@ public class ClientMyRoom
                     {
                         //有可能玩家在别的地方操作过记录，这里就会重新加载，如果两个地方操作太频发的话，会导致上面直接获取到的金钱无效。
                         this.PlayerCoinsAssets = null;
-                        this.AddFreeCoins(coins, now);
+                        this.AddFreeCoins(baseCoins, now);
                     }
                 });
             });
