@@ -314,6 +314,7 @@ public class ClientServer
         _OnlyLeft8ball[0] = _OnlyLeft8ball[1] = false;
         lastOnlyLeft8Ball[0] = lastOnlyLeft8Ball[1] = false;
         timeSkillOn[0] = timeSkillOn[1] = false;
+        MayBeTargetBall = 0;
         Finished = false;
         HasOneBallInHole = false;
         ObeyGGRules = ObeyStandardRules = true;
@@ -656,6 +657,7 @@ public class ClientServer
         traceAddition = MathHelper.Instance.CalculateAttributeAddition(value, 55, 125, 165);
 
         //限时计算
+        timeAddition = 0f;
         if (lastUseCueId[currentTurnPlayerIndex] != -1)
         {
             CueConfigure lastCueConfigure = JsonManager.Instance.findCueByID(lastUseCueId[currentTurnPlayerIndex]);
