@@ -85,7 +85,7 @@ public class CueForceUI : BaseUI
             DataManager.Instance.SetForceValueFromServer(Mathf.Lerp(DataManager.Instance.CueForceValue,SyncForceValue,temp));
 			// Inverse of the drag mapping: force 0 gives fill (405)/355 ≈ 1.14 and force 1 gives
 			// 50/355 ≈ 0.14.
-			BarSpr.fillAmount = (MaxLength + MinLength - ((DataManager.Instance.CueForceValue * MaxLength)))/ MaxLength;
+			BarSpr.fillAmount = (MaxLength + MinLength - ((RateFromForce(DataManager.Instance.CueForceValue) * MaxLength)))/ MaxLength;
             BarSpr.transform.localPosition = new Vector3(BarSpr.transform.localPosition.x, defaultBarY - (1-BarSpr.fillAmount) * defaultBarH,
                                                         BarSpr.transform.localPosition.z);
             if (temp >= 1.0f)
@@ -201,6 +201,12 @@ public class CueForceUI : BaseUI
             }
 		}
 	}
+	private float RateFromForce(float force)
+	{
+		if (force <= y1) return x1 * Mathf.Sqrt(force / y1);
+		if (force <= y2) return (force - y1) * (x2 - x1) / (y2 - y1) + x1;
+		return x2 + (1 - x2) * Mathf.Sqrt((force - y2) / (1 - y2));
+	}
 	public void Reuse()
 	{
 		BarSpr.fillAmount = 1;
@@ -218,11 +224,11 @@ public class CueForceUI : BaseUI
 	{
 		if(CheckWidth())
 		{
-			// The touch rectangle is taken before the slider is moved, so it uses the old
+			// The touch rectangle is taken after the slider is moved, so it uses the new
 			// position, in the same units as GetLogicPositionFromScreenPosition.
+			base.transform.localPosition = new Vector3(38, base.transform.localPosition.y, -50);
 			leftBottom = new Vector2(base.transform.localPosition.x - Collider.size.x / 2, base.transform.localPosition.y - Collider.size.y / 2);
 			RightTop = new Vector2(base.transform.localPosition.x + Collider.size.x / 2, base.transform.localPosition.y + Collider.size.y / 2);
-			base.transform.localPosition = new Vector3(38, base.transform.localPosition.y, -50);
 
 			PauseObj.transform.localPosition = new Vector3(Collider.size.x / 2 + 50, 0, 0);
 
