@@ -71,14 +71,14 @@ public class Edge : MonoBehaviour {
     }
 
     /// <summary>
-    /// When both vectors are unit length, each factor is the sine of the angle between the pocket
-    /// and the edge; a dot product above 1 in magnitude gives NaN.
+    /// Both vectors are normalized, so each factor is the sine of the angle between the pocket
+    /// and the edge.
     /// </summary>
     public void SetAlpha(Hole h1,Hole h2) {
-        Vector2 hole1 = h1.P4 - h1.P3;
-        Vector2 hole2 = h2.P4 - h2.P3;
-        Vector2 edgeDIR = (p2 - p1);
-        A1 = Mathf.Sqrt(1 - Vector2.Dot(hole1, edgeDIR)* Vector2.Dot(hole1, edgeDIR));
-        A2 = Mathf.Sqrt(1 - Vector2.Dot(hole2, edgeDIR) * Vector2.Dot(hole2, edgeDIR));
+        Vector2 hole1 = (h1.P4 - h1.P3).normalized;
+        Vector2 hole2 = (h2.P4 - h2.P3).normalized;
+        Vector2 edgeDIR = (p2 - p1).normalized;
+        A1 = Mathf.Sqrt(Mathf.Max(0f, 1 - Vector2.Dot(hole1, edgeDIR)* Vector2.Dot(hole1, edgeDIR)));
+        A2 = Mathf.Sqrt(Mathf.Max(0f, 1 - Vector2.Dot(hole2, edgeDIR) * Vector2.Dot(hole2, edgeDIR)));
     }
 }
