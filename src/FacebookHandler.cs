@@ -296,9 +296,8 @@ public class FacebookHandler : MonoBehaviour
 
     public void GetInvitableFriends()
     {
-        // The second '?' makes fields part of the limit value instead of a separate query
-        // parameter.
-        FB.API("/me/invitable_friends?limit=50?fields=id,name,picture", HttpMethod.GET, InvitableFriendsCallBack);
+        // The fields parameter is a separate query parameter alongside the limit.
+        FB.API("/me/invitable_friends?limit=50&fields=id,name,picture", HttpMethod.GET, InvitableFriendsCallBack);
     }
 
     private void InvitableFriendsCallBack(IGraphResult result)
@@ -383,7 +382,7 @@ public class FacebookHandler : MonoBehaviour
                           excludeIds: null,
                           maxRecipients: null,
                           data: ReqInvite + "&",
-                          title: "aaaaaa",
+                          title: null,
                           callback: delegate (IAppRequestResult result)
                           {
                               if (result.Cancelled)
@@ -451,9 +450,8 @@ public class FacebookHandler : MonoBehaviour
 
             if (InviteMeNumeber != 0)
             {
-                // DealTheInviteMessageFromOthers adds the sender of every request, not only
-                // invites, and appends to SendToWhoName without clearing it. InviteMeNumeber is
-                // then replaced with that list's count, which includes duplicates.
+                // DealTheInviteMessageFromOthers adds each distinct invite sender once and rebuilds
+                // SendToWhoName. InviteMeNumeber is then replaced with that list's count.
                 SendtoWhoId = DealTheInviteMessageFromOthers();
                 InviteMeNumeber = SendtoWhoId.Count;
             }
@@ -573,13 +571,16 @@ public class FacebookHandler : MonoBehaviour
             return new List<string>();
         }
         List<string> tempS = new List<string>();
+        SendToWhoName.Clear();
 
         for (int i = 0; i < FacebookFriendMsgList.Count; i++)
         {
-            // Assumes every request has a non-null from field. A request without a sender throws a
-            // NullReferenceException here.
-            SendToWhoName.Add(FacebookFriendMsgList[i].from.name);
-            tempS.Add(FacebookFriendMsgList[i].from.id);
+            // Only invites are taken, with each sender once, matching the count from InviteMe.
+            if (CheckOldMessage(796, FacebookFriendMsgList[i].message) && FacebookFriendMsgList[i].from != null && FacebookFriendMsgList[i].from.id != null && !tempS.Contains(FacebookFriendMsgList[i].from.id))
+            {
+                SendToWhoName.Add(FacebookFriendMsgList[i].from.name);
+                tempS.Add(FacebookFriendMsgList[i].from.id);
+            }
         }
 
         return tempS;
@@ -651,6 +652,9 @@ public class FacebookHandler : MonoBehaviour
                 GameFriendsList = JsonManager.Instance.getJsonArray<GameFriends>(json);
 
                 GameFriendsIdList = GamefriendsId();
+                allMark = false;
+                MarkLoadNextTotalWinning = false;
+                GameFriendMList = new List<FriendMessage>();
 
             }
 
@@ -706,26 +710,38 @@ public class FacebookHandler : MonoBehaviour
     private void LoadNextSid(List<string> List1, int k)
     {
         // Walks the friend ids one at a time: each load starts the next only from its success
-        // callback, so sidList keeps the same order as GameFriendsIdList. A null result ends the
-        // chain without setting allMark, and a PlayerIOError retries the same index with no limit
-        // or delay.
+        // callback, so sidList keeps the same order as GameFriendsIdList. A null result skips that
+        // friend and moves on, and a PlayerIOError retries the same index with no limit or delay.
         DataManager.Instance.Client.BigDB.Load("serverid", List1[k], delegate (DatabaseObject result)
         {
             if (result != null)
             {
                 sidList.Add(result.GetValue("id").ToString());
+            }
+            else if (GameFriendsList.Count > sidList.Count)
+            {
+                // A friend with no serverid record is dropped so GameFriendsList stays paired
+                // with sidList by index.
+                GameFriendsList.RemoveAt(sidList.Count);
+            }
 
-                if (List1.Count != k + 1)
+            if (List1.Count != k + 1)
+            {
+                LoadNextSid(List1, k + 1);
+            }
+            else
+            {
+                // allMark is set only after the last id resolves. WaitforData waits on it, and
+                // GetServeridList returns early once it is true, so the chain runs at most
+                // once unless allMark is reset.
+                allMark = true;//这里是最后一条执行
+                if (sidList.Count > 0)
                 {
-                    LoadNextSid(List1, k + 1);
+                    StartCoroutine(WaitforData());
                 }
                 else
                 {
-                    // allMark is set only after the last id resolves. WaitforData waits on it, and
-                    // GetServeridList returns early once it is true, so the chain runs at most
-                    // once unless allMark is reset.
-                    allMark = true;//这里是最后一条执行
-                    StartCoroutine(WaitforData());
+                    MarkLoadNextTotalWinning = true;
                 }
             }
         }, delegate (PlayerIOError value)
@@ -746,9 +762,10 @@ public class FacebookHandler : MonoBehaviour
 
     private void LoadNext(List<string> List1, int k)
     {
-        // Index k is shared between sidList and GameFriendsList, so the FBid lookup pairs
-        // correctly only while every earlier serverid load succeeded in order. A null UserBase
-        // record is skipped, so GameFriendMList can end up shorter than List1.
+        // Index k is shared between sidList and GameFriendsList; LoadNextSid drops the
+        // GameFriendsList entry of a friend with no serverid record, so the FBid lookup pairs
+        // correctly. A null UserBase record is skipped, so GameFriendMList can end up shorter
+        // than List1.
         DataManager.Instance.Client.BigDB.Load("UserBase", List1[k], delegate (DatabaseObject result)
         {
             if (result != null)
@@ -773,7 +790,7 @@ public class FacebookHandler : MonoBehaviour
                 GameFriendMList.Add(tempFriendMessage);
             }
 
-            // The chain moves on even when result is null, unlike LoadNextSid and
+            // The chain moves on even when result is null, like LoadNextSid and
             // LoadNextTotalWinning, so one missing UserBase record does not stall it.
             if (List1.Count != k + 1)
             {
@@ -814,17 +831,17 @@ public class FacebookHandler : MonoBehaviour
                 // long is used because TotalWinnings is read as a 64-bit value. Parse throws on a
                 // missing or non-numeric field.
                 GameFriendMList[k].Totalwinnings = long.Parse(result.GetValue("TotalWinnings").ToString());
+            }
 
-                if (List1.Count != k + 1)
-                {
-                    LoadNextTotalWinning(List1, k + 1);
-                }
-                else
-                {
-                    // This is the signal that the whole friend pipeline (friends, serverid,
-                    // UserBase, winnings) has finished. The empty-friend paths set it directly.
-                    MarkLoadNextTotalWinning = true;
-                }
+            if (List1.Count != k + 1)
+            {
+                LoadNextTotalWinning(List1, k + 1);
+            }
+            else
+            {
+                // This is the signal that the whole friend pipeline (friends, serverid,
+                // UserBase, winnings) has finished. The empty-friend paths set it directly.
+                MarkLoadNextTotalWinning = true;
             }
         }, delegate (PlayerIOError value)
         {
