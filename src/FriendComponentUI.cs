@@ -38,8 +38,8 @@ public class FriendComponentUI : BaseUI {
 	public void InitData(string FBid,string id,string url,string name,int level,long totalWinning)
 	{
 		// The default icon shows until a cached or downloaded one replaces it.
-		HeadIcon.mainTexture = DefaultHeadIcon;
 		LoadDefalutHeadIcon(url);
+		HeadIcon.mainTexture = DefaultHeadIcon;
 		// Downloads each URL at most once across rows, because LoadIcon records it as soon as it
 		// starts.
 		if(!string.IsNullOrEmpty(url) && FriendUI != null && !FriendUI.InviteIcons.ContainsKey(url))
@@ -73,7 +73,7 @@ public class FriendComponentUI : BaseUI {
 			return;
 		}
 		// Takes the friend icon from the shared cache each frame once it exists.
-		if(FriendUI.FriendIcons.ContainsKey(url))
+		if(!string.IsNullOrEmpty(url) && FriendUI.FriendIcons.ContainsKey(url))
 		{
 			HeadIcon.mainTexture = FriendUI.FriendIcons[url];
 		}
@@ -90,7 +90,7 @@ public class FriendComponentUI : BaseUI {
 		}
 		if (String.IsNullOrEmpty(www.error))
 		{
-			FriendUI.InviteIcons[url] = www.texture;
+			FriendUI.FriendIcons[url] = www.texture;
 		}
 	}
 
