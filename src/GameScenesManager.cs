@@ -131,7 +131,7 @@ public class GameScenesManager
     {
            if(GoldAndDiamongManager.Instance.DataList.Count>0)
            { 
-              for (int i = 0; i < GoldAndDiamongManager.Instance.DataList.Count; i++)
+              for (int i = GoldAndDiamongManager.Instance.DataList.Count - 1; i >= 0; i--)
                {
                  GoldAndDiamongManager.Instance.Remove(GoldAndDiamongManager.Instance.DataList[i]);
                }
