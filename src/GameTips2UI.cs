@@ -21,6 +21,9 @@ public class GameTips2UI : BaseUI
 
     public UISprite ComboIcon;
 
+    Coroutine comboHideRoutine;
+    Coroutine breakHideRoutine;
+
     public override void Show()
     {
         YouWinNode.SetActive(false);
@@ -67,7 +70,9 @@ public class GameTips2UI : BaseUI
         ThisTurnShownCombo = true;
         ComboLabel.text = comboNum.ToString();
         NGUITools.SetActive(ComboNode, true);
-        StartCoroutine(WaitForHideGameObject(ComboNode));
+        if (comboHideRoutine != null)
+            StopCoroutine(comboHideRoutine);
+        comboHideRoutine = StartCoroutine(WaitForHideGameObject(ComboNode));
     }
 
     private void showBreak(int breakNum)
@@ -76,7 +81,9 @@ public class GameTips2UI : BaseUI
         AudioManager.Instance.PlayNumberVoice(breakNum);
         BreakLabel.text = breakNum.ToString();
         NGUITools.SetActive(BreakNode, true);
-        StartCoroutine(WaitForHideGameObject(BreakNode));
+        if (breakHideRoutine != null)
+            StopCoroutine(breakHideRoutine);
+        breakHideRoutine = StartCoroutine(WaitForHideGameObject(BreakNode));
     }
 
     public static void ShowCombo(int comboNum)
