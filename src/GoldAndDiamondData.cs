@@ -118,13 +118,14 @@ public class GoldAndDiamongManager
                 {
                     if (gold == data.Gold)
                     {
-                        if (UIManager.Instance.ContainsUI(data.UiName) && data.IsOpen())
+                        if (UIManager.Instance.ContainsUI(data.UiName) && data.IsOpen() && (!data.IsActivity || data.ActivtyUIIsOpen()))
                         {
                             if (data.IsActivity)
                             {
-                                if (data.IsOpen())
+                                if (data.ActivtyUIIsOpen())
                                 {
                                     MainRightTopUI.AddCoinsAndCash(gold, 0, data.Tran);
+                                    gold = 0;
                                     Remove(data);
                                     i--;
                                     continue;
@@ -133,6 +134,7 @@ public class GoldAndDiamongManager
                             else
                             {
                                 MainRightTopUI.AddCoinsAndCash(gold, 0, data.Tran);
+                                gold = 0;
                                 Remove(data);
                                 i--;
                                 continue;
@@ -141,6 +143,7 @@ public class GoldAndDiamongManager
                         else
                         {
                             PlayerDataManager.Instance.currRoledata.playerCoinsAssets.Coins += gold;
+                            gold = 0;
                             Remove(data);
                             i--;
                             continue;
@@ -149,6 +152,7 @@ public class GoldAndDiamongManager
                     else if (data.Gold > 0)
                     {
                         PlayerDataManager.Instance.currRoledata.playerCoinsAssets.Coins  += gold ;
+                        gold = 0;
                         Remove(data);
                         i--;
                         continue;
@@ -159,13 +163,14 @@ public class GoldAndDiamongManager
                 {
                     if (data.Diamond == diamond)
                     {
-                        if (UIManager.Instance.ContainsUI(data.UiName) && data.IsOpen())
+                        if (UIManager.Instance.ContainsUI(data.UiName) && data.IsOpen() && (!data.IsActivity || data.ActivtyUIIsOpen()))
                         {
                             if (data.IsActivity)
                             {
-                                if (data.IsOpen())
+                                if (data.ActivtyUIIsOpen())
                                 {
                                     MainRightTopUI.AddCoinsAndCash(0, diamond, data.Tran);
+                                    diamond = 0;
                                     Remove(data);
                                     i--;
                                 }
@@ -173,6 +178,7 @@ public class GoldAndDiamongManager
                             else
                             {
                                 MainRightTopUI.AddCoinsAndCash(0, diamond, data.Tran);
+                                diamond = 0;
                                 Remove(data);
                                 i--;
                                 continue;
@@ -181,6 +187,7 @@ public class GoldAndDiamongManager
                         else
                         {
                             PlayerDataManager.Instance.currRoledata.playerCoinsAssets.Cash +=diamond; 
+                            diamond = 0;
                             Remove(data);
                             i--;
                             continue;
@@ -189,17 +196,18 @@ public class GoldAndDiamongManager
                     else if (data.Diamond > 0)
                     {
                         PlayerDataManager.Instance.currRoledata.playerCoinsAssets.Cash += diamond;
+                        diamond = 0;
                         Remove(data);
                         i--;
                     }
                 }
             }
         }
-        else if (gold > 0)
+        if (gold > 0)
         {
             PlayerDataManager.Instance.currRoledata.playerCoinsAssets.Coins += gold;
         }
-        else if (diamond > 0)
+        if (diamond > 0)
         {
             PlayerDataManager.Instance.currRoledata.playerCoinsAssets.Cash += diamond;
         }
