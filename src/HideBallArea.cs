@@ -90,7 +90,7 @@ public class HideBallArea : MonoBehaviour
                 item.ChangeID(0);
                 item.ResetPosition();
             }
-        });
+        }, true);
         tp.PlayReverse();
         yield return new WaitForSeconds(0.6f);
         pubTW.PlayForward();

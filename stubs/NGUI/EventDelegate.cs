@@ -9,6 +9,7 @@ public class EventDelegate
 	public delegate void Callback();
 
 	Callback mCallback;
+	public bool oneShot;
 	// a link the editor saved: a method of a script, by name
 	[SerializeField] MonoBehaviour mTarget;
 	[SerializeField] string mMethodName;
@@ -34,11 +35,23 @@ public class EventDelegate
 		return del;
 	}
 
+	/// As Add, and a one-shot entry is removed from the list once it has run.
+	public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+	{
+		EventDelegate del = Add(list, callback);
+		if (del != null) del.oneShot = oneShot;
+		return del;
+	}
+
 	/// Runs every entry; entries may add or remove entries while the list runs.
 	public static void Execute(List<EventDelegate> list)
 	{
 		if (list == null) return;
 		foreach (EventDelegate d in list.ToArray())
-			if (d != null) d.Execute();
+			if (d != null)
+			{
+				d.Execute();
+				if (d.oneShot) list.Remove(d);
+			}
 	}
 }
