@@ -40,7 +40,7 @@ public class LVector2
 	/// Scales to a length of about 100000 rather than 1, which keeps precision in whole numbers:
 	/// (3, 4) becomes (300000, 400000) / 5 = (60000, 80000).
 	/// </summary>
-	public LVector2 normalized { get { return this * 100000 / magnitude; } }
+	public LVector2 normalized { get { long m = magnitude; return m == 0 ? new LVector2 () : this * 100000 / m; } }
 	public static LVector2 zero = new LVector2 ();
 	public static LVector2 up = new LVector2 (0 , 1);
 	public static LVector2 one = new LVector2 (1 , 1);
