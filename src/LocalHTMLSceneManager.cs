@@ -54,9 +54,11 @@ public class LocalHTMLSceneManager : MonoBehaviour {
 			go = new GameObject("WebView");
 		}
 		
-		// AddComponent runs on every call, so a reused WebView object gains another UniWebView
-		// each time content is loaded.
-		UniWebView webView = go.AddComponent<UniWebView>();
+		// Reuse the UniWebView already on the object; add one only if it has none.
+		UniWebView webView = go.GetComponent<UniWebView>();
+		if(webView == null) {
+			webView = go.AddComponent<UniWebView>();
+		}
 	   webView.toolBarShow = true;
 
 		return webView;
