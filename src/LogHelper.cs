@@ -114,7 +114,7 @@ public class LogHelper
         {
             File.Create("logs.txt").Close();
         }
-        FileStream fs = File.OpenWrite("logs.txt");
+        FileStream fs = File.Create("logs.txt");
         byte[] buffer = Encoding.UTF8.GetBytes(logs.ToString());
         fs.Write(buffer, 0, buffer.Length);
         fs.Close();
