@@ -55,6 +55,11 @@ public class MainCenter2DUI: BaseUI
 
     void CreateComponents()
     {
+        for (int j = 0; j < ListScript.Count; j++)
+        {
+            UIManager.Instance.DestroyComponentUI("Main2DComponentUI", ListScript[j].index);
+        }
+        ListScript.Clear();
         int ix = 0;
         int Length = JsonManager.Instance.main2DMenuConfigure.Count;
 
@@ -146,6 +151,8 @@ public class MainCenter2DUI: BaseUI
 
     void SetShowSort()
     {
+        configure1 = new List<Main2DMenuConfigure>();
+        configure2 = new List<Main2DMenuConfigure>();
 
         for (int i=0;i< JsonManager.Instance.main2DMenuConfigure.Count;i++)
         {
