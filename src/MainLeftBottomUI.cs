@@ -147,6 +147,7 @@ public class MainLeftBottomUI : BaseUI
 				break;
 			}
 		}
+		UIManager.Instance.Hide("Loading");
     }
 
     public void OnPressRankPanel()
