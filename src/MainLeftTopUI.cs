@@ -314,10 +314,16 @@ public class MainLeftTopUI : BaseUI
             AnalyticsManager.Instance.CustomEvent("mainmenu", "pressRoleInfo", "firstin", 1);
         }
         UIManager.Instance.CreateUI("Loading");
-        // Two loads run in parallel; only the contest load's success closes Loading and opens the
-        // profile, so a cup load that finishes later is not waited for.
+        // Two loads run in parallel; Loading closes and the profile opens only once both have
+        // succeeded.
+        int pendingLoads = 2;
         PlayerDataManager.Instance.currRoledata.PlayerCupsAssets.Load(PlayerDataManager.Instance.currRoledata.serverID, delegate ()
         {
+            if (--pendingLoads == 0)
+            {
+                UIManager.Instance.Hide("Loading");
+                UIManager.Instance.CreateUI("PlayerProfileUI");
+            }
         }, delegate (PlayerIOError value)
         {
             UIManager.Instance.Hide("Loading");
@@ -328,8 +334,11 @@ public class MainLeftTopUI : BaseUI
         });
         PlayerDataManager.Instance.currRoledata.playerContestAssets.Load(PlayerDataManager.Instance.currRoledata.serverID, delegate () 
         {
-            UIManager.Instance.Hide("Loading");
-            UIManager.Instance.CreateUI("PlayerProfileUI");
+            if (--pendingLoads == 0)
+            {
+                UIManager.Instance.Hide("Loading");
+                UIManager.Instance.CreateUI("PlayerProfileUI");
+            }
         }, delegate (PlayerIOError value)
         {
             UIManager.Instance.Hide("Loading");
@@ -342,10 +351,11 @@ public class MainLeftTopUI : BaseUI
 
     /// <summary>
     /// TotalPoint ends as the largest per-talent cost from LevelPoint; the badge shows when the
-    /// available points cover it. TotalPoint is never reset, so it can only grow across calls.
+    /// available points cover it. TotalPoint is recomputed from zero on each call.
     /// </summary>
     public void RefreshReadIcon()
     {
+        TotalPoint = 0;
         for (int i = 0; i < JsonManager.Instance.technologyConfigure.Count; i++)
         {
             if (TotalPoint < LevelPoint(i))
