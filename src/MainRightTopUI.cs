@@ -66,7 +66,6 @@ public class MainRightTopUI : BaseUI
     private Coroutine waitForShowCoroutine;
     private int tempInt;
     private long tempLong;
-    private int tempI;
 
     private WaitForSeconds waitForSeconds = new WaitForSeconds(0.04f);
 
@@ -95,6 +94,7 @@ public class MainRightTopUI : BaseUI
         //根据屏幕比例重设金币钻石位置
         CoinsTweenPos.from.x = UIManager.screenRationToNormal * CoinsTweenPos.from.x;
         CoinsTweenPos.to.x = UIManager.screenRationToNormal * CoinsTweenPos.to.x;
+        CashTweenPos.from.x = UIManager.screenRationToNormal * CashTweenPos.from.x;
         CashTweenPos.to.x = UIManager.screenRationToNormal * CashTweenPos.to.x;
         CoinsTweenPos.transform.localScale *= UIManager.screenRationToNormal;
         CashTweenPos.transform.localScale *= UIManager.screenRationToNormal;
@@ -163,10 +163,12 @@ public class MainRightTopUI : BaseUI
             tempInt = 1;
         }
 
-        for (tempI = 0; tempI < addTimes; tempI++)
+        int step = tempInt;
+        for (int i = 0; i < addTimes; i++)
         {
-            PlayerDataManager.Instance.currRoledata.playerCoinsAssets.Cash += tempInt;
-            CashAdd -= tempInt;
+            if (step > CashAdd) step = CashAdd;
+            PlayerDataManager.Instance.currRoledata.playerCoinsAssets.Cash += step;
+            CashAdd -= step;
 
             yield return waitForSeconds;
         }
@@ -226,10 +228,12 @@ public class MainRightTopUI : BaseUI
             tempLong = 1;
         }
 
-        for (tempI = 0; tempI < addTimes; tempI++)
+        long step = tempLong;
+        for (int i = 0; i < addTimes; i++)
         {
-            PlayerDataManager.Instance.currRoledata.playerCoinsAssets.Coins += tempLong;
-            CoinsAdd -= tempLong;
+            if (step > CoinsAdd) step = CoinsAdd;
+            PlayerDataManager.Instance.currRoledata.playerCoinsAssets.Coins += step;
+            CoinsAdd -= step;
 
             yield return waitForSeconds;
         }
