@@ -53,19 +53,18 @@ public class MultiplayerMatchInfo : MonoBehaviour
     /// </summary>
     public void InitRoleInfo()
     {
-        // Index 0 is taken to be the local player. In that case role2name is not set here and
-        // keeps its inspector value.
+        // Both sides are read from the player list.
         if (matchRole1Info.index == 0)
         {
-            role1name = PlayerDataManager.Instance.currRoledata.userbase.NickName;
-            matchRole1Info.roleLevel.text = PlayerDataManager.Instance.currRoledata.userbase.Level.ToString();
+            role1name = matchAssets.playerList[matchRole1Info.index].userbase.NickName;
+            matchRole1Info.roleLevel.text = matchAssets.playerList[matchRole1Info.index].userbase.Level.ToString();
         }
         else
         {
             matchRole1Info.roleLevel.text = matchAssets.playerList[matchRole1Info.index].userbase.Level.ToString();
             role1name = matchAssets.playerList[matchRole1Info.index].userbase.NickName;
-            role2name = matchAssets.playerList[matchRole2Info.index].userbase.NickName;
         }
+        role2name = matchAssets.playerList[matchRole2Info.index].userbase.NickName;
         matchRole2Info.roleLevel.text = matchAssets.playerList[matchRole2Info.index].userbase.Level.ToString();
 
         // Both names are written only when slot 1 has a name label, so slot 2 needs one as well.
