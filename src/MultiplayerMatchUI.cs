@@ -15,8 +15,8 @@ public class MultiplayerMatchUI : BaseUI
     private int[] leftMatchPos=new int[]{0,2, 4, 6,0,4};
     /// <summary>
     /// leftMatchPos/rightMatchPos give the inclusive player-index range each slot covers, e.g. slot
-    /// 4 covers players 0..3 and slot 6 covers 0..7. A result is matched to a slot by both indexes
-    /// falling in that range.
+    /// 4 covers players 0..3; the final (slot 6) has no entry, so the loops stop before it. A
+    /// result is matched to a slot by both indexes falling in that range.
     /// </summary>
     private int[] rightMatchPos=new int[] { 1,3, 5, 7,3,7 };
     /// <summary>
@@ -241,7 +241,7 @@ public class MultiplayerMatchUI : BaseUI
     /// </summary>
     public void MatchRoleUIPosChange(int winnerIndex, int loserIndex)
     {
-        for (int i = 0; i < multiplayerMatchInfo.Length; i++)
+        for (int i = 0; i < multiplayerMatchInfo.Length - 1; i++)
         {
             // The first slot whose range holds both players is the match just decided. Lower slots
             // come first, so a first-round result is not taken for the semifinal that also covers
