@@ -152,6 +152,10 @@ public class NewCueController : MonoBehaviour
             NGUITools.SetActive(LineRendererUnrealBall.gameObject, false);
             NGUITools.SetActive(LineRendererInitial.gameObject, false);
             NGUITools.SetActive(UnrealBall.gameObject, false);
+            tempShowColorLine = false;
+            tempShowUnrealLine = false;
+            tempShowInitialLine = false;
+            tempShowBall = false;
         }
         if (!ShowCue && NewGameManager.Instance.AllIsSleeping && !NewGameManager.Instance.Shoted)
         {
@@ -1139,6 +1143,10 @@ public class NewCueController : MonoBehaviour
     {
         // Offline games never count wear, so they never force a repair or a cue swap.
         if (DataManager.Instance.GameType == GameType.Offline8Ball || DataManager.Instance.GameType == GameType.OfflineSnooker||DataManager.Instance.GameType==GameType.OffLineSidePocket)
+        {
+            return;
+        }
+        if (cuesAssets.CuesList == null)
         {
             return;
         }
