@@ -39,7 +39,7 @@ private AndroidJavaObject m_ANObj;
 
 /// <summary>
 /// Construction already attempts the plugin load, and Init and OnResume depend on that first
-/// attempt because they skip the check.
+/// attempt because they do not retry the load.
 /// </summary>
 NotificationPushHelper()
 {
@@ -76,13 +76,15 @@ bool InitNotificator()
 	{
 		APPID = "YOUR_APP_ID";
 		APPKEY = "YOUR_APP_KEY";
-		m_ANObj.CallStatic("Init", new object[]{APPID, APPKEY});
+		if (m_ANObj != null)
+			m_ANObj.CallStatic("Init", new object[]{APPID, APPKEY});
 
 	}
 
 	public void OnResume()
 	{
-		m_ANObj.CallStatic("OnResume");
+		if (m_ANObj != null)
+			m_ANObj.CallStatic("OnResume");
 
 	}
 
