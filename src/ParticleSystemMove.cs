@@ -31,6 +31,8 @@ public class ParticleSystemMove : MonoBehaviour
 	{
 		par = GetComponent<ParticleSystem>();
 		arrPar = new ParticleSystem.Particle[par.main.maxParticles];
+		p0 = new Vector3[arrPar.Length];
+		p1 = new Vector3[arrPar.Length];
 	}
 
 	void Update()
