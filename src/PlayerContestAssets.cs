@@ -169,6 +169,7 @@ public class PlayerContestAssets : TableBase
                     WinStreak = PlayerIODataBaseServerSessionManager.Instance.MyRoom.PlayerContestAssets.GetInt("WinStreak", 0);
                     TotalWinnings = PlayerIODataBaseServerSessionManager.Instance.MyRoom.PlayerContestAssets.GetLong("TotalWinnings", 0);
                     BallsPotted = PlayerIODataBaseServerSessionManager.Instance.MyRoom.PlayerContestAssets.GetInt("BallsPotted", 0);
+                    League = PlayerIODataBaseServerSessionManager.Instance.MyRoom.PlayerContestAssets.GetInt("League", 0);
                     // callback runs only after every field has been assigned, so handlers can read
                     // the properties directly.
                     callback();
