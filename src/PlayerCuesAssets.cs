@@ -59,6 +59,7 @@ public class PlayerCuesAssets : TableBase {
                     }
                     // Null entries are skipped; missing fields take defaults: Id 400, LifeTime and
                     // UsedTimes 0, and GotTime the current UTC time.
+                    CuesList.Clear();
                     for (int i = 0; i < dbArray.Count; i++)
                     {
                         dbObj = dbArray.GetObject(i);
