@@ -18,19 +18,21 @@ public class PlayerCupsAssets : TableBase
             CupsList = new List<CupAsset>();
         }
 
-        // If the prepare step fails, or the object has no arr field, the load ends without a
-        // message and CupsList is left as it was.
+        // If the prepare step fails, errorCallBack runs and CupsList is left as it was; an object
+        // with no arr field holds no cups.
         PlayerIODataBaseServerSessionManager.Instance.MyRoom.PreparePlayerCupsAssets(delegate (bool success) {
             if (!success)
-            { return; }
-
-            if (!PlayerIODataBaseServerSessionManager.Instance.MyRoom.PlayerCupsAssets.Contains("arr"))
             {
+                if (errorCallBack != null)
+                {
+                    errorCallBack(null);
+                }
                 return;
             }
 
             DatabaseArray arr = PlayerIODataBaseServerSessionManager.Instance.MyRoom.PlayerCupsAssets.GetArray("arr");
-            for (int i = 0; i < arr.Count; i++)
+            CupsList.Clear();
+            for (int i = 0; arr != null && i < arr.Count; i++)
             {
                 DatabaseObject obj = arr.GetObject(i);
                 var cup = new CupAsset();
@@ -38,6 +40,11 @@ public class PlayerCupsAssets : TableBase
                 cup.Id = obj.GetInt("Id",0);
                 cup.Progress = obj.GetInt("Progress",0);
                 CupsList.Add(cup);
+            }
+
+            if (callback != null)
+            {
+                callback();
             }
         });
     }
