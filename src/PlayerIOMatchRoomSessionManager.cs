@@ -32,8 +32,12 @@ public class PlayerIOMatchRoomSessionManager : MonoBehaviour
 
 	void Update(){
 		// Drains every message that has arrived since the last frame, in arrival order.
-		while (msgQueue.Count > 0) {
-			tmpMsg = msgQueue.Dequeue ();
+		while (true) {
+			lock (msgQueue) {
+				if (msgQueue.Count == 0)
+					break;
+				tmpMsg = msgQueue.Dequeue ();
+			}
 			tmpMsgType = int.Parse (tmpMsg.Type);
 			// Ball positions, shot time data and others' achievements are built from the whole message
 			// instead of the reflective decode below.
@@ -104,7 +108,9 @@ public class PlayerIOMatchRoomSessionManager : MonoBehaviour
 	}
 
 	void HandleRoomMessage(object sender, PlayerIOClient.Message m){
-		msgQueue.Enqueue (m);
+		lock (msgQueue) {
+			msgQueue.Enqueue (m);
+		}
 	}
 
 	void HandleRoomDisconnect(object sender, string msg){
