@@ -36,8 +36,12 @@ public class PlayerIORoomSessionManager : MonoBehaviour
 	}
 
 	void Update(){
-		while (msgQueue.Count > 0) {
-			tmpMsg = msgQueue.Dequeue ();
+		while (true) {
+			lock (msgQueue) {
+				if (msgQueue.Count == 0)
+					break;
+				tmpMsg = msgQueue.Dequeue ();
+			}
 			tmpMsgType = int.Parse (tmpMsg.Type);
 			if (tmpMsgType == MsgType.RltBallPos || tmpMsgType == MsgType.RltShotTimeData || tmpMsgType == MsgType.RltOthersAchievements) {
 				tmpObj = Activator.CreateInstance (MsgType.map [tmpMsgType], tmpMsg);
@@ -230,7 +234,9 @@ public class PlayerIORoomSessionManager : MonoBehaviour
 	}
 
 	void HandleRoomMessage(object sender, PlayerIOClient.Message m){
-		msgQueue.Enqueue (m);
+		lock (msgQueue) {
+			msgQueue.Enqueue (m);
+		}
 	}
 
 	void HandleRoomDisconnect(object sender, string msg){
