@@ -20,6 +20,7 @@ public class PopUpActivityUI : PopUpMenuBaseUI
     private ActivityBase activityBase;
     public static bool IsLoad = false;
     private int num;
+    private List<int> componentKeys = new List<int>();
     void Awake()
     {
         UIName = "PopUpActivityUI";
@@ -50,6 +51,7 @@ public class PopUpActivityUI : PopUpMenuBaseUI
                         // Component UIs are keyed by list index i, not by their position in
                         // ListScript, so indices can have gaps.
                         UIManager.Instance.CreateComponentUI("ActivityComponentUI", ListTrans, i);
+                        componentKeys.Add(i);
                         ListScript.Add(UIManager.Instance.GetComponentUI("ActivityComponentUI", i) as ActivityComponentUI);
                         // Scales each entry by the screen ratio; ResetPosition applies the same
                         // ratio to y.
@@ -60,6 +62,7 @@ public class PopUpActivityUI : PopUpMenuBaseUI
                 else if (ActivityManager.Instance.map.ContainsKey(ActivityManager.Instance.ActivitiesList.list[i]))
                 {
                     UIManager.Instance.CreateComponentUI("ActivityComponentUI", ListTrans, i);
+                    componentKeys.Add(i);
                     ListScript.Add(UIManager.Instance.GetComponentUI("ActivityComponentUI", i) as ActivityComponentUI);
                     ListScript[ListScript.Count - 1].transform.localScale *= UIManager.screenRationToNormal;
                     ListScript[ListScript.Count - 1].InitData(ActivityManager.Instance.map[ActivityManager.Instance.ActivitiesList.list[i]]);
@@ -155,14 +158,13 @@ public class PopUpActivityUI : PopUpMenuBaseUI
     }
     void OnDestroy()
     {
-        // Destroys entries by index 0..Count-1, but creation used the activity list index, so
-        // entries created after a skipped activity may not match.
+        // Destroys entries by the activity list index each one was created with.
         base.OnDestroy();
         int length;
-        length = ListScript.Count;
+        length = componentKeys.Count;
         for (int i = 0; i < length; i++)
         {
-            UIManager.Instance.DestroyComponentUI("ActivityComponentUI", i);
+            UIManager.Instance.DestroyComponentUI("ActivityComponentUI", componentKeys[i]);
         }
         if (UIManager.Instance.ContainsUI("ActivitySignUI"))
         {
