@@ -123,7 +123,7 @@ public class PopUpAdsUI : BaseUI {
         // A new configurator is made on every call and kept only in the static field.
         adsConfigure = new AdsConfigure();
         adsConfigure.LoadOneRandomAd((Advertisement ad) => {
-            // Throws if openUI has no "#" or the text after the last "#" is not an integer.
+            // Throws if the text after the last "#" is not an integer.
             Analysis(ad.openUI, ref uiName, ref num);
 
             // Activity adverts wait for activity loading first, then for the sign-in window;
@@ -171,8 +171,14 @@ public class PopUpAdsUI : BaseUI {
     /// <param name="num"></param>
     static void Analysis(string data, ref string UIName, ref int num) {
         // Splits at the last "#", so "A#B#2" gives name "A#B" and number 2.
-        UIName = data.Substring(0, data.LastIndexOf("#"));
-        num = int.Parse(data.Substring(data.LastIndexOf("#") + 1));
+        int sep = string.IsNullOrEmpty(data) ? -1 : data.LastIndexOf("#");
+        if(sep < 0) {
+            UIName = data ?? string.Empty;
+            num = 0;
+            return;
+        }
+        UIName = data.Substring(0, sep);
+        num = int.Parse(data.Substring(sep + 1));
     }
     #endregion
 
