@@ -117,19 +117,21 @@ public class PopUpFreeCoinsUI : BaseUI {
             GoldAndDiamondData data = new GoldAndDiamondData(typeof(MainRightTopUI).Name, Gold, 0, (UIManager.Instance.GetUI(typeof(MainLeftBottomUI).Name) as MainLeftBottomUI).FaceBookRewardTrans, false, 0);
             GoldAndDiamongManager.Instance.Add(data);
 
-            // The server request follows the local animation; Gold is not reset here, so a second
-            // press before Update reruns repeats both.
+            // The server request follows the local animation; Gold is reset here so a second
+            // press before Update reruns repeats neither.
             PlayerIODataBaseServerSessionManager.Instance.MyRoom.ReqGetFreeCoins();
+            Gold = 0;
         }
     }
 
     //__InitFreeGoldCoinsData (VIP免费领取金币信息)_____________
     void InitFreeGoldCoinsData()
     {
-        // VIP level 0 would make the index below -1 and throw, unlike the guarded check in the
-        // receive handler.
+        // VIP level 0 has no table row, so the multiplier label is set only from level 1, like the
+        // guarded check in the receive handler.
         VipIcon.spriteName = "vip" + MathHelper.Instance.GetVipLevel(PlayerDataManager.Instance.currRoledata.userbase.Vip);
-        FreeGoldCoins.text = "x " + JsonManager.Instance.vipConfigure[MathHelper.Instance.GetVipLevel(PlayerDataManager.Instance.currRoledata.userbase.Vip) - 1].FreeGoldCoins.ToString();
+        if (MathHelper.Instance.GetVipLevel(PlayerDataManager.Instance.currRoledata.userbase.Vip) - 1 >= 0)
+            FreeGoldCoins.text = "x " + JsonManager.Instance.vipConfigure[MathHelper.Instance.GetVipLevel(PlayerDataManager.Instance.currRoledata.userbase.Vip) - 1].FreeGoldCoins.ToString();
     }
 
     #endregion
