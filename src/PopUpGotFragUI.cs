@@ -373,6 +373,8 @@ public class PopUpGotFragUI : BaseUI {
         }
 
         //展示一套球杆
+        // Marks all four fragments owned so the full cue is drawn.
+        CueTex.material.SetInt("_Mask", 15);
         SetCuesEffectShow(cueid);
 
         NGUITools.SetActive(CueObj, true);
@@ -382,8 +384,6 @@ public class PopUpGotFragUI : BaseUI {
             Alphas2[i].ResetToBeginning();
             Alphas2[i].PlayForward();
         }
-        // Marks all four fragments owned so the full cue is drawn.
-        CueTex.material.SetInt("_Mask", 15);
     }
 
     /// <summary>
