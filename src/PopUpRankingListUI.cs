@@ -48,6 +48,7 @@ public class PopUpRankingListUI : PopUpMenuBaseUI {
 
 	//Data
 	public int currentPage;
+	private int requestedPage = -1;
 	/// <summary>
 	/// Pool size: at most 8 row components are built and recycled while scrolling.
 	/// </summary>
@@ -178,7 +179,7 @@ public class PopUpRankingListUI : PopUpMenuBaseUI {
             {
                 NGUITools.SetActive(LastWeekMyRankIcon.gameObject, false);
                 NGUITools.SetActive(MyRanksLabel.gameObject, true);
-                MyRanksLabel.text = (LastWorldRank + 1) + "th";
+                MyRanksLabel.text = (LastWorldRank + 1) + OrdinalSuffix(LastWorldRank + 1);
             }
             else
             {
@@ -208,7 +209,7 @@ public class PopUpRankingListUI : PopUpMenuBaseUI {
             {
                 NGUITools.SetActive(LastWeekMyRankIcon.gameObject, false);
                 NGUITools.SetActive(MyRanksLabel.gameObject, true);
-                MyRanksLabel.text = (LastCountryRank + 1) + "th";
+                MyRanksLabel.text = (LastCountryRank + 1) + OrdinalSuffix(LastCountryRank + 1);
             }
             else
             {
@@ -228,6 +229,16 @@ public class PopUpRankingListUI : PopUpMenuBaseUI {
         }
 	}
 	
+	public static string OrdinalSuffix(int n){
+		if (n % 100 >= 11 && n % 100 <= 13) { return "th"; }
+		switch (n % 10) {
+			case 1: return "st";
+			case 2: return "nd";
+			case 3: return "rd";
+			default: return "th";
+		}
+	}
+
 	private void CreateComponents(){
         // Builds row components as needed up to the pool size; for example 20 entries use 8 rows,
         // 3 entries use 3 and hide the rest.
@@ -507,6 +518,7 @@ public class PopUpRankingListUI : PopUpMenuBaseUI {
 
     private void RealChangePage(int pageID)
     {
+		requestedPage = pageID;
 		
 		// Last week's reward slots and the list stay hidden until the data arrives.
 		for(int i = 0 ;i < LastWeekMyRewards.Length; i++){
@@ -595,11 +607,11 @@ public class PopUpRankingListUI : PopUpMenuBaseUI {
     /// </summary>
     private void CheckDataRefresh()
     {
-		if (WorldDBObj == null && WorldRankManager.Instance.MarkGetThisWeekWorldRankData)
+		if (WorldDBObj == null && requestedPage == PopUpRankingListUI.WorldPage && WorldRankManager.Instance.MarkGetThisWeekWorldRankData)
         {
 			WorldDBObj = WorldRankManager.Instance.GetThisWeekWorldRankData;
 			DBObj = WorldDBObj;
-			ChangePage (PopUpRankingListUI.WorldPage, false);
+			ChangePage (PopUpRankingListUI.WorldPage, true);
 			
 			// Resets the scroll to the top of a freshly loaded list.
 			ListTrans.transform.localPosition = new Vector3 (0, 139, 0);
@@ -610,11 +622,11 @@ public class PopUpRankingListUI : PopUpMenuBaseUI {
 
 		}	
 
-		if (CountryObj == null && WorldRankManager.Instance.MarkGetThisWeekCountryRankData)
+		if (CountryObj == null && requestedPage == PopUpRankingListUI.CountryPage && WorldRankManager.Instance.MarkGetThisWeekCountryRankData)
         {
 			CountryObj = WorldRankManager.Instance.GetThisWeekCountryRankData;
 			DBObj = CountryObj;
-			ChangePage (PopUpRankingListUI.CountryPage, false);
+			ChangePage (PopUpRankingListUI.CountryPage, true);
 			
 			ListTrans.transform.localPosition = new Vector3 (0, 139, 0);
 			Panel.clipOffset = new Vector2 (0, -191);
