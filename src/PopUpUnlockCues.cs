@@ -82,6 +82,7 @@ public class PopUpUnlockCues : BaseUI {
             SetTrophyPos(trophyList,-30);
  
             TitleObj.transform.localPosition = new Vector3(0,130,0);//TITLE
+            Back.localPosition = new Vector3(425, TitleObj.transform.localPosition.y, 0);
 
 
             NodeBG[0].gameObject.SetActive(true);    //奖杯bg
