@@ -104,9 +104,12 @@ public class PopupFriendUI : PopUpMenuBaseUI
 
     public GameObject TipObj;
 
+    private float CueLimitStartX;
+
     private void Awake()
     {
         UIName = "PopupFriendUI";
+        CueLimitStartX = CueLimitObj.transform.localPosition.x;
         StartY = 0;
         Search = new List<FriendMessage>();
         SearchScript = new List<FriendComponentUI>();
@@ -210,6 +213,7 @@ public class PopupFriendUI : PopUpMenuBaseUI
                 {
                     UnSelectAllShowIn.PlayForward();
                     UnSelectAllPanel.depth += 100;
+                    break;
                 }
                 else
                 {
@@ -417,6 +421,7 @@ public class PopupFriendUI : PopUpMenuBaseUI
 
         int num = 0;
         num = FacebookHandler.Instance.GameFriendMList.Count + 1;
+        FriendScript.Clear();
         for (int i = 0; i < num; i++)
         {
             UIManager.Instance.CreateComponentUI("FriendComponentUI", FriendTran as Transform, i);
@@ -617,6 +622,7 @@ public class PopupFriendUI : PopUpMenuBaseUI
     {
         UnSelectAllHideOut.PlayForward();
         UnSelectAllMaskAlpha.PlayReverse();
+        UnSelectAllPanel.depth -= 100;
     }
 
     /// <summary>
@@ -642,7 +648,7 @@ public class PopupFriendUI : PopUpMenuBaseUI
         CueConfigure _temp = JsonManager.Instance.findCueByID(PopupFreeCueUI.CueId);
         CuesName.text = String.Format(JsonManager.Instance.languageConfigure[_temp.Name], JsonManager.Instance.languageConfigure[46]);
 
-        CueLimitObj.transform.localPosition = new Vector3(CueLimitObj.transform.localPosition.x + CuesName.width, CueLimitObj.transform.localPosition.y, 0);
+        CueLimitObj.transform.localPosition = new Vector3(CueLimitStartX + CuesName.width, CueLimitObj.transform.localPosition.y, 0);
         ForceValue.text = JsonManager.Instance.GetAttributeStr(_temp.Force);
         AimValue.text = JsonManager.Instance.GetAttributeStr(_temp.Aim);
         SpinValue.text = JsonManager.Instance.GetAttributeStr(_temp.Spin);
