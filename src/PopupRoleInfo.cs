@@ -75,6 +75,16 @@ public class PopupRoleInfo : PopUpMenuBaseUI
 	#endregion
 	
 	DatabaseObject rankRoleInfoDatabaseObject;
+	float coinsIconX = float.NaN;
+	
+	private void PlaceCoinsIcon()
+	{
+		if (float.IsNaN(coinsIconX))
+		{
+			coinsIconX = CoinsIcon.localPosition.x;
+		}
+		CoinsIcon.localPosition = new Vector3(coinsIconX + TotalWinning.width - 10, CoinsIcon.localPosition.y, 0);
+	}
 	
     void Awake()
     {
@@ -104,6 +114,7 @@ public class PopupRoleInfo : PopUpMenuBaseUI
 						
 				NewGameManager.Instance.IsDisconnect = false;
 				ChangeCuesBtn.enabled = true;
+				ChangeCuesBtn.isEnabled = true;
 				InitCurrRoleData(PlayerDataManager.Instance.currRoledata);
 				
 				NGUITools.SetActive(RoleDataObj, true);
@@ -164,9 +175,9 @@ public class PopupRoleInfo : PopUpMenuBaseUI
 		progressBarValue.text = (data.userbase.Exp - MathHelper.Instance.GetExpByLevel(data.userbase.Level - 1)) + "/" + (MathHelper.Instance.GetExpByLevel(data.userbase.Level) - MathHelper.Instance.GetExpByLevel(data.userbase.Level - 1));
 		TotalWinning.text = MathHelper.Instance.Get888Comma888FormatString(data.playerContestAssets.TotalWinnings).ToString();
 		// Shifts the coin icon right by the formatted label's width, minus 10, so it sits just
-		// after the number. This is measured from the icon's current position, so every refresh
-		// adds the width again.
-		CoinsIcon.localPosition = new Vector3(CoinsIcon.transform.localPosition.x + TotalWinning.width - 10, CoinsIcon.localPosition.y, 0);
+		// after the number. This is measured from the icon's original position, so a refresh
+		// does not add the width again.
+		PlaceCoinsIcon();
 		GamesWon.text = data.playerContestAssets.WinGames + " of " + data.playerContestAssets.TotalGames;
 		// Catches zero games before the division. Zero wins also go here and show a plain "0%"
 		// instead of the "00" padding.
@@ -357,17 +368,16 @@ public class PopupRoleInfo : PopUpMenuBaseUI
 		PlayerContestAssets PlayerContes = new PlayerContestAssets();
 		PlayerTechAssets PlayerTech = new PlayerTechAssets();
 
-		// Only the contest load reveals the popup. The tech assets are handed on in whatever state
-		// their own load has reached by then, so the bonus labels can reflect partial or default
-		// data.
+		// Only the contest load reveals the popup. It starts once the tech load has finished, so
+		// the bonus labels use the loaded tech data.
 		PlayerTech.Load(serverId, delegate() {
-		});
 
 		PlayerContes.Load(serverId, delegate() {
             NewGameManager.Instance.IsDisconnect = false;
             InitRankRoleInfo(DBObj, PlayerContes, PlayerTech);
 			NGUITools.SetActive(RoleDataObj, true);
 			NGUITools.SetActive(LoadingObj, false);
+		});
 		});
     }
     private void InitRankRoleInfo(DatabaseObject DBObj, PlayerContestAssets playerContes, PlayerTechAssets playerTech)
@@ -413,7 +423,7 @@ public class PopupRoleInfo : PopUpMenuBaseUI
             
         }
         TotalWinning.text =  MathHelper.Instance.Get888Comma888FormatString(playerContes.TotalWinnings).ToString();
-        CoinsIcon.localPosition = new Vector3(CoinsIcon.transform.localPosition.x + TotalWinning.width - 10, CoinsIcon.localPosition.y, 0);
+        PlaceCoinsIcon();
         GamesWon.text = playerContes.WinGames + " of " + playerContes.TotalGames;
         if (playerContes.TotalGames == 0 || playerContes.WinGames == 0)
         {
@@ -427,10 +437,10 @@ public class PopupRoleInfo : PopUpMenuBaseUI
         BallsPotted.text = playerContes.BallsPotted.ToString();
        
         #region Cues和Tech
-        // DBObj is dereferenced here without the null check used above. For the local player, the
+        // A null DBObj takes the else branch. For the local player, the
         // live UsingCue is used instead of the database copy, which may lag behind a recent cue
         // change.
-        if (DBObj.Key != PlayerDataManager.Instance.currRoledata.serverID)
+        if (DBObj != null && DBObj.Key != PlayerDataManager.Instance.currRoledata.serverID)
         {
             InitCues(DBObj.GetInt("UsingCue"));
         }
