@@ -24,6 +24,7 @@ namespace Protocol
             }
             
             connection.Send(MsgType.ReqAddTechPoint.ToString(),index, value);
+            MsgType.lastTime[MsgType.ReqAddTechPoint] = Time.time;
             
         }
     }
