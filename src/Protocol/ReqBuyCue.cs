@@ -20,6 +20,7 @@ namespace Protocol
                 return;
             }
 
+            MsgType.lastTime[MsgType.ReqBuyCue] = Time.time;
             connection.Send(MsgType.ReqBuyCue.ToString(), id);
         }
     }
