@@ -9,9 +9,9 @@ namespace Protocol
         {
             // The room type saved per server ID decides the room index and the room ID.
             string type = PlayerPrefs.GetString(PlayerDataManager.Instance.currRoledata.serverID + "RoomType");
-            for (int i = 0; i < JsonManager.Instance.singleRoomConfigure8Ball.Count; i++)
+            for (int i = 0; i < Math.Max(JsonManager.Instance.singleRoomConfigure8Ball.Count, JsonManager.Instance.singleRoomConfigureSnooker.Count); i++)
             {
-                if (JsonManager.Instance.singleRoomConfigure8Ball[i].RoomType.Equals(type))
+                if (i < JsonManager.Instance.singleRoomConfigure8Ball.Count && JsonManager.Instance.singleRoomConfigure8Ball[i].RoomType.Equals(type))
                 {
                     NewGameManager.Instance.SingleRoomIndex = i;
                     // Takes the digits after the first 7 characters as the room ID; a shorter or
@@ -19,7 +19,7 @@ namespace Protocol
                     SnookerClientServer.Instance.RoomID = ClientServer.Instance.RoomID = int.Parse(type.Substring(7));
                     break;
                 }
-                else if (JsonManager.Instance.singleRoomConfigureSnooker[i].RoomType.Equals(type))
+                else if (i < JsonManager.Instance.singleRoomConfigureSnooker.Count && JsonManager.Instance.singleRoomConfigureSnooker[i].RoomType.Equals(type))
                 {
                     SnookerClientServer.Instance.RoomID = ClientServer.Instance.RoomID = int.Parse(type.Substring(7));
                     NewGameManager.Instance.SingleRoomIndex = i;
