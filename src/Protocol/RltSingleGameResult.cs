@@ -28,9 +28,9 @@ namespace Protocol
 
                 if (totalgame >= 20)
                 {
-                    // Integer division: snooker games below the total give 0, for example 5/20 =
-                    // 0.
-                    FacebookHandler.Instance.AlikeLog("snooker_percentage", (PlayerPrefs.GetInt("snookergame", 0) / totalgame));
+                    // Float division gives the snooker share, for example 5/20 =
+                    // 0.25.
+                    FacebookHandler.Instance.AlikeLog("snooker_percentage", ((float)PlayerPrefs.GetInt("snookergame", 0) / totalgame));
                 }
 
                 if (PlayerDataManager.Instance.currRoledata == null)
