@@ -21,13 +21,12 @@ namespace Protocol
                 data[i * 3 + 1] = BallsPosition[i].y;
                 data[i * 3 + 2] = BallsPosition[i].z;
             }
-            // After this, count is 3n. The pre-increments write angles to 3n+1..3n+3, leaving slot
-            // 3n unset. The post-increments then write slope at 3n+3, overwriting angle z, and
-            // force at 3n+4. count ends at 3n+5.
+            // After this, count is 3n. Angles go to 3n..3n+2, slope to 3n+3 and
+            // force to 3n+4. count ends at 3n+5.
             count *= 3;
-            data[++count] = CuePivotAngles.x; //pov
-            data[++count] = CuePivotAngles.y; //pov
-            data[++count] = CuePivotAngles.z;
+            data[count++] = CuePivotAngles.x; //pov
+            data[count++] = CuePivotAngles.y; //pov
+            data[count++] = CuePivotAngles.z;
             data[count++] = cueslope;
             data[count++] = focevalue;
         }
