@@ -157,7 +157,7 @@ public class RankComponentUI : BaseUI {
 		} 
 		else{
 			//否则 显示具体数字  显示 20th
-			RankingLabel.text = (realIndex+1) + "th";
+			RankingLabel.text = (realIndex+1) + PopUpRankingListUI.OrdinalSuffix(realIndex+1);
 			NGUITools.SetActive(RankingLabel.gameObject, true);
 			NGUITools.SetActive(RankingSpr.gameObject, false);
 		}
@@ -198,6 +198,7 @@ public class RankComponentUI : BaseUI {
 		// Called before the download check because it overwrites the static DefaultHeadIcon that
 		// LoadIcon stores as its placeholder.
 		LoadDefalutHeadIcon(IconUrl);
+		RoleIcon.mainTexture = DefaultHeadIcon;
 		// The Icons key is set to a placeholder as soon as a coroutine starts, so rows sharing a
 		// URL or country start only one download.
 		if(!string.IsNullOrEmpty(IconUrl) && null != RankingUI && !RankingUI.Icons.ContainsKey(IconUrl)){
@@ -225,14 +226,16 @@ public class RankComponentUI : BaseUI {
 		// The placeholder stays in the cache when the download fails, so the same flag is not
 		// requested again.
 		RankingUI.Icons[country] = DefaultCountryIcon;
-		WWW www = new WWW("https://flags.example/country_flag/flag_" + country.ToLower() + ".png?raw=true");
-		while(!www.isDone){
-			yield return null;
+		using (WWW www = new WWW("https://flags.example/country_flag/flag_" + country.ToLower() + ".png?raw=true"))
+		{
+			while(!www.isDone){
+				yield return null;
+			}
+			if(!string.IsNullOrEmpty(www.error)){
+				yield break;
+			}
+			RankingUI.Icons[country] = www.texture;
 		}
-		if(!string.IsNullOrEmpty(www.error)){
-			yield break;
-		}
-		RankingUI.Icons[country] = www.texture;
 	}
 
 	private IEnumerator LoadIcon(string url){
@@ -306,7 +309,7 @@ public class RankComponentUI : BaseUI {
 	}
 
 	/// <summary>
-	/// Same zero-based mapping as Init: rank 0..2 use sprites, higher ranks show rank+1 with "th".
+	/// Same zero-based mapping as Init: rank 0..2 use sprites, higher ranks show rank+1 with its ordinal suffix.
 	/// </summary>
 	public void SetRankShow(int rank)
 	{
@@ -319,7 +322,7 @@ public class RankComponentUI : BaseUI {
 		else
 		{
 			//否则 显示具体数字  显示 20th
-			RankingLabel.text = (rank+1) + "th";
+			RankingLabel.text = (rank+1) + PopUpRankingListUI.OrdinalSuffix(rank+1);
 			NGUITools.SetActive(RankingLabel.gameObject, true);
 			NGUITools.SetActive(RankingSpr.gameObject, false);
 		}
