@@ -881,7 +881,7 @@ public class ShopCuesComponentUI : BaseUI
 					else
 					{
 						UseLabel.text = JsonManager.Instance.languageConfigure[243];
-						UseTrans.enabled = true;
+						UseTrans.isEnabled = true;
 					}
 					for (int i = 0; i < PlayerDataManager.Instance.currRoledata.playerCuesAssets.CuesList.Count; i++)
 					{
@@ -1102,7 +1102,7 @@ public class ShopCuesComponentUI : BaseUI
 		bool result = false;
 		for (int i = 0; i < PlayerDataManager.Instance.currRoledata.playerCuesAssets.CuesList.Count; i++)
 		{
-			if (PlayerDataManager.Instance.currRoledata.playerCuesAssets.CuesList[i].Id.ToString().Contains(cueid.ToString()) && PlayerDataManager.Instance.currRoledata.playerCuesAssets.CuesList[i].LifeTime <= 0)
+			if (PlayerDataManager.Instance.currRoledata.playerCuesAssets.CuesList[i].Id == cueid && PlayerDataManager.Instance.currRoledata.playerCuesAssets.CuesList[i].LifeTime <= 0)
 			{
 				result = true;
 			}
@@ -1118,7 +1118,7 @@ public class ShopCuesComponentUI : BaseUI
 	{
 		for (int i = 0; i < NewTimeLimitCue.Instance.TimeLimitCueListCanUse.Count; i++)
 		{
-			if (NewTimeLimitCue.Instance.TimeLimitCueListCanUse[i].Id.ToString().Contains(cueid.ToString()))
+			if (NewTimeLimitCue.Instance.TimeLimitCueListCanUse[i].Id == cueid)
 			{
 				CurrLimitCue = NewTimeLimitCue.Instance.TimeLimitCueListCanUse[i];
 				IsLimitCue = true;
@@ -1134,7 +1134,7 @@ public class ShopCuesComponentUI : BaseUI
 	{
 		for (int i = 0; i < NewTimeLimitCue.Instance.HalfPriseCueList.Count; i++)
 		{
-			if (NewTimeLimitCue.Instance.HalfPriseCueList[i].Id.ToString().Contains(cueid.ToString()))
+			if (NewTimeLimitCue.Instance.HalfPriseCueList[i].Id == cueid)
 			{
 				HalfPriceAssets = NewTimeLimitCue.Instance.HalfPriseCueList[i];
 				IsHalfPriceCue = true;
