@@ -118,8 +118,8 @@ public class ShopCuesUI : PopUpMenuBaseUI
 
         if (OwnedCues.CuesList == null)
             OwnedCues.CuesList = new List<CueAsset>();
-        // Time-limited cues are appended to a fresh asset list. As a result the list is non-empty
-        // whenever any exist, and ChangePage then skips OwnedCues.Load.
+        // The player's usable cues (owned for good, or rented and still in time) fill a fresh asset
+        // list, so ChangePage loads the owned cues only when there are none.
         for (int i = 0; i < NewTimeLimitCue.Instance.MyCueList.Count; i++)
         {
             OwnedCues.CuesList.Add(NewTimeLimitCue.Instance.MyCueList[i]);
@@ -205,9 +205,8 @@ public class ShopCuesUI : PopUpMenuBaseUI
                 sameOrderCount = JsonManager.Instance.cuesShopConfigure.CoinsTabID.Count;
                 break;
             case JewelsPage:
-                // The loop below indexes JewelsTabID by i, so entries past Count minus the number
-                // of usable time-limited cues are never visited.
-                sameOrderCount = JsonManager.Instance.cuesShopConfigure.JewelsTabID.Count - NewTimeLimitCue.Instance.TimeLimitCueListCanUse.Count;
+                // The loop below indexes JewelsTabID by i and visits every entry.
+                sameOrderCount = JsonManager.Instance.cuesShopConfigure.JewelsTabID.Count;
                 break;
             case TreasurePage:
                 sameOrderCount = JsonManager.Instance.cuesShopConfigure.TreasureTabID.Count;
@@ -217,9 +216,10 @@ public class ShopCuesUI : PopUpMenuBaseUI
                 break;
         }
         RealContainsCuesID.Clear();
-        // On the coin and gem pages owned cues are skipped. On the treasure and owned pages ids
-        // are gathered into lists that persist across page changes, deduplicated but never
-        // cleared.
+        TreasureCuesId.Clear();
+        // On the coin and gem pages owned cues are skipped. On the treasure page ids are gathered
+        // afresh each time; on the owned page they go into a list that persists across page
+        // changes, deduplicated but never cleared.
         for (int i = 0; i < sameOrderCount; i++)
         {
             switch (currentPage)
@@ -238,19 +238,20 @@ public class ShopCuesUI : PopUpMenuBaseUI
                             break;
                         if (NewTimeLimitCue.Instance.TimeLimitCueListCanUse.Count > 0)
                         {
+                            bool isTimeLimited = false;
                             for (int j = 0; j < NewTimeLimitCue.Instance.TimeLimitCueListCanUse.Count; j++)
                             {
-                                // The match is a substring test on the decimal text of the two
-                                // ids, not equality. The id is added once for every time-limited
-                                // cue whose id text does not contain it, so with several such cues
-                                // the same id can be added more than once.
-                                if (!NewTimeLimitCue.Instance.TimeLimitCueListCanUse[j].Id.ToString().Contains(JsonManager.Instance.cuesShopConfigure.JewelsTabID[i].ToString()))
+                                // The id is skipped when it equals the id of a usable
+                                // time-limited cue; otherwise it is added once.
+                                if (NewTimeLimitCue.Instance.TimeLimitCueListCanUse[j].Id == JsonManager.Instance.cuesShopConfigure.JewelsTabID[i])
                                 {
-                                    RealContainsCuesID.Add
-                                        (JsonManager.Instance.cuesShopConfigure.JewelsTabID[i]);
+                                    isTimeLimited = true;
+                                    break;
                                 }
                                 
                             }
+                            if (!isTimeLimited)
+                                RealContainsCuesID.Add(JsonManager.Instance.cuesShopConfigure.JewelsTabID[i]);
                         }
                         else
                         {
