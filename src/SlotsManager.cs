@@ -154,7 +154,8 @@ public class SlotsManager {
 			if(slotPoolmark==false && -loseCoins> Pool (cathectic, TimeManager.Instance.ServerTime)){
 				// Opens only if the pool is about to fall below 40% of its current value: 50000
 				// now and 15000 later gives 20000 > 15000, so it opens.
-				if(0.4f*Pool (cathectic, TimeManager.Instance.ServerTime)>Pool (cathectic, TimeManager.Instance.ServerTime.AddMinutes (10.0))){
+				// Pool(now) is evaluated last, so Jackpot keeps the current pool for the payout below.
+				if(Pool (cathectic, TimeManager.Instance.ServerTime.AddMinutes (10.0))<0.4f*Pool (cathectic, TimeManager.Instance.ServerTime)){
 					slotPoolmark = true;
 					UseWhichOne+= 3;
 					lastusewhichone+= 3;
@@ -163,8 +164,8 @@ public class SlotsManager {
 			}
 			//水池关闭限制
 			if (slotPoolmark && endTime < TimeManager.Instance.ServerTime) {
-				UseWhichOne -= 3;
-				lastusewhichone -= 3;
+				UseWhichOne %= 3;
+				lastusewhichone %= 3;
 				slotPoolmark = false;
 			}
 		}
