@@ -120,7 +120,7 @@ public class SnookerClientServer {
 			GameStarted ();
 		}
 		// After a timeout lastObeyRules is false, so the new player may hand the turn back.
-		// lastIsTimeOut then stops the unmoved positions from being resent.
+		// lastIsTimeOut then stops the unmoved positions from being restored or resent.
 		lastRedCount = redCount;
 		lastObeyRules = isStartGame;
 		lastIsTimeOut = !isStartGame;
@@ -140,7 +140,7 @@ public class SnookerClientServer {
 		// The ternary binds before +, so the turn is 60 s with the time skill and otherwise 30 +
 		// timeAddition, e.g. 35 s for an addition of 5.
 		turnMsg.ServerTime = timeSkillOn [currentTurnPlayerIndex] ? 60f : 30f + timeAddition;
-		turnMsg.DeltaScore = isStartGame ? 4 : 0;
+		turnMsg.DeltaScore = isStartGame ? 0 : 4;
 		turnMsg.TargetBall = targetBall;
 		turnMsg.NeedResetWhiteBall = false;
 		turnMsg.RandNow = MathHelper.Instance.getSeed ();
@@ -220,6 +220,8 @@ public class SnookerClientServer {
 		}
 		if (!isAI) {
 			lastUseCueId [0] = PlayerDataManager.Instance.currRoledata.userbase.UsingCue;
+		} else {
+			lastUseCueId [1] = PlayerDataManager.Instance.netWorkRoledata.userbase.UsingCue;
 		}
 		if (targetBall > 1 && firstHitBall != targetBall + 14) {
 			obeyRules = false;
@@ -347,8 +349,8 @@ public class SnookerClientServer {
 	}
 
 	/// <summary>
-	/// Only works after a foul. The turn returns to the offender, reds, target and positions go
-	/// back to their pre-shot values, and the positions are resent unless the foul was a timeout.
+	/// Only works after a foul. The turn returns to the offender, reds and target go back to their
+	/// pre-shot values, and positions are restored and resent unless the foul was a timeout.
 	/// The human's requests are counted.
 	/// </summary>
 	public void ReqGiveShotHandler(){
@@ -362,7 +364,7 @@ public class SnookerClientServer {
 		CalculateAtrribute (currentTurnPlayerIndex, true);
 		redCount = lastRedCount;
 		targetBall = lastTargetBall;
-		for (int i = 0; i < ballPos.Length; i++) {
+		for (int i = 0; !lastIsTimeOut && i < ballPos.Length; i++) {
 			ballPos [i] = lastBallPos [i];
 		}
 		NewGameManager.Instance.m_kTableController.snookerAI.SetTargets (targetBall, redCount);
@@ -457,6 +459,7 @@ public class SnookerClientServer {
 		}
 		traceAddition = MathHelper.Instance.CalculateAttributeAddition (value, 55f, 125f, 175f);
 		//时间
+		timeAddition = 0f;
 		if (lastUseCueId [currentTurnPlayerIndex] != -1) {
 			CueConfigure lastCue = JsonManager.Instance.findCueByID (lastUseCueId [currentTurnPlayerIndex]);
 			tech = JsonManager.Instance.technologyConfigure [4];
@@ -505,8 +508,8 @@ public class SnookerClientServer {
 			//只用6个红球
 			for (int i = 7; i <= 15; i++) {
 				ballsInHole [i] = true;
-				ballPos [i * 2] = 10000f;
-				lastBallPos [i * 2 + 1] = 10000f;
+				ballPos [i * 2] = ballPos [i * 2 + 1] = 10000f;
+				lastBallPos [i * 2] = lastBallPos [i * 2 + 1] = 10000f;
 			}
 			lastRedCount = redCount = 6;
 		} else {
