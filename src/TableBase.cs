@@ -78,8 +78,8 @@ public abstract class TableBase
     }
 
     /// <summary>
-    /// Copies every public property from the stored object back onto this instance, then calls the
-    /// callback.
+    /// Copies every writable public property that the stored object holds back onto this instance
+    /// (properties it lacks keep their values), then calls the callback.
     /// </summary>
     public void Load(string id, Callback callback, Callback<PlayerIOError> errorCallBack = null)
     {
@@ -92,6 +92,7 @@ public abstract class TableBase
                     PropertyInfo[] infos = type.GetProperties();
                     foreach (PropertyInfo info in infos)
                     {
+                        if (!info.CanWrite || !dataObj.Contains(info.Name)) continue;
                         // Each stored value is passed to the property setter as is, so setters
                         // with side effects (UI refresh, downloads) run during loading.
                         type.InvokeMember(info.Name, BindingFlags.SetProperty, Type.DefaultBinder, this,
