@@ -236,7 +236,7 @@ public class TableController : MonoBehaviour
             // Intervals are ordered by their left end so the gap scan can walk them left to right.
             xList.Sort(delegate (Vector2 x, Vector2 y)
             {
-                return MathHelper.Instance.GetSign(y.x - x.x);
+                return MathHelper.Instance.GetSign(x.x - y.x);
             });
 
             LogHelper.Instance.Log(xList.ToString());
@@ -348,9 +348,9 @@ public class TableController : MonoBehaviour
         // physics call returns false.
         for (int j = i; j < NotInHoleBallsList.Count; j++)
         {
-            // The out check reads AllBallsList while positions come from NotInHoleBallsList, so
-            // both lists must share indexes while no ball is out.
-            if(AllBallsList[j].ballIsOut)
+            // The out check reads NotInHoleBallsList, the same list the positions come from, so
+            // the indexes always match.
+            if(NotInHoleBallsList[j].ballIsOut)
                 continue;
 
             if (!PHYSICS.Physics.Instance.BallCollideDectection(whiteball.PhysicsPosition, whiteball.v, NotInHoleBallsList[j].PhysicsPosition, NotInHoleBallsList[j].v, NotInHoleBallsList[j].w, ref whiteball.pengball, ref pid, ref collidetime, j))
@@ -1177,7 +1177,7 @@ public class TableController : MonoBehaviour
                 (((DataManager.Instance.GameType == GameType.Offline8Ball || DataManager.Instance.GameType == GameType.OfflineChinesePool) && NewGameManager.Instance.IsObeyRules == false) ||
                 ((DataManager.Instance.GameType == GameType.SingleOnlineSnooker || DataManager.Instance.GameType == GameType.OfflineSnooker) &&
                 (NewGameManager.Instance.canDragWhiteBallInSnooker && NewGameManager.Instance.IsObeyRules == false))
-                || ((DataManager.Instance.GameType == GameType.OffLineSidePocket || DataManager.Instance.GameType == GameType.SingleOnLineSidePocket) && NewGameManager.Instance.IsObeyRules)
+                || ((DataManager.Instance.GameType == GameType.OffLineSidePocket || DataManager.Instance.GameType == GameType.SingleOnLineSidePocket) && NewGameManager.Instance.IsObeyRules == false)
                                         ))
             {
                 if (NewGameManager.Instance.IsDragWhiteBall || IsMoveWhiteBall || NewGameManager.Instance.shotCurrentTime <= 0.2f)
