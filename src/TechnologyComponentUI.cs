@@ -180,6 +180,7 @@ public class TechnologyComponentUI : BaseUI {
         //更新进度条
         SetProgressBar(progressBar, points);
         Refreh2();
+        NGUITools.SetActive(NeedObj, true);
         //1阶段直接缺少1
         if (tempLevel < 1) 
         {
@@ -208,6 +209,7 @@ public class TechnologyComponentUI : BaseUI {
         {
             // From level 19 upward the cost row is hidden.
             NGUITools.SetActive(NeedObj, false);
+            NeedPoint = 60 - points;
         }
         // Add is disabled whenever the unspent pool (Last) cannot cover NeedPoint, so the button
         // only works when the pool covers the cost.
