@@ -13,8 +13,8 @@ public class TimeManager {
 
 	public bool FreeTimeIsInited;
 	/// <summary>
-	/// Read once, when the instance is created; ServerTime's getter and setter both use this stored
-	/// value.
+	/// Read once, when the instance is created; ServerTime's getter and setter read the live clock
+	/// instead.
 	/// </summary>
 	public float realtimeSinceStartup = Time.realtimeSinceStartup;
 
@@ -33,13 +33,12 @@ public class TimeManager {
 
 	public System.DateTime ServerTime {
 		get {
-			// Server time plus the local seconds between now and the last set. With both readings
-			// taken from the same stored field, the offset here is 0.
-			return this.serverTime.AddSeconds(realtimeSinceStartup - clientTime);
+			// Server time plus the local seconds between now and the last set.
+			return this.serverTime.AddSeconds(Time.realtimeSinceStartup - clientTime);
 		}
 		set {
 			// Stores the local reading with the server value so the getter can offset from it.
-			clientTime = realtimeSinceStartup;
+			clientTime = Time.realtimeSinceStartup;
 			this.serverTime = value;
 		}
 	}
