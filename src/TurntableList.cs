@@ -18,16 +18,22 @@ public class TurntableList : TableBase
         
         DataManager.Instance.Client.BigDB.Load("MixConfigure","Lucky Spin",delegate (DatabaseObject obj)
 		{
-			DatabaseArray array = obj.GetArray("array");
+			DatabaseArray array = obj == null ? null : obj.GetArray("array");
 			list = new List<string>();
-			for (int i = 0; i < array.Count; i++)
+			for (int i = 0; array != null && i < array.Count; i++)
 			{
 				list.Add(array.GetString(i));
 			}
+			if (callback != null)
+			{
+				callback();
+			}
 		}, delegate (PlayerIOError value) {
-            // Any error retries at once with no limit or delay, and callback is never invoked,
-            // even on success.
-            Load(callback, errorCallBack);
+            // Any error is passed on to errorCallBack.
+            if (errorCallBack != null)
+            {
+                errorCallBack(value);
+            }
 		});
 	}
 }
