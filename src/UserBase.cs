@@ -339,13 +339,15 @@ public class UserBase : TableBase
         }
 
         // The file name uses the lowercased country code.
-        WWW www = new WWW("https://images.example/PoolImageSrc/country_flag/flag_" + country.ToLower() + ".png?raw=true");
-        yield return www;
-        if (!string.IsNullOrEmpty(www.error))
+        using (WWW www = new WWW("https://images.example/PoolImageSrc/country_flag/flag_" + country.ToLower() + ".png?raw=true"))
         {
-            yield break;
+            yield return www;
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                yield break;
+            }
+            countryIcon = www.texture;
         }
-        countryIcon = www.texture;
 
         callBack();
     }

@@ -1,7 +1,7 @@
 // Stands in for UnityEngine.WWW: a web request on a device with no network, done at once with an error.
 namespace UnityEngine
 {
-	public class WWW : CustomYieldInstruction
+	public class WWW : CustomYieldInstruction, System.IDisposable
 	{
 		public readonly string url;
 		public bool isDone { get { return true; } }
@@ -15,5 +15,7 @@ namespace UnityEngine
 			this.url = url;
 			Debug.Log("WWW " + url + ": no network");
 		}
+
+		public void Dispose() { }
 	}
 }
