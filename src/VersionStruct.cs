@@ -103,6 +103,10 @@ public class VersionStruct
 	public static bool operator ==(VersionStruct lhs, VersionStruct rhs)
 	{
 		// Only the three numbers count; VC text, flags and mask are ignored.
+		if ((object)lhs == null || (object)rhs == null)
+		{
+			return (object)lhs == (object)rhs;
+		}
 		return rhs.VersionNumber1 == lhs.VersionNumber1 && rhs.VersionNumber2 == lhs.VersionNumber2 && rhs.VersionNumber3 == lhs.VersionNumber3;
 	}
 
