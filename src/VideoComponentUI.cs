@@ -32,8 +32,10 @@ public class VideoComponentUI : BaseUI {
 	private IEnumerator LoadAsset(string path)
 	{
 		Debug.Log(path);
-		WWW www = new WWW(path);
-		yield return www;
-		Icon.mainTexture = www.texture;
+		using (WWW www = new WWW(path))
+		{
+			yield return www;
+			Icon.mainTexture = www.texture;
+		}
 	}
 }
