@@ -253,6 +253,7 @@ public class WorldRankManager
 		getThisWeekWorldRankData.Clear();
 		DataManager.Instance.Client.BigDB.LoadRange("UserBase", "worldrankone", new object[] { GetThisWeekNumber() },
 		null, null, 50, delegate (DatabaseObject[] result) {
+			getThisWeekWorldRankData.Clear();
 			if (result.Length != 0)
 			{
 				for (int i = 0; i < result.Length; i++)
@@ -411,6 +412,7 @@ public class WorldRankManager
 		getThisWeekCountryRankData.Clear();
 		DataManager.Instance.Client.BigDB.LoadRange("UserBase", "countryrankone", new object[] {PlayerDataManager.Instance.currRoledata.userbase.Country, GetThisWeekNumber() },
 		null, null, 50, delegate (DatabaseObject[] result) {
+			getThisWeekCountryRankData.Clear();
 			if (result.Length != 0)
 			{
 				for (int i = 0; i < result.Length; i++)
@@ -487,6 +489,7 @@ public class WorldRankManager
 		string tempString = null;
 		DataManager.Instance.Client.BigDB.Load("MixConfigure", "WorldRank", delegate (DatabaseObject result) {
 			DatabaseArray arr = result.GetArray("reward");
+			rewardWorldList.Clear();
 			for (int i = 0; i < arr.Count; i++)
 			{
 				tempString = arr.GetString(i);
@@ -507,6 +510,7 @@ public class WorldRankManager
 		string tempString = null;
 		DataManager.Instance.Client.BigDB.Load("MixConfigure", "NationalRank", delegate (DatabaseObject result) {
 			DatabaseArray arr = result.GetArray("reward");
+			rewardCountryList.Clear();
 			for (int i = 0; i < arr.Count; i++)
 			{
 				tempString = arr.GetString(i);
