@@ -29,6 +29,7 @@ public class _28AllIn : MonoBehaviour
             tt.ResetToBeginning();
             gameObject.SetActive(true);
             // Started by name so that StopCoroutine("Animate") can cancel it.
+            StopCoroutine("Animate");
             StartCoroutine("Animate");
         }
         else
