@@ -46,9 +46,8 @@ public class _28BallUnit : MonoBehaviour
 
     public void ChangeID(int ID)
     {
-        // This assigns the current id to itself, so the ball's ID stays the same and only the
-        // sprite changes.
-        _id = id;
+        // This assigns the new ID and updates the sprite to match.
+        _id = ID;
         Debug.Log(sprite);
         if (sprite == null)
         {
@@ -70,7 +69,7 @@ public class _28BallUnit : MonoBehaviour
     }
     public void SetCallBack(EventDelegate.Callback act)
     {
-        EventDelegate.Add(tween.onFinished, act);
+        EventDelegate.Add(tween.onFinished, act, true);
     }
     public void ResetPosition()
     {
