@@ -137,6 +137,7 @@ public class _28Buttons : MonoBehaviour {
                     raiseIcon[i].spriteName = "raise_cant";
                     raiseIcon[i].GetComponent<UIButton>().enabled = false;
                 } else {
+                    raiseIcon[i].GetComponent<UIButton>().enabled = true;
                     // The slot index picks the icon: slots 0 and 1 use raise_Cu, 2 and 3 raise_Ag,
                     // and 4 raise_Au.
                     switch (i) {
