@@ -38,6 +38,7 @@ public class _28Hole : MonoBehaviour {
         ts.to = Vector3.one;
         this.content.text = content;
         ts.PlayForward();
+        StopCoroutine("CloseSelf");
         StartCoroutine("CloseSelf", 3);
     }
 
