@@ -34,8 +34,12 @@ public class PlayerIOBlackJackRoomSessionManager : MonoBehaviour
 	}
 
 	void Update(){
-		while (msgQueue.Count > 0) {
-			tmpMsg = msgQueue.Dequeue ();
+		while (true) {
+			lock (msgQueue) {
+				if (msgQueue.Count == 0)
+					break;
+				tmpMsg = msgQueue.Dequeue ();
+			}
 			// An unknown type code makes the map lookup throw, and that stops the drain for this
 			// frame.
 			tmpType = MsgType.map [int.Parse (tmpMsg.Type)];
@@ -90,7 +94,9 @@ public class PlayerIOBlackJackRoomSessionManager : MonoBehaviour
 	void RoomConnectSuccess(Connection connection){
 		// Drops any earlier table connection so only one stays subscribed.
 		Disconnect ();
-		msgQueue.Clear ();
+		lock (msgQueue) {
+			msgQueue.Clear ();
+		}
 		this.connection = connection;
 		connection.OnMessage += HandleRoomMessage;
 	}
@@ -101,6 +107,8 @@ public class PlayerIOBlackJackRoomSessionManager : MonoBehaviour
 	}
 
 	void HandleRoomMessage(object sender, PlayerIOClient.Message m){
-		msgQueue.Enqueue (m);
+		lock (msgQueue) {
+			msgQueue.Enqueue (m);
+		}
 	}
 }
