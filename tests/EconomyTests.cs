@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using PlayerIOClient;
 using UnityEngine;
 using Xunit;
@@ -63,6 +66,14 @@ public class EconomyTests
 		Assert.Equal(0, Stored("PlayerCoinsAssets").GetInt("Box"));
 		Assert.Contains("You got a piece of", Play.Screen());
 		Assert.Single(Stored("PlayerCueFragsAssets").Properties);
+
+		// two queued rewards of other amounts: a grant is credited once, and its jewels too
+		Has(0, 0);
+		GoldAndDiamongManager.Instance.Add(new GoldAndDiamondData("ShopUI", 500, 0, null));
+		GoldAndDiamongManager.Instance.Add(new GoldAndDiamondData("ShopUI", 700, 0, null));
+		GoldAndDiamongManager.Instance.SetGoldOrDiamondEffect(500, 20);
+		var balance = PlayerDataManager.Instance.currRoledata.playerCoinsAssets;
+		Assert.Equal((500L, 20), (balance.Coins, balance.Cash));
 		Play.NoErrors();
 	}
 
@@ -96,6 +107,13 @@ public class EconomyTests
 		Play.Do("tap ShopCuesComponentUI#1 OnPressUseCuesHandler");
 		Assert.Equal(13, Stored("UserBase").GetInt("UsingCue"));
 		Assert.Contains("UseLabel: In use", Play.Screen().Split(new[] { "[ShopCuesComponentUI1]" }, StringSplitOptions.None)[1]);
+
+		// the rows rebuilt: the first cue can be used again
+		Play.Do("tap ShopCuesUI OnPressCoinsHandler");
+		Play.Do("tap ShopCuesUI OnPressOwnedButtonHandler");
+		var row = (ShopCuesComponentUI)UIManager.Instance.GetComponentUI("ShopCuesComponentUI", 1);
+		Assert.Equal(400, row.cueid);
+		Assert.True(row.UseTrans.isEnabled);
 		Play.NoErrors();
 	}
 
@@ -105,12 +123,21 @@ public class EconomyTests
 	public void AFreeCueRunsOutAndIsBoughtAtHalfPrice()
 	{
 		Menu();
+		// the server time runs on with the game's clock
+		var start = TimeManager.Instance.ServerTime;
+		Play.Do("wait 5");
+		Assert.InRange((TimeManager.Instance.ServerTime - start).TotalSeconds, 5, 6);
 		// the first match ended a day and a half ago
 		PlayerPrefs.SetString("ActivityRewardClaimTime" + Id, TimeManager.Instance.ServerTime.AddDays(-1.5).ToString());
 		Play.Do("tap MainRightTopUI OnPressClaimRewardHandler");
 		Assert.True(UI<PopupFreeCueUI>("PopupFreeCueUI").ClaimBtn.isEnabled);
 		Play.Do("tap PopupFreeCueUI OnPressReceiveCueHanlder");
 		Assert.Equal(36, Stored("UserBase").GetInt("UsingCue"));
+		Play.Do("tap MainLeftBottomUI OnPressCuesHandler");
+		Play.Do("tap ShopCuesUI OnPressJewlesHandler");
+		// with a cue rented, the gem tab still lists every gem cue
+		var gemCues = (List<int>)typeof(ShopCuesUI).GetField("RealContainsCuesID", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UI<ShopCuesUI>("ShopCuesUI"));
+		Assert.Equal(JsonManager.Instance.cuesShopConfigure.JewelsTabID, gemCues.OrderBy(id => id));
 
 		var cues = Stored("PlayerCuesAssets");
 		cues.GetArray("CuesList").GetObject(1).Set("GotTime", DateTime.UtcNow.AddDays(-2.5));
@@ -142,6 +169,15 @@ public class EconomyTests
 		Assert.Contains("desLabel: Signed in 1 days", Play.Screen());
 		Assert.Equal(300, Stored("PlayerCoinsAssets").GetLong("Coins"));
 		Assert.Equal(1, Stored("PlayerActivityAssets").GetObject("2").GetInt("count"));
+
+		// the last sign-in on the same day of the month a year ago does not stop today's
+		var signs = Stored("PlayerActivityAssets");
+		signs.GetObject("2").Set("time", DateTime.UtcNow.AddYears(-1));
+		signs.Save();
+		PlayerIODataBaseServerSessionManager.Instance.MyRoom.PlayerActivityAssets = null;
+		PlayerIODataBaseServerSessionManager.Instance.MyRoom.ReqSignHandler(2, false);
+		Play.Do("wait 1");
+		Assert.Equal(2, Stored("PlayerActivityAssets").GetObject("2").GetInt("count"));
 		Play.NoErrors();
 	}
 
@@ -158,6 +194,17 @@ public class EconomyTests
 		tech = Stored("PlayerTechAssets");
 		Assert.Equal(1, tech.GetInt("Last"));
 		Assert.Contains("lastPoint: 1", Play.Screen());
+
+		// a point past the cap of 60 is refused and the free point stays, also through the next save
+		tech = Stored("PlayerTechAssets");
+		tech.Set("Force", 60);
+		tech.Save();
+		var room = PlayerIODataBaseServerSessionManager.Instance.MyRoom;
+		room.PlayerTechAssets = null;
+		room.AddThechnologyPoint(0, 1);
+		room.AddLastTechnologyPoint(0);
+		Play.Do("wait 1");
+		Assert.Equal(1, Stored("PlayerTechAssets").GetInt("Last"));
 		Play.NoErrors();
 	}
 
