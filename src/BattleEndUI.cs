@@ -454,11 +454,11 @@ public class BattleEndUI : BaseUI
         }
 
         // The 4096 state flag makes this analytics event fire once, then switches to state 32768.
-        if (Eventmanager.Instance.OnState(4096L)) //统计所有对战输赢
+        if (Eventmanager.Instance.OnState(EventState.FINISH_GAME)) //统计所有对战输赢
         {
             AnalyticsManager.Instance.CustomEvent("number", "pressBack", "all", 1);
-            Eventmanager.Instance.RemoveState(4096L);
-            Eventmanager.Instance.AddState(32768L);
+            Eventmanager.Instance.RemoveState(EventState.FINISH_GAME);
+            Eventmanager.Instance.AddState(EventState.END_BACK);
         }
         HideEct();
 

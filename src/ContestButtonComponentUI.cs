@@ -150,11 +150,11 @@ public class ContestButtonComponentUI : BaseUI
         }
 
         // The state bit is logged once and then cleared, whether or not this tap entered a room.
-        if (Eventmanager.Instance.OnState(32768L))
+        if (Eventmanager.Instance.OnState(EventState.END_BACK))
         {
             AnalyticsManager.Instance.CustomEvent("number", "back_playanother", "all", 1);
         }
-        Eventmanager.Instance.RemoveState(32768L);
+        Eventmanager.Instance.RemoveState(EventState.END_BACK);
     }
 
     public void OnPressGameFeeButtonHandler()
@@ -199,17 +199,17 @@ public class ContestButtonComponentUI : BaseUI
             // 10 or more log nothing.
             if (Eventmanager.Instance.BattleCount == 1)
             {
-                Eventmanager.Instance.AddState(8L);
-                if (Eventmanager.Instance.OnState(9L))
+                Eventmanager.Instance.AddState(EventState.ENTER_SECONDGAME);
+                if (Eventmanager.Instance.OnState(EventState.FIRST_IN | EventState.ENTER_SECONDGAME))
                 {
                     AnalyticsManager.Instance.CustomEvent("number", "play2nd", "firstin", 1);
                     FacebookHandler.Instance.AlikeLog("play2nd", 0);
                 }
-                if (Eventmanager.Instance.OnState(11L))
+                if (Eventmanager.Instance.OnState(EventState.FIRST_IN | EventState.WIN_FIRST | EventState.ENTER_SECONDGAME))
                 {
                     AnalyticsManager.Instance.CustomEvent("gameresult", "win1st_play2nd", "firstin", 1);
                 }
-                if (Eventmanager.Instance.OnState(13L))
+                if (Eventmanager.Instance.OnState(EventState.FIRST_IN | EventState.LOSE_FIRST | EventState.ENTER_SECONDGAME))
                 {
                     AnalyticsManager.Instance.CustomEvent("gameresult", "lose1st_play2nd", "firstin", 1);
                 }

@@ -126,63 +126,63 @@ public class FacebookHandler : MonoBehaviour
 
                     // Each purchase also reports every event state currently active, so one
                     // purchase can emit many analytics events.
-                    if (Eventmanager.Instance.OnState((long)EventState.ANGLE_SLOP))
+                    if (Eventmanager.Instance.OnState(EventState.ANGLE_SLOP))
                     {
                         AnalyticsManager.Instance.CustomEvent("purchase", "ANGLE_SLOP", "all");
                     }
-                    if (Eventmanager.Instance.OnState((long)EventState.ENTER_SECONDGAME))
+                    if (Eventmanager.Instance.OnState(EventState.ENTER_SECONDGAME))
                     {
                         AnalyticsManager.Instance.CustomEvent("purchase", "ENTER_SECONDGAME", "all");
                     }
-                    if (Eventmanager.Instance.OnState((long)EventState.FINISH_GAME))
+                    if (Eventmanager.Instance.OnState(EventState.FINISH_GAME))
                     {
                         AnalyticsManager.Instance.CustomEvent("purchase", "FINISH_GAME", "all");
                     }
-                    if (Eventmanager.Instance.OnState((long)EventState.FIRST_IN))
+                    if (Eventmanager.Instance.OnState(EventState.FIRST_IN))
                     {
                         AnalyticsManager.Instance.CustomEvent("purchase", "FIRST_IN", "all");
                     }
-                    if (Eventmanager.Instance.OnState((long)EventState.FROM_FACEBOOK))
+                    if (Eventmanager.Instance.OnState(EventState.FROM_FACEBOOK))
                     {
                         AnalyticsManager.Instance.CustomEvent("purchase", "FROM_FACEBOOK", "all");
                     }
-                    if (Eventmanager.Instance.OnState((long)EventState.FROM_GUEST))
+                    if (Eventmanager.Instance.OnState(EventState.FROM_GUEST))
                     {
                         AnalyticsManager.Instance.CustomEvent("purchase", "FROM_GUEST", "all");
                     }
-                    if (Eventmanager.Instance.OnState((long)EventState.LOSE_FIRST))
+                    if (Eventmanager.Instance.OnState(EventState.LOSE_FIRST))
                     {
                         AnalyticsManager.Instance.CustomEvent("purchase", "LOSE_FIRST", "all");
                     }
-                    if (Eventmanager.Instance.OnState((long)EventState.PLAY_ADS))
+                    if (Eventmanager.Instance.OnState(EventState.PLAY_ADS))
                     {
                         AnalyticsManager.Instance.CustomEvent("purchase", "PLAY_ADS", "all");
                     }
-                    if (Eventmanager.Instance.OnState((long)EventState.PRESS_BOTTOM))
+                    if (Eventmanager.Instance.OnState(EventState.PRESS_BOTTOM))
                     {
                         AnalyticsManager.Instance.CustomEvent("purchase", "PRESS_BOTTOM", "all");
                     }
-                    if (Eventmanager.Instance.OnState((long)EventState.PRESS_TOP))
+                    if (Eventmanager.Instance.OnState(EventState.PRESS_TOP))
                     {
                         AnalyticsManager.Instance.CustomEvent("purchase", "PRESS_TOP", "all");
                     }
-                    if (Eventmanager.Instance.OnState((long)EventState.REWARD_FROMSIGNIN))
+                    if (Eventmanager.Instance.OnState(EventState.REWARD_FROMSIGNIN))
                     {
                         AnalyticsManager.Instance.CustomEvent("purchase", "REWARD_FROMSIGNIN", "all");
                     }
-                    if (Eventmanager.Instance.OnState((long)EventState.SHOTBUTTON))
+                    if (Eventmanager.Instance.OnState(EventState.SHOTBUTTON))
                     {
                         AnalyticsManager.Instance.CustomEvent("purchase", "SHOTBUTTON", "all");
                     }
-                    if (Eventmanager.Instance.OnState((long)EventState.WIN_FIRST))
+                    if (Eventmanager.Instance.OnState(EventState.WIN_FIRST))
                     {
                         AnalyticsManager.Instance.CustomEvent("purchase", "WIN_FIRST", "all");
                     }
-                    if (Eventmanager.Instance.OnState((long)EventState.JUSTWIN))
+                    if (Eventmanager.Instance.OnState(EventState.JUSTWIN))
                     {
                         AnalyticsManager.Instance.CustomEvent("purchase", "JUSTWIN", "all");
                     }
-                    if (Eventmanager.Instance.OnState((long)EventState.JUSTLOSE))
+                    if (Eventmanager.Instance.OnState(EventState.JUSTLOSE))
                     {
                         AnalyticsManager.Instance.CustomEvent("purchase", "JUSTLOSE", "all");
                     }

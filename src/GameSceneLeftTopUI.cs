@@ -91,10 +91,10 @@ public class GameSceneLeftTopUI : BaseUI
         NewGameManager.Instance.GameStarted = false;
 		AnalyticsManager.Instance.LogScreen ("ExitBattle");
         // Adds and removes event state bits to record that the player left the battle.
-        Eventmanager.Instance.AddState(262144L);
-        Eventmanager.Instance.RemoveState(131072L);
+        Eventmanager.Instance.AddState(EventState.JUSTLOSE);
+        Eventmanager.Instance.RemoveState(EventState.JUSTWIN);
         AnalyticsManager.Instance.CustomEvent("gameresult", "exitbattle", "all", 1);
-        Eventmanager.Instance.AddState(4096L);
+        Eventmanager.Instance.AddState(EventState.FINISH_GAME);
 
     }
 

@@ -84,7 +84,7 @@ public class GameSceneLuncher: MonoBehaviour {
         }
 
         // This block mirrors the checks above with the label "firstin" instead of "all".
-        if (Eventmanager.Instance.OnState(1))
+        if (Eventmanager.Instance.OnState(EventState.FIRST_IN))
         {
             if (DataManager.Instance.GameType == GameType.SingleOnline8Ball || DataManager.Instance.GameType == GameType.SingleOnLineSidePocket)
             {

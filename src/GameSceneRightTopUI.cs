@@ -73,9 +73,9 @@ public class GameSceneRightTopUI : BaseUI
         AnalyticsManager.Instance.CustomEvent("ingame", "angle", "all", 1);
         // Adds the state flag before the first-entry check, so the analytics events below see the
         // same frame's state.
-        Eventmanager.Instance.AddState(8192L);
+        Eventmanager.Instance.AddState(EventState.ANGLE_SLOP);
 
-        if(Eventmanager.Instance.OnState(1L)){
+        if(Eventmanager.Instance.OnState(EventState.FIRST_IN)){
             AnalyticsManager.Instance.CustomEvent("ingame", "angle", "firstin", 1);
         }
         // Marks the shot button as in use while the pivot popup is open.
@@ -169,7 +169,7 @@ public class GameSceneRightTopUI : BaseUI
     {
         AnalyticsManager.Instance.CustomEvent("ingame", "changecue", "all", 1);
 
-        if(Eventmanager.Instance.OnState(1L)){
+        if(Eventmanager.Instance.OnState(EventState.FIRST_IN)){
             AnalyticsManager.Instance.CustomEvent("ingame", "changecue", "firstin", 1);
         }
 		NewGameManager.Instance.m_kTableController.CueController.IsShotButton = true;

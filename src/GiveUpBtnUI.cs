@@ -101,7 +101,7 @@ public class GiveUpBtnUI : BaseUI
             UIManager.Instance.Hide("WarnningUI");
         }, 1, 0);
         WarnningUI.AddWarnning(warnningStruct);
-        Eventmanager.Instance.AddState(65536L);
+        Eventmanager.Instance.AddState(EventState.GIVEUP);
     }
 
     public void LeaveHandler()
@@ -118,9 +118,9 @@ public class GiveUpBtnUI : BaseUI
         }
         NewGameManager.Instance.GameStarted = false;
         AnalyticsManager.Instance.LogScreen("ExitBattle");
-        Eventmanager.Instance.AddState(4096L);
-        Eventmanager.Instance.AddState(262144L);
-        Eventmanager.Instance.RemoveState(131072L);
+        Eventmanager.Instance.AddState(EventState.FINISH_GAME);
+        Eventmanager.Instance.AddState(EventState.JUSTLOSE);
+        Eventmanager.Instance.RemoveState(EventState.JUSTWIN);
         UIManager.Instance.DestroyUI("GiveUpBtnUI");
     }
 }

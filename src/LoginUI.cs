@@ -136,7 +136,7 @@ public class LoginUI : BaseUI
 		{
 		case 1:
 			AnalyticsManager.Instance.CustomDimension03("LoginFB");
-			Eventmanager.Instance.AddState(16);
+			Eventmanager.Instance.AddState(EventState.FROM_FACEBOOK);
 			break;
 		case 2:
 			AnalyticsManager.Instance.CustomDimension03("LoginGG");
@@ -146,7 +146,7 @@ public class LoginUI : BaseUI
 			break;
         case 3:
             AnalyticsManager.Instance.CustomDimension03("LoginYK");
-            Eventmanager.Instance.AddState(32);
+            Eventmanager.Instance.AddState(EventState.FROM_GUEST);
             break;
 		}
 

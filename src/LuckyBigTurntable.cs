@@ -115,9 +115,9 @@ public class LuckyBigTurntable : BaseUI
 
     void Roll()
     {
-        Eventmanager.Instance.AddState(64);
+        Eventmanager.Instance.AddState(EventState.PLAY_ADS);
         AnalyticsManager.Instance.CustomEvent("ingame", "luckyads", "all", 1);
-        if (Eventmanager.Instance.OnState(65))
+        if (Eventmanager.Instance.OnState(EventState.FIRST_IN | EventState.PLAY_ADS))
         {
             AnalyticsManager.Instance.CustomEvent("ingame", "luckyads", "firstin", 1);
 

@@ -101,8 +101,8 @@ public class MainLeftBottomUI : BaseUI
     {
         AnalyticsManager.Instance.CustomEvent("mainmenu", "pressActivity", "all", 1);
 
-        Eventmanager.Instance.AddState(1024);
-        if (Eventmanager.Instance.OnState(1))
+        Eventmanager.Instance.AddState(EventState.PRESS_BOTTOM);
+        if (Eventmanager.Instance.OnState(EventState.FIRST_IN))
         {
             AnalyticsManager.Instance.CustomEvent("mainmenu", "pressActivity", "firstin", 1);
 
@@ -163,8 +163,8 @@ public class MainLeftBottomUI : BaseUI
     {
         AnalyticsManager.Instance.CustomEvent("mainmenu", "pressShop", "all", 1);
 
-        Eventmanager.Instance.AddState(1024);
-        if (Eventmanager.Instance.OnState(1))
+        Eventmanager.Instance.AddState(EventState.PRESS_BOTTOM);
+        if (Eventmanager.Instance.OnState(EventState.FIRST_IN))
         {
            
             AnalyticsManager.Instance.CustomEvent("mainmenu", "pressShop", "firstin", 1);
@@ -183,8 +183,8 @@ public class MainLeftBottomUI : BaseUI
     {
         AnalyticsManager.Instance.CustomEvent("mainmenu", "pressSetting", "all", 1);
 
-        Eventmanager.Instance.AddState(1024);
-        if (Eventmanager.Instance.OnState(1))
+        Eventmanager.Instance.AddState(EventState.PRESS_BOTTOM);
+        if (Eventmanager.Instance.OnState(EventState.FIRST_IN))
         {
            
         AnalyticsManager.Instance.CustomEvent("mainmenu", "pressSetting", "firstin", 1);
@@ -241,8 +241,8 @@ public class MainLeftBottomUI : BaseUI
 
 		AnalyticsManager.Instance.CustomEvent("mainmenu", "pressCues", "all", 1);
 
-		Eventmanager.Instance.AddState(1024);
-		if (Eventmanager.Instance.OnState(1))
+		Eventmanager.Instance.AddState(EventState.PRESS_BOTTOM);
+		if (Eventmanager.Instance.OnState(EventState.FIRST_IN))
 		{
 			AnalyticsManager.Instance.CustomEvent("mainmenu", "pressCues", "firstin", 1);
 

@@ -228,8 +228,8 @@ public class MainLeftTopUI : BaseUI
             return;
         }
         AnalyticsManager.Instance.CustomEvent("mainmenu", "pressFreecoins", "all", 1);
-        Eventmanager.Instance.AddState(2048);
-        if (Eventmanager.Instance.OnState(1))
+        Eventmanager.Instance.AddState(EventState.PRESS_TOP);
+        if (Eventmanager.Instance.OnState(EventState.FIRST_IN))
         {
             AnalyticsManager.Instance.CustomEvent("mainmenu", "pressFreecoins", "firstin", 1);
         }
@@ -240,8 +240,8 @@ public class MainLeftTopUI : BaseUI
     public void OnPressVIPHandler()
     {
         AnalyticsManager.Instance.CustomEvent("mainmenu", "pressVIP", "all", 1);
-        Eventmanager.Instance.AddState(2048);
-        if (Eventmanager.Instance.OnState(1))
+        Eventmanager.Instance.AddState(EventState.PRESS_TOP);
+        if (Eventmanager.Instance.OnState(EventState.FIRST_IN))
         {
             AnalyticsManager.Instance.CustomEvent("mainmenu", "pressVIP", "firstin", 1);
         }
@@ -268,8 +268,8 @@ public class MainLeftTopUI : BaseUI
     public void OnPressTalentHandler()
     {
         AnalyticsManager.Instance.CustomEvent("mainmenu", "pressTalent", "all", 1);
-        Eventmanager.Instance.AddState(2048);
-        if (Eventmanager.Instance.OnState(1))
+        Eventmanager.Instance.AddState(EventState.PRESS_TOP);
+        if (Eventmanager.Instance.OnState(EventState.FIRST_IN))
         {
             AnalyticsManager.Instance.CustomEvent("mainmenu", "pressTalent", "firstin", 1);
         }
@@ -291,8 +291,8 @@ public class MainLeftTopUI : BaseUI
 	public void OnPressTreasurehandler()
 	{
         AnalyticsManager.Instance.CustomEvent("mainmenu", "pressChest", "all", 1);
-        Eventmanager.Instance.AddState(2048);
-        if (Eventmanager.Instance.OnState(1))
+        Eventmanager.Instance.AddState(EventState.PRESS_TOP);
+        if (Eventmanager.Instance.OnState(EventState.FIRST_IN))
         {
             AnalyticsManager.Instance.CustomEvent("mainmenu", "pressChest", "firstin", 1);
         }
@@ -308,8 +308,8 @@ public class MainLeftTopUI : BaseUI
 	public void OnPressRoleInfoHandler()
 	{
         AnalyticsManager.Instance.CustomEvent("mainmenu", "pressRoleInfo", "all", 1);
-        Eventmanager.Instance.AddState(2048);
-        if (Eventmanager.Instance.OnState(1))
+        Eventmanager.Instance.AddState(EventState.PRESS_TOP);
+        if (Eventmanager.Instance.OnState(EventState.FIRST_IN))
         {
             AnalyticsManager.Instance.CustomEvent("mainmenu", "pressRoleInfo", "firstin", 1);
         }

@@ -294,7 +294,7 @@ public class NewCueController : MonoBehaviour
                     {
                         AnalyticsManager.Instance.CustomEvent("ingame", "practice8ball_firstshot", "all", 1);
                     }
-                    if (Eventmanager.Instance.OnState(1L))
+                    if (Eventmanager.Instance.OnState(EventState.FIRST_IN))
                     {
                         if ((DataManager.Instance.GameType == GameType.SingleOnline8Ball))
                         {
@@ -313,8 +313,8 @@ public class NewCueController : MonoBehaviour
                     if ((DataManager.Instance.GameType == GameType.SingleOnline8Ball) && CueForceUI.rate < 0.5f)
                     {
                         AnalyticsManager.Instance.CustomEvent("ingame", "8ball_halfshot", "all", 1);
-                        Eventmanager.Instance.AddState(512L);
-                        if (Eventmanager.Instance.OnState(1L))
+                        Eventmanager.Instance.AddState(EventState.EIGHTBALL_HALFSHOT);
+                        if (Eventmanager.Instance.OnState(EventState.FIRST_IN))
                         {
                             AnalyticsManager.Instance.CustomEvent("ingame", "8ball_halfshot", "firstin", 1);
                         }

@@ -385,14 +385,14 @@ public class PopupFriendUI : PopUpMenuBaseUI
 
         FacebookHandler.Instance.SendInviteMessage(InviteFriendId);
 
-        if (Eventmanager.Instance.OnState((long)EventState.FIRST_LOGIN_FACEBOOK_NEW))
+        if (Eventmanager.Instance.OnState(EventState.FIRST_LOGIN_FACEBOOK_NEW))
         {
             AnalyticsManager.Instance.CustomEvent("number", "FromFB_Invite", "all", 1);
             FacebookHandler.Instance.AlikeLog("print_Invite", 0);
             AnalyticsManager.Instance.LogScreen("Invite");
         }
 
-        if (Eventmanager.Instance.OnState((long)EventState.FACEBOOK_ALREADY_LOGIN_NEW))
+        if (Eventmanager.Instance.OnState(EventState.FACEBOOK_ALREADY_LOGIN_NEW))
         {
             AnalyticsManager.Instance.CustomEvent("number", "FromGuest_Invite", "all", 1);
             AnalyticsManager.Instance.LogScreen("Invite");

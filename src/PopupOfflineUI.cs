@@ -11,7 +11,7 @@ public class PopupOfflineUI : BaseUI {
     {
         ShowIn.PlayForward();
 
-        if (DataManager.Instance.LoginState == LoginType.Offline && !Eventmanager.Instance.OnState((long)EventState.FIRST_LOGIN_FACEBOOK) && DataManager.Instance.BackFromBattleAndNotShowAds)
+        if (DataManager.Instance.LoginState == LoginType.Offline && !Eventmanager.Instance.OnState(EventState.FIRST_LOGIN_FACEBOOK) && DataManager.Instance.BackFromBattleAndNotShowAds)
         {
             InterstitialAdsManager.Inastance.Show();
             DataManager.Instance.BackFromBattleAndNotShowAds = false;

@@ -85,15 +85,15 @@ namespace Protocol
                     }
                     // Win and lose states are mutually exclusive: each result adds its own state
                     // and removes the other.
-                    Eventmanager.Instance.AddState(4096L);
-                    Eventmanager.Instance.AddState(131072L);
-                    Eventmanager.Instance.RemoveState(262144L);
+                    Eventmanager.Instance.AddState(EventState.FINISH_GAME);
+                    Eventmanager.Instance.AddState(EventState.JUSTWIN);
+                    Eventmanager.Instance.RemoveState(EventState.JUSTLOSE);
 
                     // These events fire only for the first battle in this session's count.
                     if (Eventmanager.Instance.BattleCount == 1)
                     {
-                        Eventmanager.Instance.AddState(2L);
-                        if (Eventmanager.Instance.OnState(3L))
+                        Eventmanager.Instance.AddState(EventState.WIN_FIRST);
+                        if (Eventmanager.Instance.OnState(EventState.FIRST_IN | EventState.WIN_FIRST))
                         {
                             AnalyticsManager.Instance.CustomEvent("gameresult", "win", "firstin", 1);
                         }
@@ -112,14 +112,14 @@ namespace Protocol
                     AnalyticsManager.Instance.LogScreen("BattleFinish-lose");
                     AnalyticsManager.Instance.CustomEvent("gameresult", "lose", "all", 1);
                     
-                    Eventmanager.Instance.AddState(4096L);
-                    Eventmanager.Instance.AddState(262144L);
-                    Eventmanager.Instance.RemoveState(131072L);
+                    Eventmanager.Instance.AddState(EventState.FINISH_GAME);
+                    Eventmanager.Instance.AddState(EventState.JUSTLOSE);
+                    Eventmanager.Instance.RemoveState(EventState.JUSTWIN);
 
                     if (Eventmanager.Instance.BattleCount == 1)
                     {
-                        Eventmanager.Instance.AddState(4L);
-                        if (Eventmanager.Instance.OnState(5L))
+                        Eventmanager.Instance.AddState(EventState.LOSE_FIRST);
+                        if (Eventmanager.Instance.OnState(EventState.FIRST_IN | EventState.LOSE_FIRST))
                         {
                             AnalyticsManager.Instance.CustomEvent("gameresult", "lose", "firstin", 1);
                         }
