@@ -2989,9 +2989,9 @@ public class ClientMyRoom
     /// <param name="success"></param>
     private void GetServerTime(Action<bool> success)
     {
-        this.client.BigDB.LoadOrCreate("MixConfigure", "UtcTime", delegate (DatabaseObject obj2)
+        this.client.BigDB.LoadOrCreate("MixConfigure", "UtcTime", delegate (DatabaseObject obj)
         {
-            DateTime time = obj2.GetDateTime("time", DateTime.UtcNow);
+            DateTime time = obj.GetDateTime("time", DateTime.UtcNow);
 
             // 时间差在1小时以内时，向当前时间靠拢并保存。
             bool IsNormalTi = false;
@@ -3014,8 +3014,8 @@ public class ClientMyRoom
             {
                 DateTime now = DateTime.UtcNow;
                 time = now.AddHours((time - DateTime.UtcNow).TotalHours / 2);
-                obj2.Set("time", time);
-                obj2.Save();
+                obj.Set("time", time);
+                obj.Save();
             }
 
             TimeManager.Instance.ServerTime = time;

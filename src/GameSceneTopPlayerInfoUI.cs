@@ -269,62 +269,62 @@ public class GameSceneTopPlayerInfoUI : BaseUI
 	/// </summary>
 	public void RefreshBallsShow()
 	{
-		int num = 0;
-		int num2 = 0;
+		int mySlot = 0;
+		int eneSlot = 0;
 		if (DataManager.Instance.GameType == GameType.SingleOnline8Ball || DataManager.Instance.GameType == GameType.Offline8Ball)
 		{
 			// A TargetBall of 0 means no group is assigned yet, so every slot is cleared. Index 0
 			// of AllBallsList is skipped as the cue ball.
 			if (NewGameManager.Instance.TargetBall != 0)
 			{
-				for (int num3 = 1; num3 < NewGameManager.Instance.m_kTableController.AllBallsList.Count; num3++)
+				for (int i = 1; i < NewGameManager.Instance.m_kTableController.AllBallsList.Count; i++)
 				{
-					if (!NewGameManager.Instance.m_kTableController.AllBallsList[num3].ballIsOut)
+					if (!NewGameManager.Instance.m_kTableController.AllBallsList[i].ballIsOut)
 					{
 						// The sign of (ID - 8) * TargetBall splits the balls into groups. A
 						// positive TargetBall puts IDs 9 to 15 on this side, and a negative one
 						// puts IDs 1 to 7 here. Any ball that fails this test goes to the
 						// opponent, except the 8.
-						if ((NewGameManager.Instance.m_kTableController.AllBallsList[num3].ID - 8) * NewGameManager.Instance.TargetBall > 0)
+						if ((NewGameManager.Instance.m_kTableController.AllBallsList[i].ID - 8) * NewGameManager.Instance.TargetBall > 0)
 						{
-							NGUITools.SetActive(MyBallsSprs[num].gameObject, true);
-							MyBallsSprs[num++].spriteName = NewGameManager.Instance.m_kTableController.AllBallsList[num3].ID.ToString();
+							NGUITools.SetActive(MyBallsSprs[mySlot].gameObject, true);
+							MyBallsSprs[mySlot++].spriteName = NewGameManager.Instance.m_kTableController.AllBallsList[i].ID.ToString();
 						}
-						else if (NewGameManager.Instance.m_kTableController.AllBallsList[num3].ID != 8)
+						else if (NewGameManager.Instance.m_kTableController.AllBallsList[i].ID != 8)
 						{
-							NGUITools.SetActive(EneBallsSprs[num2].gameObject, true);
-							EneBallsSprs[num2++].spriteName = NewGameManager.Instance.m_kTableController.AllBallsList[num3].ID.ToString();
+							NGUITools.SetActive(EneBallsSprs[eneSlot].gameObject, true);
+							EneBallsSprs[eneSlot++].spriteName = NewGameManager.Instance.m_kTableController.AllBallsList[i].ID.ToString();
 						}
 					}
 				}
 				// Once a player's group is cleared, slot 0 is relabelled as the 8. The slot keeps
 				// its earlier active state and is not switched on here.
-				if (num == 0)
+				if (mySlot == 0)
 				{
-					MyBallsSprs[num++].spriteName = "8";
+					MyBallsSprs[mySlot++].spriteName = "8";
 				}
-				if (num2 == 0)
+				if (eneSlot == 0)
 				{
-					EneBallsSprs[num2++].spriteName = "8";
+					EneBallsSprs[eneSlot++].spriteName = "8";
 				}
-				while (num < 7)
+				while (mySlot < 7)
 				{
-					NGUITools.SetActive(MyBallsSprs[num++].gameObject, false);
+					NGUITools.SetActive(MyBallsSprs[mySlot++].gameObject, false);
 				}
-				while (num2 < 7)
+				while (eneSlot < 7)
 				{
-					NGUITools.SetActive(EneBallsSprs[num2++].gameObject, false);
+					NGUITools.SetActive(EneBallsSprs[eneSlot++].gameObject, false);
 				}
 			}
 			else
 			{
-				while (num < 7)
+				while (mySlot < 7)
 				{
-					NGUITools.SetActive(MyBallsSprs[num++].gameObject, false);
+					NGUITools.SetActive(MyBallsSprs[mySlot++].gameObject, false);
 				}
-				while (num2 < 7)
+				while (eneSlot < 7)
 				{
-					NGUITools.SetActive(EneBallsSprs[num2++].gameObject, false);
+					NGUITools.SetActive(EneBallsSprs[eneSlot++].gameObject, false);
 				}
 			}
 		}
@@ -342,12 +342,12 @@ public class GameSceneTopPlayerInfoUI : BaseUI
 				if (NewGameManager.Instance.TargetBall == 1)
 				{
 					SetMyBallsSprs();
-					for (int num4 = 1; num4 < 15; num4++)
+					for (int i = 1; i < 15; i++)
 					{
-						if (!NewGameManager.Instance.m_kTableController.AllBallsList[num4].ballIsOut)
+						if (!NewGameManager.Instance.m_kTableController.AllBallsList[i].ballIsOut)
 						{
-							NGUITools.SetActive(MyBallsSprs[num].gameObject, true);
-							MyBallsSprs[num++].spriteName = "S0";
+							NGUITools.SetActive(MyBallsSprs[mySlot].gameObject, true);
+							MyBallsSprs[mySlot++].spriteName = "S0";
 							break;
 						}
 					}
@@ -355,28 +355,28 @@ public class GameSceneTopPlayerInfoUI : BaseUI
 				}
 				if (NewGameManager.Instance.TargetBall == 0)
 				{
-					for (int num5 = 16; num5 < NewGameManager.Instance.m_kTableController.AllBallsList.Count; num5++)
+					for (int i = 16; i < NewGameManager.Instance.m_kTableController.AllBallsList.Count; i++)
 					{
-						NGUITools.SetActive(MyBallsSprs[num].gameObject, true);
-						MyBallsSprs[num++].spriteName = NewGameManager.Instance.m_kTableController.AllBallsList[num5].ID.ToString();
+						NGUITools.SetActive(MyBallsSprs[mySlot].gameObject, true);
+						MyBallsSprs[mySlot++].spriteName = NewGameManager.Instance.m_kTableController.AllBallsList[i].ID.ToString();
 					}
 					return;
 				}
 				SetMyBallsSprs();
-				NGUITools.SetActive(MyBallsSprs[num].gameObject, true);
-				MyBallsSprs[num++].spriteName = NewGameManager.Instance.m_kTableController.AllBallsList[NewGameManager.Instance.TargetBall + 14].ID.ToString();
+				NGUITools.SetActive(MyBallsSprs[mySlot].gameObject, true);
+				MyBallsSprs[mySlot++].spriteName = NewGameManager.Instance.m_kTableController.AllBallsList[NewGameManager.Instance.TargetBall + 14].ID.ToString();
 				return;
 			}
 			SetMyBallsSprs();
 			if (NewGameManager.Instance.TargetBall == 1)
 			{
 				SetEneBallsSprs();
-				for (int num6 = 1; num6 < 15; num6++)
+				for (int i = 1; i < 15; i++)
 				{
-					if (!NewGameManager.Instance.m_kTableController.AllBallsList[num6].ballIsOut)
+					if (!NewGameManager.Instance.m_kTableController.AllBallsList[i].ballIsOut)
 					{
-						NGUITools.SetActive(EneBallsSprs[num2].gameObject, true);
-						EneBallsSprs[num2++].spriteName = "S0";
+						NGUITools.SetActive(EneBallsSprs[eneSlot].gameObject, true);
+						EneBallsSprs[eneSlot++].spriteName = "S0";
 						break;
 					}
 				}
@@ -384,16 +384,16 @@ public class GameSceneTopPlayerInfoUI : BaseUI
 			}
 			if (NewGameManager.Instance.TargetBall == 0)
 			{
-				for (int num7 = 16; num7 < NewGameManager.Instance.m_kTableController.AllBallsList.Count; num7++)
+				for (int i = 16; i < NewGameManager.Instance.m_kTableController.AllBallsList.Count; i++)
 				{
-					NGUITools.SetActive(EneBallsSprs[num2].gameObject, true);
-					EneBallsSprs[num2++].spriteName = NewGameManager.Instance.m_kTableController.AllBallsList[num7].ID.ToString();
+					NGUITools.SetActive(EneBallsSprs[eneSlot].gameObject, true);
+					EneBallsSprs[eneSlot++].spriteName = NewGameManager.Instance.m_kTableController.AllBallsList[i].ID.ToString();
 				}
 				return;
 			}
 			SetEneBallsSprs();
-			NGUITools.SetActive(EneBallsSprs[num2].gameObject, true);
-			EneBallsSprs[num2++].spriteName = NewGameManager.Instance.m_kTableController.AllBallsList[NewGameManager.Instance.TargetBall + 14].ID.ToString();
+			NGUITools.SetActive(EneBallsSprs[eneSlot].gameObject, true);
+			EneBallsSprs[eneSlot++].spriteName = NewGameManager.Instance.m_kTableController.AllBallsList[NewGameManager.Instance.TargetBall + 14].ID.ToString();
 		}
 		else if (DataManager.Instance.GameType == GameType.OffLineSidePocket || DataManager.Instance.GameType == GameType.SingleOnLineSidePocket)
 		{

@@ -543,8 +543,8 @@ public class ShopCuesComponentUI : BaseUI
 			{
 				// The remaining uses are the maximum minus the used count. A repair is offered
 				// only when some uses are spent, that is, when UsedTimes is greater than 0.
-				int num2 = NewGameManager.Instance.MaxUsetimes - PlayerDataManager.Instance.currRoledata.playerCuesAssets.CuesList[i].UsedTimes;
-				if (num2 < NewGameManager.Instance.MaxUsetimes)
+				int usesLeft = NewGameManager.Instance.MaxUsetimes - PlayerDataManager.Instance.currRoledata.playerCuesAssets.CuesList[i].UsedTimes;
+				if (usesLeft < NewGameManager.Instance.MaxUsetimes)
 				{
 					// Passes the position in the owned list, not the cue id. The repair request is
 					// keyed by that index.
