@@ -363,7 +363,7 @@ public class ActivityAccumulate : BaseUI
                 // full.
                 float num = ((float)currvalue - (float)value[i - 1]) * value1 / (value[i] * value1);
                 num = num * 0.1f;
-                ProgressBar.value = i * value1 + (float)num;
+                ProgressBar.value = i * value1 + num;
                 break;
             }
         }
