@@ -120,25 +120,11 @@ public class GoldAndDiamongManager
                     {
                         if (UIManager.Instance.ContainsUI(data.UiName) && data.IsOpen() && (!data.IsActivity || data.ActivtyUIIsOpen()))
                         {
-                            if (data.IsActivity)
-                            {
-                                if (data.ActivtyUIIsOpen())
-                                {
-                                    MainRightTopUI.AddCoinsAndCash(gold, 0, data.Tran);
-                                    gold = 0;
-                                    Remove(data);
-                                    i--;
-                                    continue;
-                                }
-                            }
-                            else
-                            {
-                                MainRightTopUI.AddCoinsAndCash(gold, 0, data.Tran);
-                                gold = 0;
-                                Remove(data);
-                                i--;
-                                continue;
-                            }
+                            MainRightTopUI.AddCoinsAndCash(gold, 0, data.Tran);
+                            gold = 0;
+                            Remove(data);
+                            i--;
+                            continue;
                         }
                         else
                         {
@@ -165,24 +151,11 @@ public class GoldAndDiamongManager
                     {
                         if (UIManager.Instance.ContainsUI(data.UiName) && data.IsOpen() && (!data.IsActivity || data.ActivtyUIIsOpen()))
                         {
-                            if (data.IsActivity)
-                            {
-                                if (data.ActivtyUIIsOpen())
-                                {
-                                    MainRightTopUI.AddCoinsAndCash(0, diamond, data.Tran);
-                                    diamond = 0;
-                                    Remove(data);
-                                    i--;
-                                }
-                            }
-                            else
-                            {
-                                MainRightTopUI.AddCoinsAndCash(0, diamond, data.Tran);
-                                diamond = 0;
-                                Remove(data);
-                                i--;
-                                continue;
-                            }
+                            MainRightTopUI.AddCoinsAndCash(0, diamond, data.Tran);
+                            diamond = 0;
+                            Remove(data);
+                            i--;
+                            continue;
                         }
                         else
                         {
