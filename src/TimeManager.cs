@@ -12,11 +12,6 @@ public class TimeManager {
 	private System.DateTime freeTime;
 
 	public bool FreeTimeIsInited;
-	/// <summary>
-	/// Read once, when the instance is created; ServerTime's getter and setter read the live clock
-	/// instead.
-	/// </summary>
-	public float realtimeSinceStartup = Time.realtimeSinceStartup;
 
 	private TimeManager() {
 		this.FreeTimeIsInited = false;
