@@ -317,14 +317,15 @@ public class MainLeftTopUI : BaseUI
         // Two loads run in parallel; Loading closes and the profile opens only once both have
         // succeeded.
         int pendingLoads = 2;
-        PlayerDataManager.Instance.currRoledata.PlayerCupsAssets.Load(PlayerDataManager.Instance.currRoledata.serverID, delegate ()
+        Callback loaded = delegate ()
         {
             if (--pendingLoads == 0)
             {
                 UIManager.Instance.Hide("Loading");
                 UIManager.Instance.CreateUI("PlayerProfileUI");
             }
-        }, delegate (PlayerIOError value)
+        };
+        PlayerDataManager.Instance.currRoledata.PlayerCupsAssets.Load(PlayerDataManager.Instance.currRoledata.serverID, loaded, delegate (PlayerIOError value)
         {
             UIManager.Instance.Hide("Loading");
             WarnningUI.AddWarnning(new WarnningStruct(JsonManager.Instance.languageConfigure[490], JsonManager.Instance.languageConfigure[608], () =>
@@ -332,14 +333,7 @@ public class MainLeftTopUI : BaseUI
                 UIManager.Instance.Hide("WarnningUI");
             }));
         });
-        PlayerDataManager.Instance.currRoledata.playerContestAssets.Load(PlayerDataManager.Instance.currRoledata.serverID, delegate () 
-        {
-            if (--pendingLoads == 0)
-            {
-                UIManager.Instance.Hide("Loading");
-                UIManager.Instance.CreateUI("PlayerProfileUI");
-            }
-        }, delegate (PlayerIOError value)
+        PlayerDataManager.Instance.currRoledata.playerContestAssets.Load(PlayerDataManager.Instance.currRoledata.serverID, loaded, delegate (PlayerIOError value)
         {
             UIManager.Instance.Hide("Loading");
             WarnningUI.AddWarnning(new WarnningStruct(JsonManager.Instance.languageConfigure[490], JsonManager.Instance.languageConfigure[608], () =>

@@ -129,9 +129,10 @@ public class PopUpFreeCoinsUI : BaseUI {
     {
         // VIP level 0 has no table row, so the multiplier label is set only from level 1, like the
         // guarded check in the receive handler.
-        VipIcon.spriteName = "vip" + MathHelper.Instance.GetVipLevel(PlayerDataManager.Instance.currRoledata.userbase.Vip);
-        if (MathHelper.Instance.GetVipLevel(PlayerDataManager.Instance.currRoledata.userbase.Vip) - 1 >= 0)
-            FreeGoldCoins.text = "x " + JsonManager.Instance.vipConfigure[MathHelper.Instance.GetVipLevel(PlayerDataManager.Instance.currRoledata.userbase.Vip) - 1].FreeGoldCoins.ToString();
+        int vipLevel = MathHelper.Instance.GetVipLevel(PlayerDataManager.Instance.currRoledata.userbase.Vip);
+        VipIcon.spriteName = "vip" + vipLevel;
+        if (vipLevel >= 1)
+            FreeGoldCoins.text = "x " + JsonManager.Instance.vipConfigure[vipLevel - 1].FreeGoldCoins.ToString();
     }
 
     #endregion
