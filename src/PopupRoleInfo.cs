@@ -371,13 +371,12 @@ public class PopupRoleInfo : PopUpMenuBaseUI
 		// Only the contest load reveals the popup. It starts once the tech load has finished, so
 		// the bonus labels use the loaded tech data.
 		PlayerTech.Load(serverId, delegate() {
-
-		PlayerContes.Load(serverId, delegate() {
-            NewGameManager.Instance.IsDisconnect = false;
-            InitRankRoleInfo(DBObj, PlayerContes, PlayerTech);
-			NGUITools.SetActive(RoleDataObj, true);
-			NGUITools.SetActive(LoadingObj, false);
-		});
+			PlayerContes.Load(serverId, delegate() {
+				NewGameManager.Instance.IsDisconnect = false;
+				InitRankRoleInfo(DBObj, PlayerContes, PlayerTech);
+				NGUITools.SetActive(RoleDataObj, true);
+				NGUITools.SetActive(LoadingObj, false);
+			});
 		});
     }
     private void InitRankRoleInfo(DatabaseObject DBObj, PlayerContestAssets playerContes, PlayerTechAssets playerTech)
