@@ -195,7 +195,7 @@ public class ClientServer
                 ObeyStandardRules = false;
             }
         }
-        // SyncBallPosHandler ignores this return value, and CheckTurnResult reads the field later
+        // SyncBallPosHandler ignores this return value; it and CheckTurnResult read the field
         // instead.
         return ObeyStandardRules;
     }
@@ -474,11 +474,11 @@ public class ClientServer
 
         CheckStanderRules((int)data[this.BallsNumber * 2], (int)data[this.BallsNumber * 2 + 1]);
 
-        // Reaching this point with the eight ball pocketed means it was legal, so the shooter
-        // wins.
+        // Reaching this point with the eight ball pocketed means the eight-ball rules were met; the
+        // shooter wins unless the shot was a foul, which loses.
         if (CheckGameOver())
         {
-            GameFinished(currentTurnPlayerIndex);
+            GameFinished(ObeyStandardRules ? currentTurnPlayerIndex : 1 - currentTurnPlayerIndex);
             return;
         }
         

@@ -151,6 +151,26 @@ public class OfflineTests
 		Play.NoErrors();
 	}
 
+	// With one ball of the group left, hitting the black first is a foul, and potting it with that
+	// ball loses.
+	[Fact]
+	public void EightBallPottingTheBlackOnAFoulLoses()
+	{
+		OfflineMenu();
+		EightBall();
+		for (int id = 1; id <= 6; id++) Pot(id);
+		// the black runs on into the pocket behind the seven
+		Lay(0, 250, 50, 8, 330, 130, 7, 367, 190);
+		MathHelper.Instance.setSeed(1);
+		Shoot("315 1");
+		Settle();
+		Assert.True(Table.AllBallsList[7].ballIsOut && Table.AllBallsList[8].ballIsOut);
+		var end = End();
+		Assert.True(end.Winner2Effect.activeSelf);
+		Assert.False(end.Winner1Effect.activeSelf);
+		Play.NoErrors();
+	}
+
 	static void Shoot(string aim)
 	{
 		Play.Do("aim " + aim);
