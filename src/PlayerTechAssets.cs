@@ -65,8 +65,8 @@ public class PlayerTechAssets : TableBase {
             {
                 return;
             }
-            OnRefresh();
             aim = value;
+            OnRefresh();
         }
     }
 
