@@ -227,6 +227,12 @@ public class AdmobHelper {
 	#region REWARD VIDEO
 	void RequestRewardVideoAd()
 	{
+		// The reward table is read once, before the first video can pay out.
+		if (videoRewardConf == null)
+		{
+			videoRewardConf = new VideoRewardConf();
+			videoRewardConf.Load();
+		}
 		string adUnitId = "YOUR_REWARDED_VIDEO_AD_UNIT_ID";
 		RewardBasedVideoAd.Instance.LoadAd(new AdRequest.Builder().Build(), adUnitId);
 		// Removing each handler before adding it keeps exactly one subscription on the shared
