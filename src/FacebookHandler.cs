@@ -17,6 +17,10 @@ public class FacebookHandler : MonoBehaviour
     public static FacebookHandler Instance;
     private static List<FacebookFriend> friendsList;
     private bool allMark;
+    /// <summary>
+    /// Failed loads in the current friend chain; past three the chain ends with what it has.
+    /// </summary>
+    private int loadRetries;
     private List<string> sidList = new List<string>();
     private List<string> allInvitablefriendsList = new List<string>();
     private bool creatingRoom;
@@ -691,6 +695,7 @@ public class FacebookHandler : MonoBehaviour
         // keeps its old, now emptied, contents.
         sidList.Clear();
         sidList = new List<string>();
+        loadRetries = 0;
         if (GameFriendsIdList != null && GameFriendsIdList.Count >= 1)
         {
 
@@ -711,7 +716,8 @@ public class FacebookHandler : MonoBehaviour
     {
         // Walks the friend ids one at a time: each load starts the next only from its success
         // callback, so sidList keeps the same order as GameFriendsIdList. A null result skips that
-        // friend and moves on, and a PlayerIOError retries the same index with no limit or delay.
+        // friend and moves on, and a PlayerIOError retries the same index; the fourth error in a
+        // chain ends it, and the friend screen shows what has loaded.
         DataManager.Instance.Client.BigDB.Load("serverid", List1[k], delegate (DatabaseObject result)
         {
             if (result != null)
@@ -746,7 +752,14 @@ public class FacebookHandler : MonoBehaviour
             }
         }, delegate (PlayerIOError value)
         {
-            LoadNextSid(List1, k);
+            if (++loadRetries <= 3)
+            {
+                LoadNextSid(List1, k);
+            }
+            else
+            {
+                MarkLoadNextTotalWinning = true;
+            }
         });
     }
 
@@ -804,8 +817,15 @@ public class FacebookHandler : MonoBehaviour
 
         }, delegate (PlayerIOError value)
         {
-            // A PlayerIOError retries the same index with no count limit.
-            LoadNext(List1, k);
+            // A PlayerIOError retries the same index, as in LoadNextSid.
+            if (++loadRetries <= 3)
+            {
+                LoadNext(List1, k);
+            }
+            else
+            {
+                MarkLoadNextTotalWinning = true;
+            }
         });
     }
 
@@ -845,7 +865,14 @@ public class FacebookHandler : MonoBehaviour
             }
         }, delegate (PlayerIOError value)
         {
-            LoadNextTotalWinning(List1, k);
+            if (++loadRetries <= 3)
+            {
+                LoadNextTotalWinning(List1, k);
+            }
+            else
+            {
+                MarkLoadNextTotalWinning = true;
+            }
         });
     }
 
