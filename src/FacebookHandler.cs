@@ -18,7 +18,7 @@ public class FacebookHandler : MonoBehaviour
     private static List<FacebookFriend> friendsList;
     private bool allMark;
     /// <summary>
-    /// Failed loads in the current friend chain; past three the chain ends with what it has.
+    /// Failed loads in the current friend chain, counted by MayRetryLoad.
     /// </summary>
     private int loadRetries;
     private List<string> sidList = new List<string>();
@@ -752,15 +752,25 @@ public class FacebookHandler : MonoBehaviour
             }
         }, delegate (PlayerIOError value)
         {
-            if (++loadRetries <= 3)
+            if (MayRetryLoad())
             {
                 LoadNextSid(List1, k);
             }
-            else
-            {
-                MarkLoadNextTotalWinning = true;
-            }
         });
+    }
+
+    /// <summary>
+    /// Counts a failed load of the friend chain. Past three in one chain it ends the chain, and
+    /// the friend screen shows what has loaded.
+    /// </summary>
+    private bool MayRetryLoad()
+    {
+        if (++loadRetries <= 3)
+        {
+            return true;
+        }
+        MarkLoadNextTotalWinning = true;
+        return false;
     }
 
     private IEnumerator WaitforData()
@@ -818,13 +828,9 @@ public class FacebookHandler : MonoBehaviour
         }, delegate (PlayerIOError value)
         {
             // A PlayerIOError retries the same index, as in LoadNextSid.
-            if (++loadRetries <= 3)
+            if (MayRetryLoad())
             {
                 LoadNext(List1, k);
-            }
-            else
-            {
-                MarkLoadNextTotalWinning = true;
             }
         });
     }
@@ -865,13 +871,9 @@ public class FacebookHandler : MonoBehaviour
             }
         }, delegate (PlayerIOError value)
         {
-            if (++loadRetries <= 3)
+            if (MayRetryLoad())
             {
                 LoadNextTotalWinning(List1, k);
-            }
-            else
-            {
-                MarkLoadNextTotalWinning = true;
             }
         });
     }
